@@ -1,0 +1,797 @@
+using System;
+using UnityEngine;
+
+public partial class gameSystem
+{
+	private int[] btl_cmd_narabi_tbl;
+
+	private int[] btl_cmd_change_tbl;
+
+	private int[] btl_cmd_narabi_tbl2;
+
+	private int[] btl_cmd_change_tbl2;
+
+	private string[] btl_cmd_name;
+
+	private string[] e_btl_cmd_name;
+
+	public gameSystem.GameLib gameLibWork;
+
+	private gameSystem.SHARED_DATA shared_data;
+
+	private short[] menu_bup_start_tbl;
+
+	private short[][] skill_data_tbl;
+
+	private int[][] anime_link_tbl;
+
+	private int[][] b_key_tbl;
+
+	private int[] b_chk_area;
+
+	private int[] mon_icon_tbl;
+
+	private int[][] item_dat_tbl;
+
+	private int[][] item_effect_no_tbl;
+
+	private static readonly int BtlCmdNameOfX;
+
+	private static readonly int BtlCmdNameOfY;
+
+	public static bool japan;
+
+	private static readonly string[] skill_name_tbl;
+
+	private static readonly string[] e_skill_name_tbl;
+
+	private static string[] esc_ask_str;
+
+	private static string[] e_esc_ask_str;
+
+	private static string[] item_nam_tbl;
+
+	private static string[] e_item_nam_tbl;
+
+	private static readonly string[] emy_leader_setumei_tbl;
+
+	private static readonly string[] e_emy_leader_setumei_tbl;
+
+	private static readonly string[] jinkei_setumei_tbl;
+
+	private static readonly string[] e_jinkei_setumei_tbl;
+
+	private void draw_2d_req(gameSystem.GameLib app, int efe_no, int x, int y)
+	{
+		int num;
+		if (efe_no >= 510)
+		{
+			int num2;
+			int num3 = efe_no - 510;
+			num = 0;
+			while (this.anime_link_tbl[num3][num * 2] != -1)
+			{
+				efe_no = this.anime_link_tbl[num3][num * 2];
+				if (efe_no < 0)
+				{
+					efe_no *= -1;
+				}
+				for (num2 = 0; num2 < 10; num2++)
+				{
+					if (app.draw_2d_req_efe_tbl[num2][0] == -1)
+					{
+						app.draw_2d_req_efe_tbl[num2][0] = efe_no;
+						app.draw_2d_req_efe_tbl[num2][1] = x;
+						app.draw_2d_req_efe_tbl[num2][2] = y;
+						app.draw_2d_req_efe_tbl[num2][3] = this.anime_link_tbl[num3][1 + num * 2];
+						this.req_efe_idx++;
+						break;
+					}
+				}
+				num++;
+			}
+		}
+		else
+		{
+			num = 0;
+			while (num < 10)
+			{
+				if (app.draw_2d_req_efe_tbl[num][0] == -1)
+				{
+					app.draw_2d_req_efe_tbl[num][0] = efe_no;
+					app.draw_2d_req_efe_tbl[num][1] = x;
+					app.draw_2d_req_efe_tbl[num][2] = y;
+					app.draw_2d_req_efe_tbl[num][3] = 0;
+					return;
+				}
+				num++;
+			}
+		}
+	}
+
+	private void draw_2d_req_init(gameSystem.GameLib app)
+	{
+		for (int i = 0; i < 10; i++)
+		{
+			app.draw_2d_req_efe_tbl[i][0] = -1;
+			app.draw_2d_req_efe_tbl[i][1] = -1;
+			app.draw_2d_req_efe_tbl[i][2] = -1;
+			app.draw_2d_req_efe_tbl[i][3] = 0;
+		}
+	}
+
+	private void draw_2d_req_draw(gameSystem.GameLib app, float z = 0f)
+	{
+		int num = this.cam_layer;
+		this.cam_layer = 2;
+		for (int i = 0; i < 10; i++)
+		{
+			if (app.draw_2d_req_efe_tbl[i][0] != -1)
+			{
+				if (app.draw_2d_req_efe_tbl[i][3] != 0)
+				{
+					app.draw_2d_req_efe_tbl[i][3]--;
+				}
+				else
+				{
+					this.efe_particle_set(app.draw_2d_req_efe_tbl[i][0], app.draw_2d_req_efe_tbl[i][1], app.draw_2d_req_efe_tbl[i][2], z, 0f, 1f, 1f, 0f, new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 0f), "2D");
+					app.draw_2d_req_efe_tbl[i][0] = -1;
+				}
+			}
+		}
+		this.cam_layer = num;
+	}
+
+	private void semi_auto_msg_get(gameSystem.GameLib app, int idx)
+	{
+		int num = (int)app.scr_hensu[269 + idx];
+		app.semi_auto_msg = string.Empty;
+		if (app.scr_hensu[984 + num] == 0)
+		{
+			if (gameSystem.japan)
+			{
+				app.semi_auto_msg += "通常攻撃";
+			}
+			else
+			{
+				app.semi_auto_msg += "Attack";
+			}
+		}
+		else if (app.scr_hensu[984 + num] == 6)
+		{
+			if (gameSystem.japan)
+			{
+				app.semi_auto_msg += "ガード";
+			}
+			else
+			{
+				app.semi_auto_msg += "Guard";
+			}
+		}
+		else if (app.scr_hensu[984 + num] == 8)
+		{
+			if (gameSystem.japan)
+			{
+				app.semi_auto_msg += "逃走";
+			}
+			else
+			{
+				app.semi_auto_msg += "Flee";
+			}
+		}
+		else if (app.scr_hensu[984 + num] == 5)
+		{
+			app.have_item_list_max = 0;
+			for (int i = 0; i < 60; i++)
+			{
+				if (app.scr_flg[660 + i] > 0 && (this.item_dat_tbl[i][0] & 128) != 0)
+				{
+					short[] havePtn = app.have_item_list;
+					short num2 = app.have_item_list_max;
+					app.have_item_list_max = (short)(num2 + 1);
+					havePtn[(int)num2] = (short)i;
+				}
+			}
+			int listIdx = this.have_item_list_idx_get(app, (int)app.scr_hensu[992 + num], 5);
+			if (listIdx != -1)
+			{
+				if (gameSystem.japan)
+				{
+					app.semi_auto_msg += gameSystem.item_nam_tbl[(int)app.scr_hensu[992 + num]];
+				}
+				else
+				{
+					app.semi_auto_msg += gameSystem.e_item_nam_tbl[(int)app.scr_hensu[992 + num]];
+				}
+			}
+			else if (gameSystem.japan)
+			{
+				app.semi_auto_msg += "アイテム";
+			}
+			else
+			{
+				app.semi_auto_msg += "Item";
+			}
+		}
+		else if (app.scr_hensu[984 + num] == 1 || app.scr_hensu[984 + num] == 4)
+		{
+			bool flag = false;
+			int num3 = -1;
+			this.use_zoku_set(app, num, 0);
+			for (int i = 0; i < app.use_zoku_max; i++)
+			{
+				num3 |= 1 << (int)app.use_zoku_tbl[i];
+			}
+			if (app.scr_hensu[984 + num] == 4)
+			{
+				this.use_skill_list_set(app, num3, num, 1);
+			}
+			else
+			{
+				this.use_skill_list_set(app, num3, num, 5);
+			}
+			int listIdx = this.have_item_list_idx_get(app, (int)app.scr_hensu[992 + num], (int)app.scr_hensu[984 + num]);
+			if (listIdx != -1)
+			{
+				if (((int)this.skill_data_tbl[(int)app.have_item_list[listIdx]][8] != 22 || this.living_chr_get(app, 0) != app.btl_ply_max) && ((int)this.skill_data_tbl[(int)app.have_item_list[listIdx]][8] != 117 || app.btl_esc_flg))
+				{
+					int sp = app.btl_chr_sp_write[idx];
+					if ((this.skill_data_tbl[app.skillIdxSta][1] & 7) != 0)
+					{
+						sp = app.btl_chr_bp_write[idx];
+					}
+					if (this.skill_use_chk(app, num, (int)app.skillIdxSta, sp, 1) == 0)
+					{
+						if (gameSystem.japan)
+						{
+							app.semi_auto_msg += gameSystem.skill_name_tbl[(int)app.scr_hensu[992 + num]];
+						}
+						else
+						{
+							app.semi_auto_msg += gameSystem.e_skill_name_tbl[(int)app.scr_hensu[992 + num]];
+						}
+					}
+					else
+					{
+						flag = true;
+					}
+				}
+				else
+				{
+					flag = true;
+				}
+			}
+			else
+			{
+				flag = true;
+			}
+			if (flag)
+			{
+				if (gameSystem.japan)
+				{
+					if (app.scr_hensu[984 + num] == 4)
+					{
+						app.semi_auto_msg += "魔法";
+					}
+					else
+					{
+						app.semi_auto_msg += "ビートスキル";
+					}
+				}
+				else if (app.scr_hensu[984 + num] == 4)
+				{
+					app.semi_auto_msg += "Magic";
+				}
+				else
+				{
+					app.semi_auto_msg += "Skill";
+				}
+			}
+		}
+	}
+
+	private void drawSelectIconScale(int no, int x, int y, int cutx, int cuty, int sizex, int sizey, int cenx, int ceny, int zoomx, int zoomy, int turn, int pri, int flg, int alpha, int rgb_alpha, int idx = -1)
+	{
+		int num = (int)this.getAmplitude(100f, 115f, 1f, 0);
+		int num2 = sizex;
+		int num3 = sizey;
+		int num4 = num2 * num / 100;
+		int num5 = num3 * num / 100;
+		int cenx2 = x + num2 / 2 - num4 / 2;
+		int ceny2 = y + num3 / 2 - num5 / 2;
+		this.SprReqSub(no, cenx2, ceny2, cutx, cuty, sizex, sizey, 0, 0, num, num, 0, -1, 0, 100, rgb_alpha);
+		gameSystem.GameLib app = Glb.Wk.game_system.gameLibWork;
+		if (idx == -1)
+		{
+			this.window_draw(app, cenx2 - 3, ceny2 - 3, num4 + 6, num5 + 6, 256, 11, 100);
+		}
+	}
+
+	private int getBtlCmd(int idx)
+	{
+		int result = -1;
+		if (idx >= 0 && idx < this.btl_cmd_narabi_tbl.Length)
+		{
+			result = this.btl_cmd_narabi_tbl[idx];
+		}
+		return result;
+	}
+
+	private int retBtlCmd(int idx)
+	{
+		int result = -1;
+		for (int i = 0; i < this.btl_cmd_narabi_tbl.Length; i++)
+		{
+			if (idx == this.btl_cmd_narabi_tbl[i])
+			{
+				result = i;
+				break;
+			}
+		}
+		return result;
+	}
+
+	private int chgBtlCmd(int idx)
+	{
+		if (idx >= 0 && idx < this.btl_cmd_change_tbl.Length)
+		{
+			idx = this.btl_cmd_change_tbl[idx];
+		}
+		return idx;
+	}
+
+	private int getBtlCmd2(int idx)
+	{
+		int result = -1;
+		if (idx >= 0 && idx < this.btl_cmd_narabi_tbl2.Length)
+		{
+			result = this.btl_cmd_narabi_tbl2[idx];
+		}
+		return result;
+	}
+
+	private int retBtlCmd2(int idx)
+	{
+		int result = -1;
+		for (int i = 0; i < this.btl_cmd_narabi_tbl2.Length; i++)
+		{
+			if (idx == this.btl_cmd_narabi_tbl2[i])
+			{
+				result = i;
+				break;
+			}
+		}
+		return result;
+	}
+
+	private int chgBtlCmd2(int idx)
+	{
+		if (idx >= 0 && idx < this.btl_cmd_change_tbl2.Length)
+		{
+			idx = this.btl_cmd_change_tbl2[idx];
+		}
+		return idx;
+	}
+
+	private void btl_cmd_base_draw(gameSystem.GameLib app, int x, int y, int wh, int ht)
+	{
+		int ptn_width = this.get_ptn_width(app, 383);
+		int ptn_height = this.get_ptn_height(app, 382);
+		int ptn_width2 = this.get_ptn_width(app, 382);
+		int ptn_height2 = this.get_ptn_height(app, 383);
+		float num = ((float)wh - (float)ptn_width * 2f) / (float)ptn_width2;
+		float num2 = ((float)ht - (float)ptn_height * 2f) / (float)ptn_height2;
+		int movex = (int)(num * 100f + 0.5f);
+		int movey = (int)(num2 * 100f + 0.5f);
+		this.draw_ptn_sub2(app, 386, x + ptn_width, y + ptn_height, movex, movey, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+		this.draw_ptn_sub2(app, 382, x + ptn_width, y, movex, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+		this.draw_ptn_sub2(app, 384, x + ptn_width, y + ht - ptn_height, movex, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+		this.draw_ptn_sub2(app, 383, x, y + ptn_height, 100, movey, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+		this.draw_ptn_sub2(app, 385, x + wh - ptn_width, y + ptn_height, 100, movey, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+		this.draw_ptn_sub2(app, 378, x, y, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+		this.draw_ptn_sub2(app, 379, x + wh - ptn_width, y, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+		this.draw_ptn_sub2(app, 381, x + wh - ptn_width, y + ht - ptn_height, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+		this.draw_ptn_sub2(app, 380, x, y + ht - ptn_height, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+	}
+
+	private bool isDrawBtlCmdName(int idx)
+	{
+		bool result = false;
+		string[] array = (!gameSystem.japan) ? this.e_btl_cmd_name : this.btl_cmd_name;
+		if (idx >= 0 && idx < array.Length && !array[idx].Equals(string.Empty))
+		{
+			result = true;
+		}
+		return result;
+	}
+
+	private void btl_cmd_name_draw(gameSystem.GameLib app, int idx, int x, int y)
+	{
+		if (this.isDrawBtlCmdName(idx))
+		{
+			int fontsize = this.font_size;
+			this.font_size = 15;
+			string str = (!gameSystem.japan) ? this.e_btl_cmd_name[idx] : this.btl_cmd_name[idx];
+			int ptn_height = this.get_ptn_height(app, 375);
+			int ptn_width = this.get_ptn_width(app, 375);
+			int ptn_width2 = this.get_ptn_width(app, 376);
+			int num = 100 - ptn_width * 2;
+			int movex = (int)((float)num / (float)ptn_width2 * 100f);
+			this.draw_ptn_sub2(app, 376, x - num / 2, y, movex, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+			this.draw_ptn_sub2(app, 375, x - num / 2 - ptn_width, y, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+			this.draw_ptn_sub2(app, 377, x + num / 2, y, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+			this.drawString_sub(app, str, x, y + (ptn_height - this.font_size) / 2, 1);
+			this.font_size = fontsize;
+		}
+	}
+
+	private void btl_cock_draw(gameSystem.GameLib app)
+	{
+		int[][] array = new int[][]
+		{
+			new int[]
+			{
+				157,
+				860 + this.screen_ofx,
+				216 + this.screen_ofy,
+				100,
+				860 + this.screen_ofx,
+				384 + this.screen_ofy,
+				115,
+				860 + this.screen_ofx,
+				132 + this.screen_ofy,
+				161,
+				10 - this.screen_ofx,
+				492 + this.screen_ofy,
+				99,
+				860 + this.screen_ofx,
+				300 + this.screen_ofy,
+				98,
+				860 + this.screen_ofx,
+				468 + this.screen_ofy,
+				158,
+				860 + this.screen_ofx,
+				552 + this.screen_ofy,
+				160,
+				10 - this.screen_ofx,
+				402 + this.screen_ofy
+			},
+			new int[]
+			{
+				159,
+				10 - this.screen_ofx,
+				10 - this.screen_ofy
+			}
+		};
+		if ((app.cptDrw & 2048) != 0)
+		{
+			return;
+		}
+		if (!app.btl_auto_flg)
+		{
+			if (app.btl_pha == 2 && !app.bcombo_ply_flg && !app.btl_start_mov)
+			{
+				if ((app.btl_chr_flg2[(int)app.btl_act_que_tbl[0]] & 2304) == 0 && this.chr_soubi_chk(app, (int)app.btl_act_que_tbl[0], 86) == 0 && (app.btl_chr_stat[(int)app.btl_act_que_tbl[0]] & 32768) == 0 && this.chr_soubi_chk(app, (int)app.btl_act_que_tbl[0], 104) == 0 && this.chr_soubi_chk(app, (int)app.btl_act_que_tbl[0], 279) == 0)
+				{
+					if ((int)app.btl_act_que_tbl[0] < app.btl_ply_max && (app.btl_chr_flg[(int)app.btl_act_que_tbl[0]] & 4) == 0)
+					{
+						this.set_font_type2(20);
+						int num = app.btl_menu_move_time * 129;
+						if (app.btl_msg_log_time == 0 && app.btl_msg_log_time2 == 0)
+						{
+							if (app.btl_jinkei_type > 0)
+							{
+								int num2;
+								if (gameSystem.japan)
+								{
+									num2 = (this.str_getWidth(gameSystem.jinkei_setumei_tbl[app.btl_jinkei_type - 1]) + 100) * 100 / 184;
+								}
+								else
+								{
+									num2 = (this.str_getWidth(gameSystem.e_jinkei_setumei_tbl[app.btl_jinkei_type - 1]) + 100) * 100 / 184;
+								}
+								this.draw_ptn_sub(app, 243, 960 + this.screen_ofx - 184 * num2 / 100 + num, 96 - this.screen_ofy, num2, 100, 0);
+								this.__setColor(app, 16777215);
+								if (gameSystem.japan)
+								{
+									this._drawStringRight(gameSystem.jinkei_setumei_tbl[app.btl_jinkei_type - 1], 960 + this.screen_ofx - 24 + num, 96 - this.screen_ofy + 4);
+								}
+								else
+								{
+									this._drawStringRight(gameSystem.e_jinkei_setumei_tbl[app.btl_jinkei_type - 1], 960 + this.screen_ofx - 24 + num, 96 - this.screen_ofy + 4);
+								}
+							}
+							if (app.leader_kouka != -1)
+							{
+								int num2;
+								if (gameSystem.japan)
+								{
+									num2 = (this.str_getWidth(gameSystem.emy_leader_setumei_tbl[(int)app.leader_kouka]) + 100) * 100 / 184;
+								}
+								else
+								{
+									num2 = (this.str_getWidth(gameSystem.e_emy_leader_setumei_tbl[(int)app.leader_kouka]) + 100) * 100 / 184;
+								}
+								this.draw_ptn_sub(app, 244, -this.screen_ofx - num, 96 - this.screen_ofy, num2, 100, 0);
+								this.__setColor(app, 16777215);
+								if (gameSystem.japan)
+								{
+									this._drawString(gameSystem.emy_leader_setumei_tbl[(int)app.leader_kouka], -this.screen_ofx + 4 - num, 96 - this.screen_ofy + 4);
+								}
+								else
+								{
+									this._drawString(gameSystem.e_emy_leader_setumei_tbl[(int)app.leader_kouka], -this.screen_ofx + 4 - num, 96 - this.screen_ofy + 4);
+								}
+							}
+						}
+						int num3 = 0;
+						if (0 <= app.selBtlBk && app.selBtlBk < 8 && array[0][app.selBtlBk * 3] == 161 && app.btl_com_pha == 0)
+						{
+							num3 = 8;
+						}
+						this.draw_ptn_sub(app, 244, 10 - this.screen_ofx + 68 - num + num3, 492 + this.screen_ofy + 40, (this.str_getWidth(app.semi_auto_msg) + 100) * 100 / 184, 100, 0);
+						this.__setColor(app, 16777215);
+						this.set_font_type2(20);
+						this._drawString(app.semi_auto_msg, 10 - this.screen_ofx + 68 + 4 - num + num3, 496 + this.screen_ofy + 40);
+						int value = -1;
+						int num4 = -1;
+						int num5 = -1;
+						this.btl_cmd_base_draw(app, 836 + this.screen_ofx + num, 126 + this.screen_ofy, 118, 508);
+						for (int i = 0; i < 8; i++)
+						{
+							int num6 = 100;
+							num = app.btl_menu_move_time * 129;
+							if (array[0][i * 3] == 160 || array[0][i * 3] == 161)
+							{
+								num = app.btl_menu_move_time * 109 * -1;
+							}
+							if (array[0][i * 3] == 100 && (app.btl_chr_flg2[(int)app.btl_act_que_tbl[0]] & 33554432) != 0)
+							{
+								num6 = 50;
+							}
+							else if (array[0][i * 3] == 115 && (app.scr_hensu[832 + (int)app.scr_hensu[269 + (int)app.btl_act_que_tbl[0]]] != 0 || (int)app.scr_hensu[20] < 156 || (app.btl_chr_flg2[(int)app.btl_act_que_tbl[0]] & 33554432) != 0))
+							{
+								num6 = 50;
+							}
+							else if (array[0][i * 3] == 99 && app.scr_flg[142] != 0 && (int)app.scr_hensu[18] * 3 + (int)app.scr_hensu[19] == 7)
+							{
+								num6 = 50;
+							}
+							else if (array[0][i * 3] == 115 && app.scr_flg[142] != 0 && (int)app.scr_hensu[18] * 3 + (int)app.scr_hensu[19] == 10)
+							{
+								num6 = 50;
+							}
+							int num7;
+							if (app.selBtlBk == i && app.btl_com_pha == 0)
+							{
+								num7 = array[0][i * 3];
+								num4 = array[0][i * 3 + 1] + num;
+								num5 = array[0][i * 3 + 2];
+								if (this.isDrawBtlCmdName(i))
+								{
+									value = i;
+								}
+								this.drawSelectIconScale(this.shared_data.all_img[(int)app.all_idx[num7]], num4, num5, (int)app.all_ptn[num7 * 4], (int)app.all_ptn[num7 * 4 + 1], (int)app.all_ptn[num7 * 4 + 2], (int)app.all_ptn[num7 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, this.icade_col_par_get(0) * num6 / 100, value);
+							}
+							else
+							{
+								num7 = array[0][i * 3];
+								this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num7]], array[0][i * 3 + 1] + num, array[0][i * 3 + 2], (int)app.all_ptn[num7 * 4], (int)app.all_ptn[num7 * 4 + 1], (int)app.all_ptn[num7 * 4 + 2], (int)app.all_ptn[num7 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, num6);
+							}
+							this.btl_cmd_name_draw(app, i, array[0][i * 3 + 1] + num + gameSystem.BtlCmdNameOfX, array[0][i * 3 + 2] + gameSystem.BtlCmdNameOfY);
+							if (array[0][i * 3] == 115 && app.scr_hensu[832 + (int)app.scr_hensu[269 + (int)app.btl_act_que_tbl[0]]] != 0)
+							{
+								this.__setColor(app, 16777215);
+								this.draw_kazu_str_sub(app, (int)app.scr_hensu[832 + (int)app.scr_hensu[269 + (int)app.btl_act_que_tbl[0]]], 1, array[0][i * 3 + 1] + num + 24, array[0][i * 3 + 2] + 25, 1, 8, 12);
+							}
+							this.sys_key_req(this.b_key_tbl[0][i], array[0][i * 3 + 1] + num, array[0][i * 3 + 2], this.get_ptn_width(app, num7), this.get_ptn_height(app, num7), 1, 2);
+							if (num6 == 100 && app.btl_menu_move_time == 0)
+							{
+								switch (num7)
+								{
+								case 160:
+									this.isDrawBtn_Auto = true;
+									break;
+								case 161:
+									this.isDrawBtn_SemiAuto = true;
+									break;
+								}
+							}
+						}
+						if (value != -1)
+						{
+							int num8 = 20;
+							int num9 = 2;
+							int w = 106;
+							int h = 84;
+							int x = num4 - num8;
+							int y = num5 - num9;
+							this.window_draw(app, x, y, w, h, 256, 11, 100);
+						}
+						num = app.btl_menu_move_time * 129;
+						if (app.btl_esc_flg)
+						{
+							int num10 = 0;
+							int num6 = 100;
+							int num7;
+							if (app.btl_com_pha == 1)
+							{
+								num7 = array[1][num10 * 3];
+								this.drawSelectIconScale(this.shared_data.all_img[(int)app.all_idx[num7]], array[1][num10 * 3 + 1] + num, array[1][num10 * 3 + 2], (int)app.all_ptn[num7 * 4], (int)app.all_ptn[num7 * 4 + 1], (int)app.all_ptn[num7 * 4 + 2], (int)app.all_ptn[num7 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, this.icade_col_par_get(0) * num6 / 100, -1);
+							}
+							else
+							{
+								num7 = array[1][num10 * 3];
+								this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num7]], array[1][num10 * 3 + 1] - num, array[1][num10 * 3 + 2], (int)app.all_ptn[num7 * 4], (int)app.all_ptn[num7 * 4 + 1], (int)app.all_ptn[num7 * 4 + 2], (int)app.all_ptn[num7 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, num6);
+							}
+							this.sys_key_req(this.b_key_tbl[1][num10], array[1][num10 * 3 + 1] - num, array[1][num10 * 3 + 2], this.get_ptn_width(app, num7), this.get_ptn_height(app, num7), 1, 2);
+							if (app.btl_menu_move_time == 0 && 159 == num7)
+							{
+								this.isDrawBtn_Escape = true;
+							}
+						}
+						if (app.btl_menu_move_time == 0)
+						{
+							if (!app.btl_menu_move_set_flg)
+							{
+								this.sys_key_req(26, 80 - this.screen_ofx, 0, 880 + this.screen_ofx * 2, 300, 1, 2);
+								this.sys_key_req(27, 80 - this.screen_ofx, 300, 553 + this.screen_ofx * 2, 335, 1, 2);
+								this.sys_key_req(28, 633 - this.screen_ofx, 520, 330 + this.screen_ofx * 2, 130, 1, 2);
+							}
+						}
+						else if (app.btl_menu_move_time >= 3)
+						{
+							this.sys_key_req(29, 80 - this.screen_ofx, 0, 880 + this.screen_ofx * 2, 640, 1, 2);
+						}
+					}
+					if (!app.btl_menu_move_set_flg)
+					{
+						if (app.btl_menu_move_time != 0)
+						{
+							app.btl_menu_move_time--;
+						}
+					}
+					else if (app.btl_menu_move_time < 3)
+					{
+						app.btl_menu_move_time++;
+					}
+				}
+				else
+				{
+					app.btl_menu_move_time = 0;
+				}
+			}
+			else if (app.btl_pha == 49)
+			{
+				string[] array2 = new string[2];
+				if (gameSystem.japan)
+				{
+					array2[0] = "戦闘から離脱しますか？";
+				}
+				else
+				{
+					array2[0] = "Flee from battle?";
+				}
+				array2[1] = string.Empty;
+				if (gameSystem.japan)
+				{
+					this.sel_window_draw(app, 0, 205, array2, gameSystem.esc_ask_str, 2, app.genFlg & 1, 18, 0);
+				}
+				else
+				{
+					this.sel_window_draw(app, 0, 205, array2, gameSystem.e_esc_ask_str, 2, app.genFlg & 1, 18, 0);
+				}
+			}
+			else if (app.btl_pha == 6)
+			{
+				this._tagChrSelectEnableCnt = 0;
+				if (this.tag_emy_chr_chg_chk(app) != 0 && (app.selBtl == 5 || (app.selBtl == 4 && (this.skill_data_tbl[app.skillIdxSta][8] == 84 || this.skill_data_tbl[app.skillIdxSta][8] == 133))))
+				{
+					this.isDrawBtn_TagChg = true;
+				}
+				int skillIdxSta = app.skillIdxSta;
+				for (int i = 0; i < app.btl_ply_max; i++)
+				{
+					int num6 = 100;
+					int num11 = app.btl_ply_max - 1 - i;
+					int num7 = (int)this.menu_bup_start_tbl[(int)app.scr_hensu[269 + num11]];
+					if (app.btl_com_dat != 3 || this.item_dat_tbl[(int)app.have_item_list[app.itemIdx]][2] != 39)
+					{
+						if ((app.btl_com_dat == 3 && (this.item_dat_tbl[(int)app.have_item_list[app.itemIdx]][2] == 27 || this.item_dat_tbl[(int)app.have_item_list[app.itemIdx]][2] == 28)) || (app.btl_com_dat != 3 && (int)this.skill_data_tbl[skillIdxSta][8] == 22))
+						{
+							if (app.btl_chr_hp[num11] > 0)
+							{
+								num6 = 50;
+							}
+						}
+						else if (app.btl_chr_hp[num11] <= 0)
+						{
+							num6 = 50;
+						}
+					}
+					if (num6 == 100)
+					{
+						this.sys_key_req(14 + num11, 630 + this.screen_ofx + (224 - i * 112) - 10, 304 + this.screen_ofy - 10, 112, 112, 1, 2);
+						this._tagChrSelectEnableCnt++;
+					}
+				}
+			}
+			else if (app.btl_pha == 7)
+			{
+				if (this.tag_emy_chr_chg_chk(app) != 0 && (app.selBtl == 5 || (app.selBtl == 4 && (this.skill_data_tbl[app.skillIdxSta][8] == 84 || this.skill_data_tbl[app.skillIdxSta][8] == 133))))
+				{
+					this.isDrawBtn_TagChg = true;
+				}
+				for (int i = 0; i < 6; i++)
+				{
+					int num12 = this.area_emy_idx_get(app, this.b_chk_area[i]);
+					if (num12 != -1 && app.btl_chr_hp[num12] > 0)
+					{
+						int num6 = 100;
+						int num7 = (int)this.mon_icon_tbl[(int)app.btl_chr_img_no[num12]];
+						if ((int)app.btl_emy_no[num12 - app.btl_ply_max] >= 218 && (int)app.btl_emy_no[num12 - app.btl_ply_max] < 224 && !app.kibako_open_chr_flg[num12 - app.btl_ply_max])
+						{
+							num7 = (int)(this.mon_icon_tbl[(int)app.btl_chr_img_no[num12]] - 1);
+						}
+						int skillIdxSta = app.skillIdxSta;
+						if (app.btl_com_dat == 3 && app.btl_chr_size[num12] != 2 && this.item_effect_no_tbl[(int)app.have_item_list[app.itemIdx]][1] >= 4 && this.item_effect_no_tbl[(int)app.have_item_list[app.itemIdx]][1] <= 6 && app.btl_chr_pos[num12] != 0)
+						{
+							num6 = 50;
+						}
+						else if (((app.btl_com_dat == 1 || (int)this.skill_data_tbl[skillIdxSta][3] == 5) && this.btl_atk_chk(app, num12) == 0) || (app.btl_com_dat != 1 && app.btl_chr_size[num12] != 2 && ((int)this.skill_data_tbl[skillIdxSta][3] == 4 || (int)this.skill_data_tbl[skillIdxSta][3] == 6) && app.btl_chr_pos[num12] != 0))
+						{
+							num6 = 50;
+						}
+					}
+				}
+			}
+		}
+		if (app.btl_auto_flg || (app.btl_moji_flg & 131072) != 0)
+		{
+			if (app.btl_auto_flg_keep)
+			{
+				int num13 = 117;
+				int num14 = 10 - this.screen_ofx;
+				int num15 = 402 + this.screen_ofy;
+				this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num13]], num14, num15, (int)app.all_ptn[num13 * 4], (int)app.all_ptn[num13 * 4 + 1], (int)app.all_ptn[num13 * 4 + 2], (int)app.all_ptn[num13 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, this.b_icade_col_par_get(0));
+				this.sys_key_req(18, num14, num15, 68, 68, 1, 2);
+				this.isDrawBtn_Auto = true;
+			}
+		}
+	}
+
+	private void btl_moji_disp(gameSystem.GameLib app)
+	{
+		if (!app.result_start_flg)
+		{
+			this.set_font_type2(20);
+			this.btl_msg_log_draw(app);
+			this.btl_msg_log_ctrl(app);
+			if (app.moji_time != 0)
+			{
+				this.setFont(0, gameSystem.KEY_DIR_10);
+				if ((app.btl_moji_flg & 512) != 0)
+				{
+					if (app.btl_com_dat == 3)
+					{
+						this.skill_target_name_draw(app, (int)this.item_effect_no_tbl[(int)app.have_item_list[app.itemIdx]][1]);
+					}
+					else
+					{
+						this.skill_target_name_draw(app, (int)this.skill_data_tbl[app.skillIdxSta][3]);
+					}
+				}
+				app.moji_time--;
+				if (app.moji_time <= 0)
+				{
+					app.moji_time = 0;
+					app.btl_moji_flg = 0;
+				}
+				if (app.btl_auto_flg && !app.kaiwa_flg && !app.auto_moji_non_kasoku_flg && app.moji_time > 4)
+				{
+					app.moji_time = 4;
+				}
+			}
+		}
+	}
+}
