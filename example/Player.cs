@@ -1,0 +1,92 @@
+// The host's part, that Unity plays in the game: it builds the scene the game expects, runs the
+// frame loop at 30 frames a second, feeds the keys of a key script, and prints what each frame
+// drew and which sounds started or stopped.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+public sealed class Player
+{
+	readonly TextWriter output;
+	public int frame;
+	public gameSystem game;
+
+	public Player(TextWriter output)
+	{
+		this.output = output;
+	}
+
+	/// <summary>The scene of the game: BaseCamera with the SE source "SEObject", MainCamera with the BGM source, and GameSystem.</summary>
+	public gameSystem Build()
+	{
+		AudioSource.played = (source, what, clip) =>
+			Print("sound {0} {1} {2} vol {3:0.00}{4}", what, source.gameObject.name, clip == null ? "-" : clip.name, source.volume, source.loop && what == "play" ? " loop" : "");
+		var baseCamera = new GameObject("BaseCamera");
+		var se = new GameObject("SEObject");
+		se.transform.parent = baseCamera.transform;
+		se.AddComponent<AudioSource>();
+		new GameObject("MainCamera").AddComponent<AudioSource>();
+		game = new GameObject("GameSystem").AddComponent<gameSystem>();
+		return game;
+	}
+
+	/// <summary>Runs one frame with these keys held.</summary>
+	public void Frame(params KeyCode[] held)
+	{
+		frame++;
+		Input.SetKeys(held);
+		Engine.Frame();
+	}
+
+	public void Run(int frames, KeyScript keys)
+	{
+		for (int i = 0; i < frames; i++)
+			Frame(keys.Held(frame + 1));
+	}
+
+	void Print(string format, params object[] args)
+	{
+		output.WriteLine(frame.ToString(CultureInfo.InvariantCulture) + ": " + string.Format(CultureInfo.InvariantCulture, format, args));
+	}
+}
+
+/// <summary>
+/// Keys per frame, one line each: "frame key[,key...]" holds the keys during that frame, and
+/// "first-last key[,key...]" during those frames. Key names are Unity's KeyCode names; "#" starts a comment.
+/// </summary>
+public sealed class KeyScript
+{
+	readonly Dictionary<int, List<KeyCode>> keys = new Dictionary<int, List<KeyCode>>();
+
+	public static KeyScript Parse(IEnumerable<string> lines)
+	{
+		var script = new KeyScript();
+		foreach (string raw in lines)
+		{
+			string line = raw.Split('#')[0].Trim();
+			if (line.Length == 0) continue;
+			string[] parts = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			if (parts.Length != 2) throw new FormatException("key script: " + raw);
+			string[] range = parts[0].Split('-');
+			int first = int.Parse(range[0], CultureInfo.InvariantCulture);
+			int last = range.Length > 1 ? int.Parse(range[1], CultureInfo.InvariantCulture) : first;
+			foreach (string name in parts[1].Split(','))
+			{
+				var key = (KeyCode)Enum.Parse(typeof(KeyCode), name);
+				for (int f = first; f <= last; f++)
+				{
+					if (!script.keys.TryGetValue(f, out List<KeyCode> list)) script.keys[f] = list = new List<KeyCode>();
+					list.Add(key);
+				}
+			}
+		}
+		return script;
+	}
+
+	public KeyCode[] Held(int frame)
+	{
+		return keys.TryGetValue(frame, out List<KeyCode> list) ? list.ToArray() : new KeyCode[0];
+	}
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+using Velroren;
+
+// The game system as Unity runs it: Awake sets up the work areas, Start the sound driver, and
+// Update runs one frame.
+public partial class gameSystem : MonoBehaviour {
+	private void Awake(){
+		Glb.Wk.game_system = this;
+		Glb.Wk.base_camera = GameObject.Find( "BaseCamera" );
+		Glb.Wk.main_camear = GameObject.Find( "MainCamera" );
+		gameLibWork = new GameLib();
+		shared_data = new SHARED_DATA();
+	}
+
+	private void Start(){
+		SndDrv.snd_init();
+		snd_table_init();
+		snd_vol_chg( gameLibWork );
+	}
+
+	private void Update(){
+		SndDrv.snd_drv_ctrl();
+		SndDrv.jingle_play_chk();
+		SndDrv.voice_play_chk();
+		if( GSYS.res_unload_req_flg!=0 ){
+			Resources.UnloadUnusedAssets();
+			GSYS.res_unload_req_flg = 0;
+		}
+	}
+}

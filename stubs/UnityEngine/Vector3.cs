@@ -1,0 +1,26 @@
+// Stand-in for UnityEngine.Vector3 and Quaternion (the Unity engine is not on this machine).
+namespace UnityEngine
+{
+	public struct Vector3
+	{
+		public float x;
+		public float y;
+		public float z;
+
+		public Vector3(float x, float y, float z)
+		{
+			this.x = x;
+			this.y = y;
+			this.z = z;
+		}
+
+		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+
+		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.00}, {1:0.00}, {2:0.00})", x, y, z); }
+	}
+
+	public struct Quaternion
+	{
+		public static Quaternion identity { get { return new Quaternion(); } }
+	}
+}

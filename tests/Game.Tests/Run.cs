@@ -1,0 +1,74 @@
+// Starts the game as the start command does, for one test. Each test runs in a load context of its
+// own (Run.Elsewhere), so every static of the game, the sound driver and the stand-ins starts as
+// in a new start of the program.
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class Run
+{
+	public readonly Player player;
+	public readonly StringWriter output = new StringWriter();
+	public gameSystem game { get { return player.game; } }
+	public gameSystem.GameLib app { get { return player.game.gameLibWork; } }
+
+	/// <summary>The scene built as the start command builds it, and its first frame run.</summary>
+	public Run()
+	{
+		player = new Player(output);
+		player.Build();
+		player.Frame();
+	}
+
+	public void Frames(int n, params KeyCode[] held)
+	{
+		for (int i = 0; i < n; i++) player.Frame(held);
+	}
+
+	public static AudioSource Source(string name)
+	{
+		return GameObject.Find(name).GetComponent<AudioSource>();
+	}
+
+	/// <summary>
+	/// A test starts with "if (Run.Elsewhere(this)) return;": the first call runs the same test
+	/// in a new load context and returns true; there, it returns false and the test goes on.
+	/// </summary>
+	public static bool Elsewhere(object test, object[] args = null, [CallerMemberName] string method = null)
+	{
+		if (AssemblyLoadContext.GetLoadContext(typeof(Run).Assembly).Name == "test") return false;
+		var context = new Isolation();
+		try
+		{
+			Type type = context.LoadFromAssemblyPath(typeof(Run).Assembly.Location).GetType(test.GetType().FullName);
+			type.GetMethod(method).Invoke(Activator.CreateInstance(type), args);
+		}
+		catch (TargetInvocationException e)
+		{
+			ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+		}
+		finally
+		{
+			context.Unload();
+		}
+		return true;
+	}
+
+	sealed class Isolation : AssemblyLoadContext
+	{
+		public Isolation() : base("test", true) { }
+
+		protected override Assembly Load(AssemblyName name)
+		{
+			if (name.Name != "Game" && name.Name != "Stubs" && name.Name != "Player" && name.Name != "Game.Tests") return null;
+			return LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll"));
+		}
+	}
+}
