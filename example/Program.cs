@@ -1,4 +1,5 @@
 // Starts the game: dotnet run --project example -- [--frames N] [--keys FILE] [--save DIR]
+// [--effect SCRIPT]
 using System;
 using System.IO;
 using UnityEngine;
@@ -10,6 +11,7 @@ public static class Program
 		int frames = 150;
 		string keyFile = null;
 		string save = "save";
+		string effect = null;
 		for (int i = 0; i < args.Length; i++)
 		{
 			string value = i + 1 < args.Length ? args[i + 1] : null;
@@ -18,8 +20,9 @@ public static class Program
 				case "--frames": frames = int.Parse(value); i++; break;
 				case "--keys": keyFile = value; i++; break;
 				case "--save": save = value; i++; break;
+				case "--effect": effect = value; i++; break;
 				default:
-					Console.Error.WriteLine("usage: Player [--frames N] [--keys FILE] [--save DIR]");
+					Console.Error.WriteLine("usage: Player [--frames N] [--keys FILE] [--save DIR] [--effect SCRIPT]");
 					return 2;
 			}
 		}
@@ -27,6 +30,12 @@ public static class Program
 		KeyScript keys = KeyScript.Parse(keyFile == null ? new string[0] : File.ReadAllLines(keyFile));
 		var player = new Player(Console.Out);
 		player.Build();
+		if (effect != null)
+		{
+			player.Frame();
+			Effects.Run(player, effect, frames, Console.Out);
+			return 0;
+		}
 		player.Run(frames, keys);
 		Console.WriteLine("{0} frames run", player.frame);
 		return 0;

@@ -8,6 +8,7 @@ public partial class gameSystem : MonoBehaviour {
 		Glb.Wk.game_system = this;
 		Glb.Wk.base_camera = GameObject.Find( "BaseCamera" );
 		Glb.Wk.main_camear = GameObject.Find( "MainCamera" );
+		gcam_kp = Glb.Wk.main_camear;
 		gameLibWork = new GameLib();
 		shared_data = new SHARED_DATA();
 	}

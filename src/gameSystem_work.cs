@@ -6,6 +6,8 @@ public partial class gameSystem {
 
 	public class GameLib {
 		public sbyte[] sys_save = new sbyte[SYS_KEY_BUTTON_ON];
+		// The battle area each battle character stands in.
+		public int[] btl_chr_area = new int[KEY_DIR_SC_UP];
 
 		public GameLib(){
 			// A fresh system save starts with the BGM, SE and voice volumes (0-100) full.

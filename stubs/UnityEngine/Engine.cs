@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's player loop (the engine is not on this machine): what Unity does
 // for the scene between frames. The host calls Frame() once a frame: Start once for each new
-// enabled MonoBehaviour, then Update and LateUpdate on every live, enabled one, then the objects
-// destroyed during the frame go, and Time moves on by one frame.
+// enabled MonoBehaviour, then Update on every live, enabled one, then the particle systems age,
+// then LateUpdate, then the objects destroyed during the frame go. Time moves on by one frame
+// first.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -47,6 +48,9 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour mb in live)
 				if (mb.started && mb.enabled && !mb.destroyed) Send(mb, "Update");
+			foreach (GameObject go in scene.ToArray())
+				foreach (Component c in go.components)
+					if (c is ParticleSystem ps) ps.Age(frameTime);
 			foreach (MonoBehaviour mb in live)
 				if (mb.started && mb.enabled && !mb.destroyed) Send(mb, "LateUpdate");
 			foreach (Object o in pendingDestroy.ToArray()) o.DestroyNow();

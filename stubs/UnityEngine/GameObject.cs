@@ -100,6 +100,8 @@ namespace UnityEngine
 		Transform parentTransform;
 		public Vector3 position;
 		public Vector3 localScale = new Vector3(1, 1, 1);
+		/// <summary>Euler angles in degrees.</summary>
+		public Vector3 eulerAngles;
 
 		public Transform parent
 		{
@@ -113,6 +115,12 @@ namespace UnityEngine
 			parentTransform = p;
 			if (p != null) p.children.Add(this);
 		}
+
+		/// <summary>Turns by these euler angles. There is no rotation of the axes: world and self are alike.</summary>
+		public void Rotate(Vector3 eulers, Space relativeTo) { eulerAngles = eulerAngles + eulers; }
+
+		/// <summary>Moves by this offset. There is no rotation of the axes: world and self are alike.</summary>
+		public void Translate(Vector3 translation, Space relativeTo) { position = position + translation; }
 
 		/// <summary>The direct child of that name, or null.</summary>
 		public Transform Find(string n)

@@ -71,7 +71,7 @@ namespace UnityEngine
 			var map = new Dictionary<Object, Object>();
 			GameObject root = CopyObjects(original, null, map);
 			foreach (var pair in map)
-				if (pair.Key is Component src) CopyFields(src, (Component)pair.Value, map);
+				if (pair.Key is Component src && !(src is Transform)) CopyFields(src, (Component)pair.Value, map);
 			bool live = root.inScene;
 			if (live)
 				foreach (var pair in map)

@@ -38,9 +38,17 @@ namespace UnityEngine
 			return asset;
 		}
 
+		public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { asset = Load(path) }; }
+
 		public static void UnloadAsset(Object asset) { }
 
 		public static void UnloadUnusedAssets() { }
+	}
+
+	/// <summary>A load that is done at once.</summary>
+	public sealed class ResourceRequest
+	{
+		public Object asset;
 	}
 
 	public sealed class AssetBundle : Object

@@ -15,9 +15,20 @@ namespace UnityEngine
 		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+
+		/// <summary>The point t of the way from a to b, t clamped to 0..1.</summary>
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
+		{
+			t = t < 0 ? 0 : t > 1 ? 1 : t;
+			return a + (b - a) * t;
+		}
 
 		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.00}, {1:0.00}, {2:0.00})", x, y, z); }
 	}
+
+	public enum Space { World, Self }
 
 	public struct Quaternion
 	{
