@@ -87,6 +87,7 @@ public static class Effects
 				prefab.AddComponent<SeWait>();
 				prefab.AddComponent<AudioSource>().clip = new AudioClip { name = "Sound/ef_hit" };
 				prefab.AddComponent<chr_mov>().mv_dat = new[] { new TMoveData { mode = 3, x = -0.5f, y = 0, z = 0, wait = 0, time = 0.3f } };
+				prefab.AddComponent<chr_rot>().rot_dat = new[] { new TRotData { x = 0, y = 1, z = 0, angle = 90, time = 0.3f, wait = 0.2f } };
 				prefab.AddComponent<cam_set>();
 				prefab.AddComponent<ObjStalker>();
 				game.req_efe_delay = 0.1f;

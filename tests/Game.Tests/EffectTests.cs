@@ -132,6 +132,7 @@ public class EffectTests
 		run.Frames(12);
 		Assert.Equal(new Vector3(2.5f, 0, 0), Effects.actor.transform.position);
 		Assert.Equal(new Vector3(2.5f, 0, 5), ef.transform.position);
+		Assert.Equal(90f, Effects.actor.transform.eulerAngles.y, 3);
 		run.Frames(16);
 		Assert.Equal(new Vector3(0, 0, 0), run.game.gcam_kp.transform.position);
 	}
@@ -147,6 +148,7 @@ public class EffectTests
 		GameObject ef = Engine.objects.Last(go => go.name == "ef_ParticleScript2(Clone)");
 		Assert.False(ef.GetComponent<chr_mov>().enabled);
 		Assert.False(ef.GetComponent<cam_set>().enabled);
+		Assert.False(ef.GetComponent<chr_rot>().enabled);
 		Assert.Null(ef.GetComponent<ObjStalker>().tag_obj);
 		Assert.Equal(0f, ef.GetComponent<SeWait>().set_vol);
 	}
