@@ -29,6 +29,7 @@ public sealed class Player
 		se.AddComponent<AudioSource>();
 		new GameObject("MainCamera").AddComponent<AudioSource>();
 		game = new GameObject("GameSystem").AddComponent<gameSystem>();
+		game.draw_out = req => Print("draw {0}", req);
 		return game;
 	}
 

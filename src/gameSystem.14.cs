@@ -27,7 +27,7 @@ public partial class gameSystem
 			
 			if (cam_shake_cnt == 0)
 			{
-				ofs_x = 5;
+				ofs_x += 5;
 			}
 			else if (cam_shake_cnt == 2)
 			{
@@ -525,14 +525,14 @@ public partial class gameSystem
 			this.setHutiColor (app, 0) ;
 			if (this.isGameSaveNow_ScrSub)
 			{
-				str1 = this.japan ? saveMessageTable[0] : saveMessageTableUS[0];
+				str1 = japan ? saveMessageTable[0] : saveMessageTableUS[0];
 			}
 			else
 			{
-				str1 = this.japan ? saveMessageTable[1] : saveMessageTableUS[1];
+				str1 = japan ? saveMessageTable[1] : saveMessageTableUS[1];
 			}
 			// The text is centred horizontally on the band and vertically within its height.
-			this.drawString_sub (app, str1, s0 + s2 / 2, s1 + (s3-this.font_size)/2, 1 + 4) ;
+			drawString_sub (app, str1, s0 + s2 / 2, s1 + (s3-this.font_size)/2, 1 + 4) ;
 			this.setFont (0, savFont) ;		// フォント
 		}
 	}

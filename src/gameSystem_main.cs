@@ -11,6 +11,10 @@ public partial class gameSystem : MonoBehaviour {
 		gcam_kp = Glb.Wk.main_camear;
 		gameLibWork = new GameLib();
 		shared_data = new SHARED_DATA();
+		data_tbl_init();
+		initImgCtrl();
+		initNotifySaveNow_ScrSub( gameLibWork );
+		efe_script = gameObject.AddComponent<ParticleScript2>();
 	}
 
 	private void Start(){
@@ -20,6 +24,10 @@ public partial class gameSystem : MonoBehaviour {
 	}
 
 	private void Update(){
+		GameLib app = gameLibWork;
+		ctrlNotifySaveNow_ScrSub( app );
+		execImgCtrl();
+		draw_req_trans();
 		SndDrv.snd_drv_ctrl();
 		SndDrv.jingle_play_chk();
 		SndDrv.voice_play_chk();

@@ -31,7 +31,7 @@ public partial class gameSystem {
 	}
 
 	public void bgm_stop( GameLib app ){
-		shared_data.bgm_no = -1;
+		shared_data.bgm_no = 0;
 		SndDrv.se_stop( AudioTable.CH_BGM );
 	}
 
@@ -41,7 +41,7 @@ public partial class gameSystem {
 
 	public void snd_stop( GameLib app ,int ch ){
 		if( ch==AudioTable.CH_BGM ){
-			shared_data.bgm_no = -1;
+			shared_data.bgm_no = 0;
 		}
 		SndDrv.se_stop( ch );
 	}

@@ -30,6 +30,14 @@ namespace UnityEngine
 
 	public enum Space { World, Self }
 
+	public struct RectInt
+	{
+		public int x;
+		public int y;
+		public int width;
+		public int height;
+	}
+
 	public struct Quaternion
 	{
 		public static Quaternion identity { get { return new Quaternion(); } }

@@ -32,6 +32,32 @@ public sealed class Run
 		for (int i = 0; i < n; i++) player.Frame(held);
 	}
 
+	/// <summary>Calls the game system's method of that name taking these arguments, private or not.</summary>
+	public object Call(string name, params object[] args)
+	{
+		foreach (MethodInfo m in typeof(gameSystem).GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			if (m.Name == name && m.GetParameters().Length == args.Length)
+			{
+				try { return m.Invoke(m.IsStatic ? null : game, args); }
+				catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+			}
+		throw new MissingMethodException(name);
+	}
+
+	/// <summary>The game system's field of that name, private or not.</summary>
+	public T Get<T>(string name)
+	{
+		return (T)typeof(gameSystem).GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(game);
+	}
+
+	/// <summary>The lines printed since the last call.</summary>
+	public string[] Lines()
+	{
+		string[] lines = output.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries);
+		output.GetStringBuilder().Clear();
+		return lines;
+	}
+
 	public static AudioSource Source(string name)
 	{
 		return GameObject.Find(name).GetComponent<AudioSource>();

@@ -1,0 +1,102 @@
+using UnityEngine;
+
+// Tables the pieces read and leave empty, in their plainest working form. There is no art, so
+// every pattern of a set is a plain 64x64 cell of its sheet, the character frames 60x60.
+public partial class gameSystem {
+	private const int CHR_FRM_PTN = 425;	// the 16 character frames: 4 facings of 4 frames
+	private const int BTBG_PTN = 441;		// battle background patterns
+	private const int CHR_IMG_MAX = 128;	// character images
+	private const int CHR_IMG_SLOT = 57;	// the image slot of the character sheet
+
+	private int[][] anime_link_tbl;
+	private int[][] anime_link_tbl2;
+	private int[][] mov_efe_tbl;
+	private float[,] btl_mon_pos_dat;
+	private int[][] bt_map_kousei_dat;
+	private static readonly string[] saveMessageTable = { "セーブ中…", "データを保存中…" };
+	private static readonly string[] saveMessageTableUS = { "Saving...", "Saving data..." };
+	// The character sheet's frames, and the battle background's two layers.
+	private short[] chr_frm_ptn;
+	private short[] btbg_ptn = { 0, 0, 960, 400, 0, 400, 480, 120 };
+
+	// Monsters: [0] model, [1] level, [2] attack, [3] defence, [4] speed, [5] habitat, [6] HP,
+	// [7] wisdom, [8] MP, [13] element (bit 2: casts no shadow), [14] EXP, [15] gold, [16]-[18]
+	// drops (-1: none), [21] flags.
+	private static readonly int[][] monster_tbl = {
+		new int[] { 0 ,1 ,8 ,4 ,5 ,0 ,30 ,3 ,0 ,0 ,0 ,0 ,0 ,0 ,5 ,8 ,0 ,-1 ,-1 ,0 ,0 ,0 },
+		new int[] { 1 ,2 ,11 ,5 ,9 ,0 ,40 ,4 ,6 ,0 ,0 ,0 ,0 ,1 ,8 ,12 ,1 ,0 ,-1 ,0 ,0 ,0 },
+		new int[] { 2 ,4 ,16 ,9 ,6 ,1 ,90 ,6 ,10 ,0 ,0 ,0 ,0 ,2 ,20 ,30 ,2 ,1 ,-1 ,0 ,0 ,0 },
+	};
+
+	// n patterns of w x h, in rows of 16.
+	private static short[] ptn_tbl_make( int n ,int w ,int h ){
+		short[] tbl = new short[n * 4];
+		for( int i=0; i<n; i++ ){
+			tbl[i*4] = (short)(i % 16 * w);
+			tbl[i*4+1] = (short)(i / 16 * h);
+			tbl[i*4+2] = (short)w;
+			tbl[i*4+3] = (short)h;
+		}
+		return tbl;
+	}
+
+	private void data_tbl_init(){
+		// Portraits: ten sets of 47 patterns from 733; row n of bup_num_tbl is portrait n+1 (its
+		// body pattern, -, its character, an x offset), row 10 the full pictures.
+		bup00_ptn = ptn_tbl_make( 47 ,64 ,64 );
+		bup01_ptn = bup02_ptn = bup03_ptn = bup04_ptn = bup05_ptn = bup06_ptn = bup07_ptn = bup08_ptn = bup09_ptn = bup00_ptn;
+		bup_pos_tbl = new int[] { 160 ,480 ,800 };
+		bup_num_tbl = new short[11][];
+		for( int i=0; i<10; i++ ){
+			bup_num_tbl[i] = new short[] { (short)(733 + 47 * i) ,0 ,(short)i ,0 };
+		}
+		bup_num_tbl[10] = new short[] { 733 ,0 ,KEY_DIR_16 ,0 };
+		menu_narabi_tbl = new int[KEY_DIR_2];
+		for( int i=0; i<menu_narabi_tbl.Length; i++ ){
+			menu_narabi_tbl[i] = i;
+		}
+
+		// Field characters: every image uses the frames of the one character sheet; image_ptn
+		// starts each on its own row of chr_ptn_tbl.
+		chr_frm_ptn = ptn_tbl_make( 16 ,60 ,60 );
+		chr_ptn_tbl = new short[CHR_IMG_MAX][];
+		chr_ptn_idx_tbl = new short[CHR_IMG_MAX][];
+		for( int i=0; i<CHR_IMG_MAX; i++ ){
+			chr_ptn_tbl[i] = new short[16];
+			for( int f=0; f<16; f++ ){
+				chr_ptn_tbl[i][f] = (short)(CHR_FRM_PTN + f);
+			}
+			chr_ptn_idx_tbl[i] = new short[] { (short)i ,CHR_IMG_SLOT };
+		}
+		// Damage and recovery figures by attribute (attribute 1 flickers between two), centred.
+		dam_ptn_tbl = new short[] { 390 ,391 ,393 ,394 ,395 ,396 };
+		dam_cen_tbl = new short[6][];
+		for( int i=0; i<6; i++ ){
+			dam_cen_tbl[i] = new short[] { 32 ,32 };
+		}
+
+		// Battle: one background (a still sky behind, clouds crossing in front twice side by
+		// side); effect links from 510 (effect, wait) to -1, the second kind after two heads;
+		// effects placed by character; the monster places of the areas 4 on.
+		bt_map_kousei_dat = new int[][] {
+			new int[] { 2 ,-1 ,BTBG_PTN ,0 ,0 ,0 ,0 ,1 ,0 ,0 ,60 ,BTBG_PTN + 1 ,0 ,300 ,-480 ,300 ,2 ,1 ,0 },
+		};
+		anime_link_tbl = new int[][] {
+			new int[] { 10 ,0 ,11 ,20 ,-1 },
+			new int[] { -12 ,5 ,13 ,10 ,-1 },
+		};
+		anime_link_tbl2 = new int[][] {
+			new int[] { 0 ,0 ,10 ,0 ,11 ,20 ,-1 },
+		};
+		mov_efe_tbl = new int[][] {
+			new int[] { 11 ,0 },
+			new int[] { 13 ,1 },
+		};
+		btl_mon_pos_dat = new float[9,3];
+		for( int i=0; i<9; i++ ){
+			btl_mon_pos_dat[i,0] = -2.0f - i / 3 * 1.5f;
+			btl_mon_pos_dat[i,1] = 0;
+			btl_mon_pos_dat[i,2] = 1.0f + i % 3 * 2.0f;
+		}
+	}
+}
