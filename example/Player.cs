@@ -41,10 +41,25 @@ public sealed class Player
 		Engine.Frame();
 	}
 
+	/// <summary>Runs one frame with a click at (x,y) on the 960x640 screen, from its top left.</summary>
+	public void Click(int x, int y)
+	{
+		frame++;
+		Input.SetKeys();
+		Input.SetMouse(x, 640 - y);
+		Engine.Frame();
+	}
+
 	public void Run(int frames, KeyScript keys)
 	{
 		for (int i = 0; i < frames; i++)
-			Frame(keys.Held(frame + 1));
+		{
+			int[] click = keys.Click(frame + 1);
+			if (click != null)
+				Click(click[0], click[1]);
+			else
+				Frame(keys.Held(frame + 1));
+		}
 	}
 
 	void Print(string format, params object[] args)
@@ -55,11 +70,13 @@ public sealed class Player
 
 /// <summary>
 /// Keys per frame, one line each: "frame key[,key...]" holds the keys during that frame, and
-/// "first-last key[,key...]" during those frames. Key names are Unity's KeyCode names; "#" starts a comment.
+/// "first-last key[,key...]" during those frames; "frame click x y" clicks at (x,y) on the
+/// 960x640 screen. Key names are Unity's KeyCode names; "#" starts a comment.
 /// </summary>
 public sealed class KeyScript
 {
 	readonly Dictionary<int, List<KeyCode>> keys = new Dictionary<int, List<KeyCode>>();
+	readonly Dictionary<int, int[]> clicks = new Dictionary<int, int[]>();
 
 	public static KeyScript Parse(IEnumerable<string> lines)
 	{
@@ -69,6 +86,11 @@ public sealed class KeyScript
 			string line = raw.Split('#')[0].Trim();
 			if (line.Length == 0) continue;
 			string[] parts = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			if (parts.Length == 4 && parts[1] == "click")
+			{
+				script.clicks[int.Parse(parts[0], CultureInfo.InvariantCulture)] = new[] { int.Parse(parts[2], CultureInfo.InvariantCulture), int.Parse(parts[3], CultureInfo.InvariantCulture) };
+				continue;
+			}
 			if (parts.Length != 2) throw new FormatException("key script: " + raw);
 			string[] range = parts[0].Split('-');
 			int first = int.Parse(range[0], CultureInfo.InvariantCulture);
@@ -84,6 +106,11 @@ public sealed class KeyScript
 			}
 		}
 		return script;
+	}
+
+	public int[] Click(int frame)
+	{
+		return clicks.TryGetValue(frame, out int[] at) ? at : null;
 	}
 
 	public KeyCode[] Held(int frame)

@@ -1,13 +1,10 @@
 using UnityEngine;
-using game;
-using Steamworks;
 
 public partial class gameSystem
 {
 	private bool[] icade_button_selected;
 	private short[] icade_button_type;
     public gameSystem.GameLib gameLibWork;
-    private gameSystem.SHARED_DATA shared_data;
 	private static short[][] icade_key_code_tbl;
     /// <summary>
     /// Handles the options screen where buttons are assigned. The first part handles a pending

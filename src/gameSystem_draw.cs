@@ -343,6 +343,13 @@ public partial class gameSystem {
 	// The frame's requests, handed on by the start and emptied for the next frame.
 	private void draw_req_trans(){
 		req_flush( 1 );
+		__setColor( gameLibWork ,0xFFFFFF );
+		if( shared_data.soft_label[0]!="" ){
+			drawString_sub( gameLibWork ,shared_data.soft_label[0] ,10 - screen_ofx ,610 + screen_ofy ,0 );
+		}
+		if( shared_data.soft_label[1]!="" ){
+			drawString_sub( gameLibWork ,shared_data.soft_label[1] ,950 + screen_ofx ,610 + screen_ofy ,2 );
+		}
 		if( draw_out!=null ){
 			foreach( string req in shared_data.draw_req ){
 				draw_out( req );

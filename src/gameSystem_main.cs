@@ -15,6 +15,7 @@ public partial class gameSystem : MonoBehaviour {
 		initImgCtrl();
 		initNotifySaveNow_ScrSub( gameLibWork );
 		efe_script = gameObject.AddComponent<ParticleScript2>();
+		key_init();
 	}
 
 	private void Start(){
@@ -25,6 +26,8 @@ public partial class gameSystem : MonoBehaviour {
 
 	private void Update(){
 		GameLib app = gameLibWork;
+		deltaAmplitude();
+		key_proc( app );
 		ctrlNotifySaveNow_ScrSub( app );
 		execImgCtrl();
 		draw_req_trans();

@@ -6,7 +6,6 @@ public partial class gameSystem {
 	public const int PTN_MAX = 1203;	// image patterns: the system sets from 0, the portraits up to 1156+47
 	public const int IMG_MAX = 128;		// image slots
 	public const int LIST_MAX = 512;	// entries of an item, skill or shop list
-	public gameSystem.GameLib gameLibWork;
 	// Japanese text when set, else English.
 	public static bool japan;
 
@@ -408,6 +407,8 @@ public partial class gameSystem {
 		// The sprite queue (spr_req_cnt long) and the frame's draw requests.
 		public System.Collections.Generic.List<SPR_REQ> spr_req = new System.Collections.Generic.List<SPR_REQ>();
 		public System.Collections.Generic.List<string> draw_req = new System.Collections.Generic.List<string>();
+		// The soft keys' labels, left and right.
+		public string[] soft_label = { "" ,"" };
 
 		public SHARED_DATA(){
 			// -1: no image in the slot, no effect in the buffer slot, no once-only effect.

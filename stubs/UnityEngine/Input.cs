@@ -1,6 +1,7 @@
-// Stand-in for UnityEngine.Input and KeyCode (the Unity engine is not on this machine). The host
-// sets the keys held this frame before the frame runs; GetKeyDown and GetKeyUp compare them with
-// the frame before.
+// Stand-in for UnityEngine.Input, KeyCode and Mathf (the Unity engine is not on this machine).
+// The host sets the keys held and the mouse this frame before the frame runs; GetKeyDown and
+// GetKeyUp compare them with the frame before. The project's virtual buttons "A" and "B" are the
+// Z and X keys (no joystick is connected).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -18,16 +19,53 @@ namespace UnityEngine
 	{
 		static HashSet<KeyCode> now = new HashSet<KeyCode>();
 		static HashSet<KeyCode> before = new HashSet<KeyCode>();
+		static bool mouseNow;
+		static bool mouseBefore;
+		static readonly Dictionary<string, KeyCode> buttons = new Dictionary<string, KeyCode> { { "A", KeyCode.Z }, { "B", KeyCode.X } };
+
+		/// <summary>Pixels from the bottom left of the screen.</summary>
+		public static Vector3 mousePosition { get; private set; }
 
 		/// <summary>For the host: the keys held during the coming frame.</summary>
 		public static void SetKeys(params KeyCode[] held)
 		{
 			before = now;
 			now = new HashSet<KeyCode>(held);
+			mouseBefore = mouseNow;
+			mouseNow = false;
 		}
+
+		/// <summary>For the host: the left mouse button is down during the coming frame, at (x,y) from the bottom left.</summary>
+		public static void SetMouse(float x, float y)
+		{
+			mouseNow = true;
+			mousePosition = new Vector3(x, y, 0);
+		}
+
+		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseNow && !mouseBefore; }
+
+		public static bool GetButton(string name) { return GetKey(buttons[name]); }
+		public static bool GetButtonDown(string name) { return GetKeyDown(buttons[name]); }
+		public static bool GetButtonUp(string name) { return GetKeyUp(buttons[name]); }
 
 		public static bool GetKey(KeyCode key) { return now.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return now.Contains(key) && !before.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !now.Contains(key) && before.Contains(key); }
+	}
+}
+
+namespace UnityEngine
+{
+	public static class Mathf
+	{
+		public const float PI = (float)System.Math.PI;
+
+		public static float Sin(float f) { return (float)System.Math.Sin(f); }
+
+		/// <summary>t wrapped into 0..length.</summary>
+		public static float Repeat(float t, float length)
+		{
+			return t - (float)System.Math.Floor(t / length) * length;
+		}
 	}
 }

@@ -19,9 +19,10 @@ public sealed class Run
 	public gameSystem game { get { return player.game; } }
 	public gameSystem.GameLib app { get { return player.game.gameLibWork; } }
 
-	/// <summary>The scene built as the start command builds it, and its first frame run.</summary>
+	/// <summary>The scene built as the start command builds it, with an empty save folder of its own, and its first frame run.</summary>
 	public Run()
 	{
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		player = new Player(output);
 		player.Build();
 		player.Frame();
