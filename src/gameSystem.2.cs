@@ -1,7 +1,5 @@
 public partial class gameSystem {
-    public float[] layer_zoom;
 
-    private gameSystem.SHARED_DATA shared_data;
 
     private short[] sys00_ptn;
     private short[] sys01_ptn;
@@ -9,8 +7,6 @@ public partial class gameSystem {
     private short[] kumo00_ptn;
     private short[] kumo01_ptn;
     private short[] kumo02_ptn;
-    private short[][] chr_ptn_idx_tbl;
-    private int[][] win_col_tbl;
     private int[] win_col_ptn_tbl;
     private short[][] top_obj_make_area_tbl;
     private short[,] sel_btn_pos_tbl;

@@ -17,7 +17,6 @@ public partial class gameSystem {
 
 	private int[][] item_dat_tbl;
 
-	public static bool japan;
 
 	/// <summary>
 	/// Draws one party slot's status panel; mode picks the layout. Mode 10 reads a save slot's data

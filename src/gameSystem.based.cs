@@ -1,10 +1,8 @@
 public partial class gameSystem {
     private int _forcePartyLock;
-    private gameSystem.SHARED_DATA shared_data;
     private short[][] MyukaTbl;
     private sbyte[][] KyukaTbl;
     private short[] quest_narabi_tbl;
-    private int[] soubi_idx_tbl;
     private int[] soubi_type_tbl2;
     private short[] fld_menu_idx_tbl;
     private string[] menu_setumei_tbl;
@@ -13,10 +11,8 @@ public partial class gameSystem {
     private string[][] e_menu_sel_str_tbl;
     private string[][] menu_sel_ans_str_tbl;
     private string[][] e_menu_sel_ans_str_tbl;
-    private int[][] item_dat_tbl;
     private short[] amr_def_tbl;
     public static readonly short MENU_OPEN_TIME;
-    public static bool japan;
     /// <summary>
     /// Each row is {icon, first skill number, end skill number}, and the end is exclusive. Rows are
     /// tried in order and the first match wins. A skill number in no row returns -1. The last row

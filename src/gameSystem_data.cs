@@ -28,6 +28,14 @@ public partial class gameSystem {
 		new int[] { 2 ,4 ,16 ,9 ,6 ,1 ,90 ,6 ,10 ,0 ,0 ,0 ,0 ,2 ,20 ,30 ,2 ,1 ,-1 ,0 ,0 ,0 },
 	};
 
+	// The menu entries: name and a line of help, by entry id (the main grid's slots hold the
+	// same ids: 1 strategy, 2 bestiary, 3 magic, 5 quest, 6 help, 7 system, 9 shop, 11 unison;
+	// 16-20 the system menu's save, load, record, options and title).
+	private static readonly string[] menu_name_tbl = { "" ,"作戦" ,"図鑑" ,"魔法" ,"" ,"クエスト" ,"ヘルプ" ,"システム" ,"" ,"ショップ" ,"" ,"連携技" ,"" ,"" ,"" ,"" ,"セーブ" ,"ロード" ,"レコード" ,"オプション" ,"タイトルへ" };
+	private static readonly string[] e_menu_name_tbl = { "" ,"Strategy" ,"Bestiary" ,"Magic" ,"" ,"Quest" ,"Help" ,"System" ,"" ,"Shop" ,"" ,"Unison" ,"" ,"" ,"" ,"" ,"Save" ,"Load" ,"Record" ,"Options" ,"To title" };
+	private static readonly string[] menu_help_line_tbl = { "" ,"隊列と作戦を決めます。" ,"出会ったモンスターを見ます。" ,"魔法を使います。" ,"" ,"クエストを確かめます。" ,"遊び方を見ます。" ,"セーブ・ロードと設定です。" ,"" ,"アイテムを買います。" ,"" ,"連携技を決めます。" ,"" ,"" ,"" ,"" ,"ゲームを記録します。" ,"記録から続けます。" ,"これまでの記録を見ます。" ,"設定を変えます。" ,"タイトルに戻ります。" };
+	private static readonly string[] e_menu_help_line_tbl = { "" ,"Set the formation and tactics." ,"See the monsters met." ,"Use magic." ,"" ,"Check the quests." ,"How to play." ,"Save, load and settings." ,"" ,"Buy items." ,"" ,"Set the unison skills." ,"" ,"" ,"" ,"" ,"Save the game." ,"Go on from a save." ,"See the records so far." ,"Change the settings." ,"Back to the title." };
+
 	// n patterns of w x h, in rows of 16.
 	private static short[] ptn_tbl_make( int n ,int w ,int h ){
 		short[] tbl = new short[n * 4];
@@ -51,9 +59,61 @@ public partial class gameSystem {
 			bup_num_tbl[i] = new short[] { (short)(733 + 47 * i) ,0 ,(short)i ,0 };
 		}
 		bup_num_tbl[10] = new short[] { 733 ,0 ,KEY_DIR_16 ,0 };
+		menu_bup_ptn = ptn_tbl_make( 32 ,128 ,128 );
+		// The system sheets: sets of patterns from 0, 387, 419 and the clouds from 421.
+		sys00_ptn = ptn_tbl_make( 387 ,64 ,64 );
+		sys01_ptn = ptn_tbl_make( 32 ,64 ,64 );
+		sys02_ptn = ptn_tbl_make( 2 ,64 ,64 );
+		kumo00_ptn = kumo01_ptn = kumo02_ptn = ptn_tbl_make( 3 ,64 ,64 );
+		win_col_ptn_tbl = new int[11];
+		for( int i=0; i<win_col_ptn_tbl.Length; i++ ){
+			win_col_ptn_tbl[i] = 236;
+		}
+		top_obj_make_area_tbl = new short[][] { new short[] { 1 } };
+		// The buttons of a choice window 944 wide: for 1-5 text buttons (rows 0-4) and portraits
+		// (rows 5-9): first x, width, step.
+		sel_btn_pos_tbl = new short[10,3];
+		for( int n=1; n<=5; n++ ){
+			sel_btn_pos_tbl[n - 1,0] = (short)((944 - (n * 220 - 20)) / 2);
+			sel_btn_pos_tbl[n - 1,1] = 200;
+			sel_btn_pos_tbl[n - 1,2] = 220;
+			sel_btn_pos_tbl[n + 4,0] = (short)((944 - (n * 160 - 20)) / 2);
+			sel_btn_pos_tbl[n + 4,1] = 140;
+			sel_btn_pos_tbl[n + 4,2] = 160;
+		}
+		// The main menu's sixteen slots hold the entries of the same number that exist.
 		menu_narabi_tbl = new int[KEY_DIR_2];
 		for( int i=0; i<menu_narabi_tbl.Length; i++ ){
-			menu_narabi_tbl[i] = i;
+			menu_narabi_tbl[i] = menu_name_tbl[i]!="" ? i : -1;
+		}
+		fld_menu_idx_tbl = new short[21];
+		menu_setumei_tbl = new string[21 * 3];
+		e_menu_setumei_tbl = new string[21 * 3];
+		for( int i=0; i<21; i++ ){
+			fld_menu_idx_tbl[i] = (short)(340 + i);
+			menu_setumei_tbl[i * 3] = menu_name_tbl[i];
+			e_menu_setumei_tbl[i * 3] = e_menu_name_tbl[i];
+			menu_setumei_tbl[i * 3 + 1] = menu_help_line_tbl[i];
+			e_menu_setumei_tbl[i * 3 + 1] = e_menu_help_line_tbl[i];
+			menu_setumei_tbl[i * 3 + 2] = e_menu_setumei_tbl[i * 3 + 2] = "";
+		}
+		// The questions of the choice windows and their answers ("%P": the party's portraits).
+		menu_sel_str_tbl = new string[34][];
+		e_menu_sel_str_tbl = new string[34][];
+		menu_sel_ans_str_tbl = new string[34][];
+		e_menu_sel_ans_str_tbl = new string[34][];
+		for( int i=0; i<34; i++ ){
+			menu_sel_str_tbl[i] = e_menu_sel_str_tbl[i] = new string[0];
+			menu_sel_ans_str_tbl[i] = e_menu_sel_ans_str_tbl[i] = new string[] { "%P" };
+		}
+		menu_sel_str_tbl[3] = new string[] { "誰の魔法を使いますか？" };
+		e_menu_sel_str_tbl[3] = new string[] { "Whose magic?" };
+		menu_sel_str_tbl[KEY_DIR_11] = new string[] { "誰の連携技を決めますか？" };
+		e_menu_sel_str_tbl[KEY_DIR_11] = new string[] { "Whose unison skills?" };
+		// Quests in the order shown: the main ones first (96 places), then the others.
+		quest_narabi_tbl = new short[100];
+		for( int i=0; i<quest_narabi_tbl.Length; i++ ){
+			quest_narabi_tbl[i] = (short)i;
 		}
 
 		// Field characters: every image uses the frames of the one character sheet; image_ptn

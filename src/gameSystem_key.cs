@@ -38,7 +38,7 @@ public partial class gameSystem {
 	private long[] icade_joy_tbl = new long[KEY_DIR_SC_UP];
 	// The touch areas registered since the last key_proc: key, x, y, width, height.
 	private List<int[]> sys_key_area = new List<int[]>();
-	// A click waiting for key_proc, on the screen; -1 when none.
+	// This frame's click on the screen; -1 when none.
 	private int touch_x = -1;
 	private int touch_y = -1;
 	// The device of the last input: 0 keys, 1 controller, 2 touch.
@@ -122,6 +122,7 @@ public partial class gameSystem {
 				held |= icade_joy_tbl[i];
 			}
 		}
+		touch_pos_clr();
 		if( Input.GetMouseButtonDown( 0 ) ){
 			touch_x = (int)Input.mousePosition.x - screen_ofx;
 			touch_y = screen_height - (int)Input.mousePosition.y - screen_ofy;
@@ -136,7 +137,6 @@ public partial class gameSystem {
 			}
 		}
 		sys_key_area.Clear();
-		touch_pos_clr();
 		if( app.joy_wait > 0 ){
 			app.joy_wait--;
 			held = tap = 0;

@@ -12,6 +12,8 @@ public partial class gameSystem : MonoBehaviour {
 		gameLibWork = new GameLib();
 		shared_data = new SHARED_DATA();
 		data_tbl_init();
+		item_tbl_init();
+		map_tbl_init();
 		initImgCtrl();
 		initNotifySaveNow_ScrSub( gameLibWork );
 		efe_script = gameObject.AddComponent<ParticleScript2>();

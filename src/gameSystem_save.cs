@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 
 // Records: files in the save folder. Record 0 is the system save, 6 the purchase counters, 10 to
-// 19 the game's ten save slots, each headed by its header (121 four-byte values).
+// 19 the game's ten save slots, each headed by its header (121 two-byte values).
 public partial class gameSystem {
 	private const int SAVE_SLOT_REC = 10;
 	private const int SAVE_HEAD_LEN = 121;
@@ -119,7 +119,7 @@ public partial class gameSystem {
 			string path = rec_path( SAVE_SLOT_REC + slot );
 			byte[] data = File.Exists( path ) ? File.ReadAllBytes( path ) : new byte[0];
 			for( int i=0; i<SAVE_HEAD_LEN; i++ ){
-				app.sav_tmp_dat[slot][i] = i * 4 + 4 <= data.Length ? System.BitConverter.ToInt32( data ,i * 4 ) : 0;
+				app.sav_tmp_dat[slot][i] = i * 2 + 2 <= data.Length ? (short)(data[i * 2] | data[i * 2 + 1] << 8) : (short)0;
 			}
 		}
 	}

@@ -6,8 +6,6 @@ public partial class gameSystem {
 	public const int PTN_MAX = 1203;	// image patterns: the system sets from 0, the portraits up to 1156+47
 	public const int IMG_MAX = 128;		// image slots
 	public const int LIST_MAX = 512;	// entries of an item, skill or shop list
-	// Japanese text when set, else English.
-	public static bool japan;
 
 	public class GameLib {
 		public int _up;
@@ -295,7 +293,7 @@ public partial class gameSystem {
 		public int ret_btl_pha_idx;
 		public int review_flg;
 		public int rireki_disp_flg;
-		public int[][] sav_tmp_dat = jag_int( 10 ,121 );
+		public short[][] sav_tmp_dat = jag_short( 10 ,121 );
 		public int save_item_chr_idx;
 		public sbyte[] scr_flg = new sbyte[2000];
 		public short[] scr_hensu = new short[4000];
@@ -458,6 +456,14 @@ public partial class gameSystem {
 	public class KEY_DISP_OFS {
 		public int ofsX;
 		public int ofsY;
+	}
+
+	private static short[][] jag_short( int n ,int m ){
+		short[][] a = new short[n][];
+		for( int i=0; i<n; i++ ){
+			a[i] = new short[m];
+		}
+		return a;
 	}
 
 	private static int[][] jag_int( int n ,int m ){

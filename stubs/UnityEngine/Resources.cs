@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Resources and AssetBundle (the Unity engine is not on this machine).
-// The Resources folder is what the host puts in it (prefabs it builds); a path that holds nothing
-// gives a blank placeholder named after the path: a prefab (an empty GameObject) for a path under
-// "Effect/", else an AudioClip, the only other kind of asset the game loads by path.
+// The Resources folder is what the host puts in it (prefabs it builds) and the text files in the
+// folder Resources beside the program (a TextAsset for path.txt); a path that holds nothing gives
+// a blank placeholder named after the path: an AudioClip for a path under "Sound/", else a prefab
+// (an empty GameObject): there is no art and no sound.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -27,13 +28,17 @@ namespace UnityEngine
 		public static Object Load(string path)
 		{
 			if (folder.TryGetValue(path, out Object asset)) return asset;
-			if (path.StartsWith("Effect/"))
+			string file = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", path + ".txt");
+			if (System.IO.File.Exists(file))
+				asset = new TextAsset { name = path, text = System.IO.File.ReadAllText(file) };
+			else if (path.StartsWith("Sound/"))
+				asset = new AudioClip { name = path };
+			else
 			{
 				var prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
 				Add(path, prefab);
 				return prefab;
 			}
-			asset = new AudioClip { name = path };
 			folder[path] = asset;
 			return asset;
 		}
@@ -43,6 +48,11 @@ namespace UnityEngine
 		public static void UnloadAsset(Object asset) { }
 
 		public static void UnloadUnusedAssets() { }
+	}
+
+	public sealed class TextAsset : Object
+	{
+		public string text;
 	}
 
 	/// <summary>A load that is done at once.</summary>

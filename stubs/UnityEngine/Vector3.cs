@@ -43,3 +43,11 @@ namespace UnityEngine
 		public static Quaternion identity { get { return new Quaternion(); } }
 	}
 }
+
+namespace UnityEngine
+{
+	/// <summary>Named by the game (as Rnd) but not called.</summary>
+	public static class Random
+	{
+	}
+}

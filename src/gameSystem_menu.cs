@@ -1,0 +1,364 @@
+// The machinery the menu screens share: the stack of open screens and its driver, the cursor
+// controllers, page slides and page dots, the (never started) drags, and the one-message dialog.
+public partial class gameSystem {
+	// One screen of the menu stack: its input, its drawing and its answer to Back.
+	private delegate void Delegate( GameLib app );
+
+	private const int MENU_STACK_MAX = 8;
+	// The touch key over the left soft key while it reads Back (sftKeyTbl[3]).
+	private const int MENU_RET_KEY = 45;
+	// The touch keys of the page dots, one a dot for the first PAGE_KEY_MAX dots.
+	private const int PAGE_KEY_BASE = 54;
+	private const int PAGE_KEY_MAX = 10;
+	// Pixels a page slide moves a frame.
+	private const int MENU_FLICK_STEP = 96;
+
+	private readonly Delegate[] menu_ctrl_tbl = new Delegate[MENU_STACK_MAX];
+	private readonly Delegate[] menu_draw_tbl = new Delegate[MENU_STACK_MAX];
+	private readonly Delegate[] menu_ret_tbl = new Delegate[MENU_STACK_MAX];
+	// Screens open: the top one is delegate_idx-1.
+	private int delegate_idx;
+	// Set by a ret to keep Back silent.
+	private int menu_ret_snd_cancel_flg;
+	// The Back being answered came from a tap on the Back soft key.
+	private bool menu_ret_tap;
+
+	// The cursor of sel_ctrl: 0 up/down, 1 left/right, 2 a grid sel_cols wide; wraps at the
+	// ends when sel_wrap is set. app.selMax holds the number of entries.
+	private int sel_mode;
+	private int sel_now;
+	private int sel_cols = 1;
+	private int sel_wrap;
+
+	// The one-message dialog's text.
+	private string dialog_msg = "";
+
+	//--------------------------------------------------
+	//  The menu stack
+	//--------------------------------------------------
+
+	private void menu_work_init(){
+		for( int i=0; i<MENU_STACK_MAX; i++ ){
+			menu_ctrl_tbl[i] = menu_draw_tbl[i] = menu_ret_tbl[i] = null;
+		}
+		delegate_idx = 0;
+		menu_ret_snd_cancel_flg = 0;
+		menu_ret_tap = false;
+	}
+
+	// Opens a screen on top of the others.
+	private void add_menu( Delegate ctrl ,Delegate draw ,Delegate ret ){
+		menu_ctrl_tbl[delegate_idx] = ctrl;
+		menu_draw_tbl[delegate_idx] = draw;
+		menu_ret_tbl[delegate_idx] = ret;
+		delegate_idx++;
+	}
+
+	// Closes the top screen; the one under it runs again.
+	private void kill_menu(){
+		delegate_idx--;
+		menu_ctrl_tbl[delegate_idx] = menu_draw_tbl[delegate_idx] = menu_ret_tbl[delegate_idx] = null;
+	}
+
+	// Closes every screen at once, as on the way to the title: no ret runs, since a ret steps
+	// back one level (and some only close on a later Back).
+	private void kill_menu_ret_all( GameLib app ){
+		while( delegate_idx > 0 ){
+			kill_menu();
+		}
+	}
+
+	// One frame of the open menu: Back (the back button, or a tap on the Back soft key) runs
+	// the top screen's ret, with the decide sound unless the ret cancels it; any other frame runs
+	// its ctrl. Then the screen on top after that draws. False when no screen is open.
+	private bool menu_ctrl( GameLib app ){
+		if( delegate_idx==0 ){
+			return false;
+		}
+		menu_ret_tap = (app.joyTrg & (1L << MENU_RET_KEY))!=0;
+		if( (app.joyTrg & _KEY_DIR_SOFT1)!=0 || menu_ret_tap ){
+			menu_ret_snd_cancel_flg = 0;
+			menu_ret_tbl[delegate_idx - 1]( app );
+			if( menu_ret_snd_cancel_flg==0 ){
+				snd_req_sub( app ,KEY_DIR_8 ,1 );
+			}
+		}else{
+			menu_ctrl_tbl[delegate_idx - 1]( app );
+		}
+		menu_ret_tap = false;
+		if( delegate_idx > 0 ){
+			// The soft key is drawn at the bottom left (draw_req_trans); the screen's own touch
+			// keys, registered after it, lie on top.
+			if( app.sftKeyNum==3 ){
+				sys_key_req( MENU_RET_KEY ,-screen_ofx ,590 + screen_ofy ,160 ,50 ,1 ,2 );
+			}
+			menu_draw_tbl[delegate_idx - 1]( app );
+		}
+		return true;
+	}
+
+	// The menu was opened by a tap: the last input came from touch.
+	private bool isTapMenu(){
+		return pad_type==2;
+	}
+
+	// The Back being answered came from a tap on the Back soft key.
+	private bool isTapReturn(){
+		return menu_ret_tap;
+	}
+
+	//--------------------------------------------------
+	//  Cursors
+	//--------------------------------------------------
+
+	// A cursor on entry sel of max, wrapping at the ends; mode 0 moves with up/down, 1 with
+	// left/right, 2 on a grid (one column wide).
+	public static void sel_ctrl_init( GameLib app ,int mode ,int sel ,int max ){
+		sel_ctrl_sub_init( app ,mode ,sel ,max ,1 ,1 );
+	}
+
+	// As sel_ctrl_init, with the grid cols wide (mode 2) and wrap 0 to stop at the ends.
+	public static void sel_ctrl_sub_init( GameLib app ,int mode ,int sel ,int max ,int cols ,int wrap ){
+		gameSystem gs = Glb.Wk.game_system;
+		gs.sel_mode = mode;
+		gs.sel_now = sel;
+		gs.sel_cols = cols;
+		gs.sel_wrap = wrap;
+		app.selMax = max;
+	}
+
+	// Moves the cursor with the direction keys (one a frame, up before down, left, right), with
+	// the cursor sound; gives back the entry it is on.
+	public static int sel_ctrl( GameLib app ){
+		gameSystem gs = Glb.Wk.game_system;
+		int max = app.selMax;
+		int now = gs.sel_now;
+		if( max <= 1 ){
+			return now;
+		}
+		int cols = gs.sel_mode==0 ? 1 : gs.sel_mode==1 ? max : gs.sel_cols;
+		int row = now - now % cols;
+		int row_end = System.Math.Min( row + cols ,max ) - 1;
+		int col_end = now % cols + (max - 1 - now % cols) / cols * cols;
+		if( (app.joyCnt & 1)!=0 ){
+			now = now - cols >= 0 ? now - cols : gs.sel_wrap!=0 ? col_end : now;
+		}else if( (app.joyCnt & 8)!=0 ){
+			now = now + cols < max ? now + cols : gs.sel_wrap!=0 ? now % cols : now;
+		}else if( (app.joyCnt & 128)!=0 ){
+			now = now > row ? now - 1 : gs.sel_wrap!=0 ? row_end : now;
+		}else if( (app.joyCnt & 64)!=0 ){
+			now = now < row_end ? now + 1 : gs.sel_wrap!=0 ? row : now;
+		}
+		if( now!=gs.sel_now ){
+			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			gs.sel_now = now;
+		}
+		return now;
+	}
+
+	// The cursor itemIdx of a list shown rows x cols a page from itemIdxSta. Up and down stay on
+	// the page (at its edge the cursor stays put, and the caller moves on); left and right step
+	// along a row and at its end turn the page, as a tap on the page arrows does.
+	private void item_csr_ctrl3( GameLib app ,int rows ,int count ,int cols ){
+		int page = rows * cols;
+		int idx = app.itemIdx;
+		int col = (idx - app.itemIdxSta) % cols;
+		if( (app.joyTrg & _KEY_DIR_SC_UP)!=0 ){
+			item_csr_page( app ,1 ,count ,page );
+		}else if( (app.joyTrg & _KEY_DIR_SC_DN)!=0 ){
+			item_csr_page( app ,-1 ,count ,page );
+		}else if( (app.joyCnt & 1)!=0 ){
+			if( idx - cols >= app.itemIdxSta ){
+				idx -= cols;
+			}
+		}else if( (app.joyCnt & 8)!=0 ){
+			if( idx + cols < app.itemIdxSta + page && idx + cols < count ){
+				idx += cols;
+			}
+		}else if( (app.joyCnt & 128)!=0 ){
+			if( col > 0 ){
+				idx--;
+			}else{
+				item_csr_page( app ,1 ,count ,page );
+			}
+		}else if( (app.joyCnt & 64)!=0 ){
+			if( col < cols - 1 && idx + 1 < count ){
+				idx++;
+			}else{
+				item_csr_page( app ,-1 ,count ,page );
+			}
+		}
+		if( idx!=app.itemIdx ){
+			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			app.itemIdx = idx;
+		}
+	}
+
+	// Turns a list of pages one back (dir 1) or on (dir -1): a slide, or from an end a jump
+	// round to the other end that keeps the cursor's place on the page.
+	private void item_csr_page( GameLib app ,int dir ,int count ,int page ){
+		int last = (count - 1) / page;
+		int now = app.itemIdxSta / page;
+		if( last <= 0 ){
+			return;
+		}
+		snd_req_sub( app ,KEY_DIR_7 ,1 );
+		if( (dir > 0 && now > 0) || (dir < 0 && now < last) ){
+			app.menu_pos_add_x = 0;
+			app.menu_pos_spd_x = dir;
+		}else{
+			menu_flick_set( app ,dir > 0 ? last : 0 ,app.itemIdxSta ,page ,1 );
+			app.menu_flick_jump_csr = (short)(app.menu_flick_jump_idx + app.itemIdx - app.itemIdxSta);
+		}
+	}
+
+	// A window that is a button: touch key key (0 for none) over it.
+	public static void draw_win_cur_area( GameLib app ,int x ,int y ,int w ,int h ,int flags ,int cur_ofs ,int alpha ,long key ){
+		Glb.Wk.game_system.window_draw( app ,x ,y ,w ,h ,flags ,cur_ofs ,alpha );
+		if( key!=0 ){
+			sys_key_req( (int)key ,x ,y ,w ,h ,1 ,2 );
+		}
+	}
+
+	//--------------------------------------------------
+	//  Page slides: menu_pos_add_x is how far the page has moved (plus: the page before comes in
+	//  from the left), menu_pos_spd_x its way (1 back, -1 on, 0 at rest), menu_flick_jump_idx
+	//  the entry a jump lands on (-1 none) and menu_flick_jump_csr the cursor it leaves (-1: the
+	//  first entry shown).
+	//--------------------------------------------------
+
+	private void menu_flick_init( GameLib app ){
+		app.menu_pos_add_x = 0;
+		app.menu_pos_spd_x = 0;
+		app.menu_flick_jump_idx = -1;
+		app.menu_flick_jump_csr = -1;
+	}
+
+	// 1 while a slide runs, else 0. A flick (2: on from the last page round to the first, 3:
+	// back from the first round to the last) needs a drag, and the host gives only clicks.
+	private int menu_flick_chk( GameLib app ,int sta ,int last ){
+		return app.menu_pos_spd_x!=0 ? 1 : 0;
+	}
+
+	// A jump to page target (of step entries) from the list shown from sta: it slides back when
+	// the page lies before, on when after; mode 1 (round the end) slides the other way.
+	private void menu_flick_set( GameLib app ,int target ,int sta ,int step ,int mode ){
+		app.menu_flick_jump_idx = target * step;
+		app.menu_flick_jump_csr = -1;
+		app.menu_pos_add_x = 0;
+		app.menu_pos_spd_x = app.menu_flick_jump_idx < sta ? 1 : -1;
+		if( mode!=0 ){
+			app.menu_pos_spd_x = -app.menu_pos_spd_x;
+		}
+	}
+
+	// Moves a running slide on; when it has gone a screen wide, sta steps a page (step entries)
+	// back or on (a jump leaves sta to the caller) and 1 comes back, else 0.
+	private int menu_flick_ctrl( GameLib app ,ref int sta ,int step ){
+		if( app.menu_pos_spd_x==0 ){
+			return 0;
+		}
+		app.menu_pos_add_x += app.menu_pos_spd_x * MENU_FLICK_STEP;
+		if( app.menu_pos_add_x > -screen_width && app.menu_pos_add_x < screen_width ){
+			return 0;
+		}
+		if( app.menu_flick_jump_idx < 0 ){
+			sta -= app.menu_pos_spd_x * step;
+		}
+		app.menu_pos_add_x = 0;
+		app.menu_pos_spd_x = 0;
+		return 1;
+	}
+
+	//--------------------------------------------------
+	//  Page dots: a row of pages dots, each in a w x h cell, centred on cx with its top at y.
+	//--------------------------------------------------
+
+	// The current page's dot is yellow, and follows a slide of slide_x pixels of a page width
+	// wide. mode is not read.
+	private void page_window_draw( GameLib app ,int cx ,int y ,int w ,int h ,int pages ,int page ,int slide_x ,int width ,int mode ){
+		int x = cx - pages * w / 2;
+		for( int i=0; i<pages; i++ ){
+			fillRectRGB( x + i * w + w / 4 ,y + (h - w / 2) / 2 ,w / 2 ,w / 2 ,0x7FFFFFFF ,0 ,1 );
+			if( i==page ){
+				fillRectRGB( x + i * w + w / 4 - slide_x * w / width ,y + (h - w / 2) / 2 ,w / 2 ,w / 2 ,unchecked( (int)0xFFFFFF00 ) ,0 ,1 );
+			}
+		}
+	}
+
+	// A tap is a single click: there is no touch held from one frame to the next to forget.
+	private void page_window_touch_init( GameLib app ){
+	}
+
+	// The dot tapped, as its page + 1, or 0; the dots take touch keys for the next frame.
+	private int page_window_touch_ctrl( GameLib app ,int cx ,int y ,int w ,int h ,int pages ,int page ){
+		int x = cx - pages * w / 2;
+		int ret = 0;
+		for( int i=0; i<pages && i<PAGE_KEY_MAX; i++ ){
+			if( (app.joyTrg & (1L << (PAGE_KEY_BASE + i)))!=0 ){
+				ret = i + 1;
+			}
+			sys_key_req( PAGE_KEY_BASE + i ,x + i * w ,y ,w ,h ,1 ,2 );
+		}
+		return ret;
+	}
+
+	//--------------------------------------------------
+	//  Drags over a list. The host gives clicks only, so no drag ever starts: the lists take their
+	//  taps through their touch keys.
+	//--------------------------------------------------
+
+	private void drag_area_set( int id ,int x ,int y ,int w ,int h ,int p5 ,int p6 ,int p7 ,int p8 ,int p9 ,int p10 ,int p11 ,int p12 ){
+	}
+
+	// Holds drag input off for frames frames.
+	private void drag_ctrl_wait_set( int id ,int frames ){
+	}
+
+	// The row a drag picked, or -1.
+	public static int drag_button_ctrl( int id ,ref int sta ,ref int idx ,bool flg ){
+		return -1;
+	}
+
+	// Moves x,y by the drag; nonzero while dragging.
+	public static int drag_button_draw_ctrl( int id ,ref int x ,ref int y ,ref int sta ){
+		return 0;
+	}
+
+	// The list's top row is now sta.
+	public static void drag_button_idx_chk( int id ,int sta ){
+	}
+
+	// Nonzero while dragging.
+	public static int drag_button_stat_chk( int id ){
+		return 0;
+	}
+
+	//--------------------------------------------------
+	//  The dialog
+	//--------------------------------------------------
+
+	// A box with one message, closed by paint_sub on confirm or on touch key KEY_DIR_1 (joyTrg
+	// 0x8400). "rewrite" draws the open box again. The box runs its prompt on sysTim, which the
+	// close puts back to diaTim, and blanks the soft keys, which the close sends again.
+	private void dialog( GameLib app ,string str ){
+		if( str!="rewrite" ){
+			dialog_msg = str;
+			if( app.dialogFlg==0 ){
+				app.dialogFlg = 1;
+			}
+			app.dialog_disp_flg = 1;
+			app.diaTim = app.sysTim;
+			_setSoftLabel( app ,0 ,"" );
+			_setSoftLabel( app ,1 ,"" );
+			return;
+		}
+		app.sysTim++;
+		window_draw( app ,8 ,205 ,944 ,230 ,8 ,5 ,100 );
+		__setColor( app ,0xFFFFFF );
+		setShadowColor( app ,0 );
+		drawString_sub( app ,dialog_msg ,480 ,307 ,9 );
+		draw_ptn( app ,281 ,902 ,355 + app.sysTim / 4 % 5 );
+		sys_key_req( KEY_DIR_1 ,-screen_ofx ,-screen_ofy ,screen_width ,screen_height ,1 ,2 );
+	}
+}
