@@ -65,6 +65,11 @@ public partial class gameSystem {
 		sys01_ptn = ptn_tbl_make( 32 ,64 ,64 );
 		sys02_ptn = ptn_tbl_make( 2 ,64 ,64 );
 		kumo00_ptn = kumo01_ptn = kumo02_ptn = ptn_tbl_make( 3 ,64 ,64 );
+		// A window's colours: the pair of its fill, then the pair of its band (mode 4), which
+		// gameSystem.11's table leaves out: the band takes the fill's pair.
+		for( int i=0; i<win_col_tbl.Length; i++ ){
+			win_col_tbl[i] = new int[] { win_col_tbl[i][0] ,win_col_tbl[i][1] ,win_col_tbl[i][0] ,win_col_tbl[i][1] };
+		}
 		win_col_ptn_tbl = new int[11];
 		for( int i=0; i<win_col_ptn_tbl.Length; i++ ){
 			win_col_ptn_tbl[i] = 236;

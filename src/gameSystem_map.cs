@@ -78,6 +78,17 @@ public partial class gameSystem {
 		}
 	}
 
+	// The name of map no, in the language shown.
+	private string map_name_get( int no ){
+		TextAsset txt = Resources.Load( str_f( "Data/map{0:00}" ,no ) ) as TextAsset;
+		foreach( string line in txt.text.Replace( "\r" ,"" ).Split( '\n' ) ){
+			if( line.StartsWith( "name " ) ){
+				return line.Substring( 5 ).Split( '/' )[japan ? 0 : 1];
+			}
+		}
+		return "";
+	}
+
 	private int gctrl_map_png_idx_get( GameLib app ){
 		return map_png_idx;
 	}
