@@ -85,7 +85,7 @@ public partial class gameSystem
             {
                 key_dir_sel_grp = 1;
             }
-            int numForScreen_2 = gameSystem.dram_item_list_ctrl(app, 0, joyCntTemp);
+            int numForScreen_2 = dram_item_list_ctrl(app, 0, joyCntTemp);
             // Selection changes and button actions only run when no drag is in progress. During a
             // drag genCnt is cleared, which cancels a pending model load.
             if (gameSystem.drag_button_stat_chk(0) == 0)
@@ -279,7 +279,7 @@ public partial class gameSystem
                 }
             }
         }
-        gameSystem.window_draw(app, 6, 8, 948, 138, 4, 1, 100);
+        window_draw(app, 6, 8, 948, 138, 4, 1, 100);
         __setColor(app, 16777215);
         gameSystem.setShadowColor(app, 0);
         // Entries of -1 still show their number with dashes. Only entries below -1 show no number.
@@ -527,7 +527,7 @@ public partial class gameSystem
         // Registers the drag area before the list is drawn, so the roll draw uses the current
         // bounds.
         gameSystem.dram_area_set(0, 14, 210, 14, 160, 300, 362);
-        gameSystem.dram_roll_item_draw(app, 0, 14, 210, ref app.itemIdxSta, 1, 5);
+        dram_roll_item_draw(app, 0, 14, 210, ref app.itemIdxSta, 1, 5);
         for (int btn = 0; btn < 2; btn++)
         {
             int win_flg = 8;
@@ -719,7 +719,7 @@ public partial class gameSystem
                 __setColor(app, 16776960);
                 if (stop_sel != -3)
                 {
-                    col_par = gameSystem.icade_col_par_get(0);
+                    col_par = icade_col_par_get(0);
                 }
             }
             if (draw_type == 0 && list_idx == now_sel && app.selGrp == 0 && app.selOptSta != 0)
@@ -730,11 +730,11 @@ public partial class gameSystem
             // Slots past list_max still draw an empty frame, which keeps the grid shape.
             if (list_idx >= list_max)
             {
-                gameSystem.window_draw(app, draw_x, draw_y, wh, ht, 1, 4, col_par);
+                window_draw(app, draw_x, draw_y, wh, ht, 1, 4, col_par);
             }
             else
             {
-                gameSystem.window_draw(app, draw_x, draw_y, wh, ht, win_flg, cur_ofs, col_par);
+                window_draw(app, draw_x, draw_y, wh, ht, win_flg, cur_ofs, col_par);
                 if (sys_key_st >= 0)
                 {
                     gameSystem.sys_key_req(sys_key_st + cnt, draw_x, draw_y, wh, ht, 1, 2);
@@ -831,7 +831,6 @@ public partial class gameSystem
         return now_sel;
     }
 
-    public float[] layer_zoom;
 
     private float[,] zukan_mon_cam_tbl;
 
@@ -845,7 +844,6 @@ public partial class gameSystem
 
     private string[] e_zukan_zoku_name_tbl;
 
-    public static bool japan;
 
     private static string[] item_nam_tbl;
 

@@ -2,11 +2,8 @@ using UnityEngine;
 
 public partial class gameSystem {
     private sbyte[] optNarabiTbl;
-    public float[] layer_zoom;
 
-    private SHARED_DATA shared_data;
 
-    private byte touch_mode;
 
     private short[] sys_sav_tbl;
     private sbyte[] opt_idx_cnt;
@@ -14,11 +11,6 @@ public partial class gameSystem {
     public string[] e_opt_idx_str;
     private string[] opt_setumei_tbl;
     private string[] e_opt_setumei_tbl;
-    private string[][] menu_sel_str_tbl;
-    private string[][] e_menu_sel_str_tbl;
-    private string[][] menu_sel_ans_str_tbl;
-    private string[][] e_menu_sel_ans_str_tbl;
-    public static bool japan;
 
     public static string[][] opt_dat_str;
     public static string[][] e_opt_dat_str;

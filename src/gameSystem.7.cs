@@ -4,7 +4,6 @@ using UnityEngine;
 public partial class gameSystem
 {
     private short[][] skill_data_tbl;
-    public static bool japan;
     private static readonly string[] jinkei_setumei_tbl;
     private static readonly string[] e_jinkei_setumei_tbl;
 

@@ -2,19 +2,9 @@ using System;
 
 public partial class gameSystem
 {
-		private SHARED_DATA shared_data;
 		private byte touch_mode;	// PCと同じ画面レイアウトで扱う　ただしタッチ操作できる場所を変更するので
 
-		private short[] fld_menu_idx_tbl;
-		private short[,] sel_btn_pos_tbl;
-		private string[] menu_setumei_tbl;
-		private string[] e_menu_setumei_tbl;
-		private string[][] menu_sel_str_tbl;
-		private string[][] e_menu_sel_str_tbl;
-		private string[][] menu_sel_ans_str_tbl;
-		private string[][] e_menu_sel_ans_str_tbl;
 
-		public static bool japan;
 
 		private void menu_senryaku_ctrl( GameLib app ) {
 			int touched = 0;

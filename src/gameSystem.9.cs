@@ -3,22 +3,15 @@ public partial class gameSystem
 	private short[] mon_zukan_narabi_tbl;
 	short[] mon_zukan_atama_tbl;
 	float[,] zukan_cam_tbl;
-	short[][] skill_data_tbl;
     short[,] magic_gousei_tbl;
     short[,] skill_gousei_tbl;
 
-    public static bool japan;
 	static readonly string[] skill_name_tbl;
 	static readonly string[] e_skill_name_tbl;
 	static readonly string[] skill_setumei_tbl;
 	static readonly string[] e_skill_setumei_tbl;
 	static readonly string[] monster_name_tbl;
 	static readonly string[] e_monster_name_tbl;
-    string[] e_zukan_kasira_str;
-    string[][] menu_sel_str_tbl;
-    string[][] e_menu_sel_str_tbl;
-    string[][] menu_sel_ans_str_tbl;
-    string[][] e_menu_sel_ans_str_tbl;
 	void menu_brave_draw(GameLib app)
 	{
 		int a, b, f, g, h, i;

@@ -20,7 +20,12 @@ public partial class gameSystem {
 				}
 			}
 		}
-		return 0;
+		int done = 0;
+		if( (bits & 0x4000000)!=0 ){
+			kakin_menu_draw( app ,1 );
+			done |= 0x4000000;
+		}
+		return done;
 	}
 
 	// The frame of the 960x640 game: the screen outside it is black.

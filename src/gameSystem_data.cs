@@ -111,6 +111,8 @@ public partial class gameSystem {
 			menu_sel_str_tbl[i] = e_menu_sel_str_tbl[i] = new string[0];
 			menu_sel_ans_str_tbl[i] = e_menu_sel_ans_str_tbl[i] = new string[] { "%P" };
 		}
+		menu_sel_ans_str_tbl[KEY_DIR_15] = new string[] { "ストーリー" ,"クエスト" };
+		e_menu_sel_ans_str_tbl[KEY_DIR_15] = new string[] { "Story" ,"Quest" };
 		menu_sel_str_tbl[3] = new string[] { "誰の魔法を使いますか？" };
 		e_menu_sel_str_tbl[3] = new string[] { "Whose magic?" };
 		menu_sel_str_tbl[KEY_DIR_11] = new string[] { "誰の連携技を決めますか？" };

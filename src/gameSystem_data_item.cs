@@ -13,21 +13,13 @@ public partial class gameSystem {
 	// amr_def_tbl (based.cs): DEF of armour 180-239, by item-180.
 	private int[] skl_next_exp_tbl;		// EXP to the next level of skill group (skill-30)/3
 	private int[,] kakin_item_para;		// premium shop rows: item, price, -, set size, stock group
-	// Skills 0-213: [0] cost (MP; BP when [1]&7), [1] skill kind (1-4 for 30-149), [2] target (0
-	// one enemy, 1 all enemies, 10 one ally, 11 one fallen ally, 12 all allies), [3] target kind
-	// (0 one, 1 all, 4 front only), [7] 0 lets effect 117 warp in the field, [8] and [9] effects
-	// (1 damage, 2 heal, 3 weapon damage, KEY_DIR_8 revive, 117 warp or escape).
-	private short[][] skill_data_tbl;
-	private short[,] magic_gousei_tbl;	// unison skill of magic a (initiator) and b, -1 none
-	private short[,] skill_gousei_tbl;	// unison skill of skills a-30 and b-30, -1 none
-	private static readonly string[] skill_name_tbl;
-	private static readonly string[] e_skill_name_tbl;
-	private static readonly string[] skill_setumei_tbl;	// two lines a skill: [skill*2], [skill*2+1]
-	private static readonly string[] e_skill_setumei_tbl;
-	private static string[] item_nam_tbl;
-	private static string[] e_item_nam_tbl;
-	private static readonly string[] jinkei_setumei_tbl;	// leader ability, by leader character
-	private static readonly string[] e_jinkei_setumei_tbl;
+	// Skills 0-213 (skill_data_tbl): [0] cost (MP; BP when [1]&7), [1] skill kind (1-4 for
+	// 30-149), [2] target (0 one enemy, 1 all enemies, 10 one ally, 11 one fallen ally, 12 all
+	// allies), [3] target kind (0 one, 1 all, 4 front only), [7] 0 lets effect 117 warp in the
+	// field, [8] and [9] effects (1 damage, 2 heal, 3 weapon damage, KEY_DIR_8 revive, 117 warp or
+	// escape). magic_gousei_tbl and skill_gousei_tbl: the unison skill of magic a (initiator) and
+	// b, or of skills a-30 and b-30, -1 none. skill_setumei_tbl: two lines a skill. 
+	// jinkei_setumei_tbl: the leader's ability, by leader character.
 	private static readonly string[] chr_name_tbl = { "キャラ１" ,"キャラ２" ,"キャラ３" ,"キャラ４" ,"キャラ５" ,"キャラ６" ,"キャラ７" ,"キャラ８" };
 	private static readonly string[] e_chr_name_tbl = { "Chara 1" ,"Chara 2" ,"Chara 3" ,"Chara 4" ,"Chara 5" ,"Chara 6" ,"Chara 7" ,"Chara 8" };
 
@@ -126,6 +118,7 @@ public partial class gameSystem {
 			jinkei_setumei_tbl[i] = "特になし";
 			e_jinkei_setumei_tbl[i] = "None";
 		}
+		zukan_static_init( out monster_name_tbl ,out e_monster_name_tbl );
 	}
 
 	// The instance tables.

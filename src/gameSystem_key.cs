@@ -126,6 +126,9 @@ public partial class gameSystem {
 		if( Input.GetMouseButtonDown( 0 ) ){
 			touch_x = (int)Input.mousePosition.x - screen_ofx;
 			touch_y = screen_height - (int)Input.mousePosition.y - screen_ofy;
+			// Where the pad-position screen drags the pad to.
+			shared_data.analog_gage_x_w[1] = touch_x + disp_size_ofs;
+			shared_data.analog_gage_y_w[1] = touch_y + screen_ofy;
 		}
 		long tap = 0;
 		// The area registered last lies on top.

@@ -12,8 +12,12 @@ public partial class gameSystem : MonoBehaviour {
 		gameLibWork = new GameLib();
 		shared_data = new SHARED_DATA();
 		data_tbl_init();
+		skill_menu_tbl_init();
+		kakin_menu_tbl_init();
 		item_tbl_init();
 		map_tbl_init();
+		zukan_tbl_init();
+		option_tbl_init();
 		initImgCtrl();
 		initNotifySaveNow_ScrSub( gameLibWork );
 		efe_script = gameObject.AddComponent<ParticleScript2>();

@@ -16,6 +16,10 @@ public partial class gameSystem {
 	private readonly Delegate[] menu_ctrl_tbl = new Delegate[MENU_STACK_MAX];
 	private readonly Delegate[] menu_draw_tbl = new Delegate[MENU_STACK_MAX];
 	private readonly Delegate[] menu_ret_tbl = new Delegate[MENU_STACK_MAX];
+	// The cursor of the screen under each one (sel_ctrl's state and app.selMax), put back when the
+	// one over it closes, whatever cursor its ret set.
+	private readonly int[][] menu_sel_keep = new int[MENU_STACK_MAX][];
+	private int[] menu_sel_snap;
 	// Screens open: the top one is delegate_idx-1.
 	private int delegate_idx;
 	// Set by a ret to keep Back silent.
@@ -48,16 +52,29 @@ public partial class gameSystem {
 
 	// Opens a screen on top of the others.
 	private void add_menu( Delegate ctrl ,Delegate draw ,Delegate ret ){
+		menu_sel_keep[delegate_idx] = menu_sel_snap;
 		menu_ctrl_tbl[delegate_idx] = ctrl;
 		menu_draw_tbl[delegate_idx] = draw;
 		menu_ret_tbl[delegate_idx] = ret;
 		delegate_idx++;
 	}
 
+	// Runs a screen's ctrl; a screen it opens keeps the cursor as it was before, and gets it back
+	// when that screen closes.
+	private void menu_sel_snap_ctrl( GameLib app ,Delegate ctrl ){
+		menu_sel_snap = new int[] { sel_mode ,sel_now ,sel_cols ,sel_wrap ,app.selMax };
+		ctrl( app );
+		menu_sel_snap = null;
+	}
+
 	// Closes the top screen; the one under it runs again.
 	private void kill_menu(){
 		delegate_idx--;
 		menu_ctrl_tbl[delegate_idx] = menu_draw_tbl[delegate_idx] = menu_ret_tbl[delegate_idx] = null;
+		int[] k = menu_sel_keep[delegate_idx];
+		if( k!=null ){
+			sel_ctrl_sub_init( gameLibWork ,k[0] ,k[1] ,k[4] ,k[2] ,k[3] );
+		}
 	}
 
 	// Closes every screen at once, as on the way to the title: no ret runs, since a ret steps
@@ -83,7 +100,7 @@ public partial class gameSystem {
 				snd_req_sub( app ,KEY_DIR_8 ,1 );
 			}
 		}else{
-			menu_ctrl_tbl[delegate_idx - 1]( app );
+			menu_sel_snap_ctrl( app ,menu_ctrl_tbl[delegate_idx - 1] );
 		}
 		menu_ret_tap = false;
 		if( delegate_idx > 0 ){
@@ -327,6 +344,10 @@ public partial class gameSystem {
 
 	// The list's top row is now sta.
 	public static void drag_button_idx_chk( int id ,int sta ){
+		gameSystem gs = Glb.Wk.game_system;
+		int n = gs.drag_btn_list_all_num[id];
+		gs.dram_top[id] = (sta % n + n) % n;
+		gs.dram_ofs[id] = 0;
 	}
 
 	// Nonzero while dragging.

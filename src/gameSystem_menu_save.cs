@@ -16,6 +16,8 @@ public partial class gameSystem {
 		save_menu_init( app ,"セーブ" ,"Save" );
 		if( app.title_jump==0 && app.clr_save_flg==0 ){
 			add_menu( menu_save_ctrl ,menu_save_draw ,menu_save_ret );
+		}else{
+			app.gamPha = KEY_DIR_11;
 		}
 	}
 
@@ -23,6 +25,8 @@ public partial class gameSystem {
 		save_menu_init( app ,"ロード" ,"Load" );
 		if( app.title_jump==0 ){
 			add_menu( menu_load_ctrl ,menu_load_draw ,menu_load_ret );
+		}else{
+			app.gamPha = KEY_DIR_7;
 		}
 	}
 

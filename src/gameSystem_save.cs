@@ -81,6 +81,11 @@ public partial class gameSystem {
 		return (buf[lo] & 0xFFFF) | (buf[hi] << 16);
 	}
 
+	// A 48-bit value kept in three 16-bit words, low first.
+	public long sint_get2( GameLib app ,short[] buf ,int lo ,int mid ,int hi ){
+		return (buf[lo] & 0xFFFFL) | (buf[mid] & 0xFFFFL) << 16 | (long)buf[hi] << 32;
+	}
+
 	public void sint_add( GameLib app ,short[] buf ,int idx ,int add ){
 		int v = sint_get( app ,buf ,idx ) + add;
 		buf[idx] = (short)v;

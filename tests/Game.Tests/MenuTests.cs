@@ -125,4 +125,38 @@ public class MenuTests
 		run.Frames(1, KeyCode.DownArrow);
 		Assert.Equal(4, gameSystem.sel_ctrl(app));
 	}
+
+	[Fact]
+	public void The_main_menu_opens_the_system_menu_and_its_options_entry_and_back_returns_to_the_grid()
+	{
+		if (Run.Elsewhere(this)) return;
+		Run run = NewGame();
+		gameSystem.GameLib app = run.app;
+		Action<KeyCode[]> step = keys => { run.Frames(1, keys); run.Call("menu_main_ctrl", app); };
+		run.Call("menu_main_init", app);
+		for (int i = 0; i < 4; i++) step(new KeyCode[0]);
+		foreach (KeyCode k in new[] { KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.DownArrow })
+		{
+			step(new[] { k });
+			step(new KeyCode[0]);
+		}
+		Assert.Equal(7, app.selMnu);
+		step(new[] { KeyCode.Return });
+		Assert.Equal(1, run.Get<int>("delegate_idx"));
+		foreach (KeyCode k in new[] { KeyCode.DownArrow, KeyCode.RightArrow, KeyCode.Return })
+		{
+			step(new[] { k });
+			step(new KeyCode[0]);
+		}
+		Assert.Equal(15, app.selMnu);
+		Assert.Equal(2, run.Get<int>("delegate_idx"));
+		for (int i = 0; i < 2; i++)
+		{
+			step(new[] { KeyCode.X });
+			for (int j = 0; j < 20; j++) step(new KeyCode[0]);
+		}
+		Assert.Equal(0, run.Get<int>("delegate_idx"));
+		Assert.Equal(7, app.selMnu);
+		Assert.Equal(1, app.mnuFlg & 1);
+	}
 }
