@@ -15,13 +15,7 @@ public partial class gameSystem
 
 	private string[] e_btl_cmd_name;
 
-	public gameSystem.GameLib gameLibWork;
-
-	private gameSystem.SHARED_DATA shared_data;
-
 	private short[] menu_bup_start_tbl;
-
-	private short[][] skill_data_tbl;
 
 	private int[][] anime_link_tbl;
 
@@ -31,35 +25,19 @@ public partial class gameSystem
 
 	private int[] mon_icon_tbl;
 
-	private int[][] item_dat_tbl;
-
 	private int[][] item_effect_no_tbl;
 
 	private static readonly int BtlCmdNameOfX;
 
 	private static readonly int BtlCmdNameOfY;
 
-	public static bool japan;
-
-	private static readonly string[] skill_name_tbl;
-
-	private static readonly string[] e_skill_name_tbl;
-
 	private static string[] esc_ask_str;
 
 	private static string[] e_esc_ask_str;
 
-	private static string[] item_nam_tbl;
-
-	private static string[] e_item_nam_tbl;
-
 	private static readonly string[] emy_leader_setumei_tbl;
 
 	private static readonly string[] e_emy_leader_setumei_tbl;
-
-	private static readonly string[] jinkei_setumei_tbl;
-
-	private static readonly string[] e_jinkei_setumei_tbl;
 
 	private void draw_2d_req(gameSystem.GameLib app, int efe_no, int x, int y)
 	{
@@ -216,7 +194,7 @@ public partial class gameSystem
 		else if (app.scr_hensu[984 + num] == 1 || app.scr_hensu[984 + num] == 4)
 		{
 			bool flag = false;
-			int num3 = -1;
+			int num3 = 0;
 			this.use_zoku_set(app, num, 0);
 			for (int i = 0; i < app.use_zoku_max; i++)
 			{
@@ -420,7 +398,7 @@ public partial class gameSystem
 			this.draw_ptn_sub2(app, 376, x - num / 2, y, movex, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
 			this.draw_ptn_sub2(app, 375, x - num / 2 - ptn_width, y, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
 			this.draw_ptn_sub2(app, 377, x + num / 2, y, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
-			this.drawString_sub(app, str, x, y + (ptn_height - this.font_size) / 2, 1);
+			drawString_sub(app, str, x, y + (ptn_height - this.font_size) / 2, 1);
 			this.font_size = fontsize;
 		}
 	}
@@ -490,7 +468,7 @@ public partial class gameSystem
 								{
 									num2 = (this.str_getWidth(gameSystem.e_jinkei_setumei_tbl[app.btl_jinkei_type - 1]) + 100) * 100 / 184;
 								}
-								this.draw_ptn_sub(app, 243, 960 + this.screen_ofx - 184 * num2 / 100 + num, 96 - this.screen_ofy, num2, 100, 0);
+								draw_ptn_sub(app, 243, 960 + this.screen_ofx - 184 * num2 / 100 + num, 96 - this.screen_ofy, num2, 100, 0);
 								this.__setColor(app, 16777215);
 								if (gameSystem.japan)
 								{
@@ -512,7 +490,7 @@ public partial class gameSystem
 								{
 									num2 = (this.str_getWidth(gameSystem.e_emy_leader_setumei_tbl[(int)app.leader_kouka]) + 100) * 100 / 184;
 								}
-								this.draw_ptn_sub(app, 244, -this.screen_ofx - num, 96 - this.screen_ofy, num2, 100, 0);
+								draw_ptn_sub(app, 244, -this.screen_ofx - num, 96 - this.screen_ofy, num2, 100, 0);
 								this.__setColor(app, 16777215);
 								if (gameSystem.japan)
 								{
@@ -529,7 +507,7 @@ public partial class gameSystem
 						{
 							num3 = 8;
 						}
-						this.draw_ptn_sub(app, 244, 10 - this.screen_ofx + 68 - num + num3, 492 + this.screen_ofy + 40, (this.str_getWidth(app.semi_auto_msg) + 100) * 100 / 184, 100, 0);
+						draw_ptn_sub(app, 244, 10 - this.screen_ofx + 68 - num + num3, 492 + this.screen_ofy + 40, (this.str_getWidth(app.semi_auto_msg) + 100) * 100 / 184, 100, 0);
 						this.__setColor(app, 16777215);
 						this.set_font_type2(20);
 						this._drawString(app.semi_auto_msg, 10 - this.screen_ofx + 68 + 4 - num + num3, 496 + this.screen_ofy + 40);
@@ -582,9 +560,9 @@ public partial class gameSystem
 							if (array[0][i * 3] == 115 && app.scr_hensu[832 + (int)app.scr_hensu[269 + (int)app.btl_act_que_tbl[0]]] != 0)
 							{
 								this.__setColor(app, 16777215);
-								this.draw_kazu_str_sub(app, (int)app.scr_hensu[832 + (int)app.scr_hensu[269 + (int)app.btl_act_que_tbl[0]]], 1, array[0][i * 3 + 1] + num + 24, array[0][i * 3 + 2] + 25, 1, 8, 12);
+								draw_kazu_str_sub(app, (int)app.scr_hensu[832 + (int)app.scr_hensu[269 + (int)app.btl_act_que_tbl[0]]], 1, array[0][i * 3 + 1] + num + 24, array[0][i * 3 + 2] + 25, 1, 8, 12);
 							}
-							this.sys_key_req(this.b_key_tbl[0][i], array[0][i * 3 + 1] + num, array[0][i * 3 + 2], this.get_ptn_width(app, num7), this.get_ptn_height(app, num7), 1, 2);
+							sys_key_req(this.b_key_tbl[0][i], array[0][i * 3 + 1] + num, array[0][i * 3 + 2], this.get_ptn_width(app, num7), this.get_ptn_height(app, num7), 1, 2);
 							if (num6 == 100 && app.btl_menu_move_time == 0)
 							{
 								switch (num7)
@@ -624,7 +602,7 @@ public partial class gameSystem
 								num7 = array[1][num10 * 3];
 								this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num7]], array[1][num10 * 3 + 1] - num, array[1][num10 * 3 + 2], (int)app.all_ptn[num7 * 4], (int)app.all_ptn[num7 * 4 + 1], (int)app.all_ptn[num7 * 4 + 2], (int)app.all_ptn[num7 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, num6);
 							}
-							this.sys_key_req(this.b_key_tbl[1][num10], array[1][num10 * 3 + 1] - num, array[1][num10 * 3 + 2], this.get_ptn_width(app, num7), this.get_ptn_height(app, num7), 1, 2);
+							sys_key_req(this.b_key_tbl[1][num10], array[1][num10 * 3 + 1] - num, array[1][num10 * 3 + 2], this.get_ptn_width(app, num7), this.get_ptn_height(app, num7), 1, 2);
 							if (app.btl_menu_move_time == 0 && 159 == num7)
 							{
 								this.isDrawBtn_Escape = true;
@@ -634,14 +612,14 @@ public partial class gameSystem
 						{
 							if (!app.btl_menu_move_set_flg)
 							{
-								this.sys_key_req(26, 80 - this.screen_ofx, 0, 880 + this.screen_ofx * 2, 300, 1, 2);
-								this.sys_key_req(27, 80 - this.screen_ofx, 300, 553 + this.screen_ofx * 2, 335, 1, 2);
-								this.sys_key_req(28, 633 - this.screen_ofx, 520, 330 + this.screen_ofx * 2, 130, 1, 2);
+								sys_key_req(26, 80 - this.screen_ofx, 0, 880 + this.screen_ofx * 2, 300, 1, 2);
+								sys_key_req(27, 80 - this.screen_ofx, 300, 553 + this.screen_ofx * 2, 335, 1, 2);
+								sys_key_req(28, 633 - this.screen_ofx, 520, 330 + this.screen_ofx * 2, 130, 1, 2);
 							}
 						}
 						else if (app.btl_menu_move_time >= 3)
 						{
-							this.sys_key_req(29, 80 - this.screen_ofx, 0, 880 + this.screen_ofx * 2, 640, 1, 2);
+							sys_key_req(29, 80 - this.screen_ofx, 0, 880 + this.screen_ofx * 2, 640, 1, 2);
 						}
 					}
 					if (!app.btl_menu_move_set_flg)
@@ -711,7 +689,7 @@ public partial class gameSystem
 					}
 					if (num6 == 100)
 					{
-						this.sys_key_req(14 + num11, 630 + this.screen_ofx + (224 - i * 112) - 10, 304 + this.screen_ofy - 10, 112, 112, 1, 2);
+						sys_key_req(14 + num11, 630 + this.screen_ofx + (224 - i * 112) - 10, 304 + this.screen_ofy - 10, 112, 112, 1, 2);
 						this._tagChrSelectEnableCnt++;
 					}
 				}
@@ -754,7 +732,7 @@ public partial class gameSystem
 				int num14 = 10 - this.screen_ofx;
 				int num15 = 402 + this.screen_ofy;
 				this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num13]], num14, num15, (int)app.all_ptn[num13 * 4], (int)app.all_ptn[num13 * 4 + 1], (int)app.all_ptn[num13 * 4 + 2], (int)app.all_ptn[num13 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, this.b_icade_col_par_get(0));
-				this.sys_key_req(18, num14, num15, 68, 68, 1, 2);
+				sys_key_req(18, num14, num15, 68, 68, 1, 2);
 				this.isDrawBtn_Auto = true;
 			}
 		}

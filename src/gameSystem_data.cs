@@ -8,7 +8,6 @@ public partial class gameSystem {
 	private const int CHR_IMG_MAX = 128;	// character images
 	private const int CHR_IMG_SLOT = 57;	// the image slot of the character sheet
 
-	private int[][] anime_link_tbl;
 	private int[][] anime_link_tbl2;
 	private int[][] mov_efe_tbl;
 	private float[,] btl_mon_pos_dat;
@@ -19,13 +18,13 @@ public partial class gameSystem {
 	private short[] chr_frm_ptn;
 	private short[] btbg_ptn = { 0, 0, 960, 400, 0, 400, 480, 120 };
 
-	// Monsters: [0] model, [1] level, [2] attack, [3] defence, [4] speed, [5] habitat, [6] HP,
-	// [7] wisdom, [8] MP, [13] element (bit 2: casts no shadow), [14] EXP, [15] gold, [16]-[18]
+	// Monsters: [0] model, [1] level, [2] attack, [3] defence, [4] speed, [5] habitat, [6] HP
+	// (x100 for the first 30, see btl_mon_hp_get), [7] wisdom, [8] MP, [13] element (bit 2: casts no shadow), [14] EXP, [15] gold, [16]-[18]
 	// drops (-1: none), [21] flags.
 	private static readonly int[][] monster_tbl = {
-		new int[] { 0 ,1 ,8 ,4 ,5 ,0 ,30 ,3 ,0 ,0 ,0 ,0 ,0 ,0 ,5 ,8 ,0 ,-1 ,-1 ,0 ,0 ,0 },
-		new int[] { 1 ,2 ,11 ,5 ,9 ,0 ,40 ,4 ,6 ,0 ,0 ,0 ,0 ,1 ,8 ,12 ,1 ,0 ,-1 ,0 ,0 ,0 },
-		new int[] { 2 ,4 ,16 ,9 ,6 ,1 ,90 ,6 ,10 ,0 ,0 ,0 ,0 ,2 ,20 ,30 ,2 ,1 ,-1 ,0 ,0 ,0 },
+		new int[] { 0 ,1 ,8 ,4 ,5 ,0 ,1 ,3 ,0 ,0 ,0 ,0 ,0 ,0 ,5 ,8 ,0 ,-1 ,-1 ,0 ,0 ,0 },
+		new int[] { 1 ,2 ,11 ,5 ,9 ,0 ,2 ,4 ,6 ,0 ,0 ,0 ,0 ,1 ,8 ,12 ,1 ,0 ,-1 ,0 ,0 ,0 },
+		new int[] { 2 ,4 ,16 ,9 ,6 ,1 ,3 ,6 ,10 ,0 ,0 ,0 ,0 ,2 ,20 ,30 ,2 ,1 ,-1 ,0 ,0 ,0 },
 	};
 
 	// The menu entries: name and a line of help, by entry id (the main grid's slots hold the

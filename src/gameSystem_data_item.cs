@@ -8,7 +8,6 @@ public partial class gameSystem {
 	// (1 heal HP, 2 heal MP, 3 damage, 4 escape, 27 revive, 33-36 STR/VIT/INT/SPD up), [3] who
 	// may equip it (bit per character), [4]-[7] what it adds to STR, VIT, INT, SPD when worn.
 	// item_dat_tbl is declared in gameSystem.4.cs (and 13.cs, based.cs).
-	private int[][] item_effect_no_tbl;	// items 0-59 (battle): [0] effect, [1] target kind, [2] effect bits
 	private short[] wep_str_tbl;		// ATK of weapons 60-179, by item-60
 	// amr_def_tbl (based.cs): DEF of armour 180-239, by item-180.
 	private int[] skl_next_exp_tbl;		// EXP to the next level of skill group (skill-30)/3
@@ -79,6 +78,9 @@ public partial class gameSystem {
 	static gameSystem(){
 		// The frames the main menu takes to open and close.
 		MENU_OPEN_TIME = 3;
+		// The command captions sit on the lower half of their icons, in the middle.
+		BtlCmdNameOfX = 34;
+		BtlCmdNameOfY = 40;
 		skill_name_tbl = new string[214];
 		e_skill_name_tbl = new string[214];
 		skill_setumei_tbl = new string[214 * 2];

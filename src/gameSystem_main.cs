@@ -14,6 +14,7 @@ public partial class gameSystem : MonoBehaviour {
 		data_tbl_init();
 		skill_menu_tbl_init();
 		kakin_menu_tbl_init();
+		btl_tbl_init();
 		item_tbl_init();
 		map_tbl_init();
 		zukan_tbl_init();

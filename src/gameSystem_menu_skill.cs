@@ -326,8 +326,8 @@ public partial class gameSystem {
 
 	// The first target of the skill the acting member chose: all of them (-1) for one on all, else
 	// the first it can aim at (a living monster, the actor itself for an ally, the first fallen
-	// member for a revive). The target pick (mode 0, btl_pha 6) starts on it, an action without one
-	// (mode 1, btl_pha 7) takes it.
+	// member for a revive). The pick of an ally (btl_pha 6) or an enemy (7) starts on it; mode is
+	// not read.
 	private void fast_tag_set( GameLib app ,int mode ){
 		int act = app.btl_act_que_tbl[0];
 		int type = skill_data_tbl[app.btl_chr_skill[act]][2];

@@ -69,8 +69,8 @@ public class ZukanTests
 		draws = Draws(run);
 		Assert.Contains(draws, l => l.Contains("text 150 138 \"Monster 2\" #FFFF00"));
 		Assert.Contains(draws, l => l.Contains("3d model mon001_0"));
-		// HP 40 x100 at 60% (difficulty 0), its element, EXP, gold and three drops.
-		Assert.Contains(draws, l => l.Contains("\"2400\""));
+		// HP 2 x100 at 60% (difficulty 0), its element, EXP, gold and three drops.
+		Assert.Contains(draws, l => l.Contains("\"120\""));
 		Assert.Contains(draws, l => l.Contains("\"Elemental: Water\""));
 		Assert.Contains(draws, l => l.Contains("text 630 20 \"8\""));
 		Assert.Contains(draws, l => l.Contains("text 550 49 \"Fine Herb\""));
