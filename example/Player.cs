@@ -50,9 +50,10 @@ public sealed class Player
 		Engine.Frame();
 	}
 
+	/// <summary>Runs frames with the keys of the script, or until the game quits.</summary>
 	public void Run(int frames, KeyScript keys)
 	{
-		for (int i = 0; i < frames; i++)
+		for (int i = 0; i < frames && !Application.quit; i++)
 		{
 			int[] click = keys.Click(frame + 1);
 			if (click != null)

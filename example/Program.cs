@@ -37,7 +37,7 @@ public static class Program
 			return 0;
 		}
 		player.Run(frames, keys);
-		Console.WriteLine("{0} frames run", player.frame);
+		Console.WriteLine(Application.quit ? "{0} frames run, the game quit" : "{0} frames run", player.frame);
 		return 0;
 	}
 }

@@ -9,7 +9,7 @@ public partial class gameSystem
 	/*-------------------------------------------------------------------------------
 		ワーク
 	-------------------------------------------------------------------------------*/
-	public float[] layer_zoom = new float[4];
+	public float[] layer_zoom = new float[7];
 	private int[] drag_key_area_ofy = { 4, 4, 4 };
 	private int[] drag_btn_height = { 24, 24, 24 };
 	int[] drag_btn_list_all_num = { 9, 9, 9 };

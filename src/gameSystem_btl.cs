@@ -84,6 +84,7 @@ public partial class gameSystem {
 			btl_work_set( app );
 		}
 		app.btl_end_flg = false;
+		app.efe_draw_flg = 0;
 		app.gamPha = 33;
 	}
 
@@ -143,7 +144,7 @@ public partial class gameSystem {
 
 	// The background.
 	private void pha_btl_ini_map( GameLib app ){
-		image_ptn_set_name_png( app ,"set1" ,50 ,btbg_ptn ,BTBG_PTN ,30 ,120 );
+		image_ptn_set_name_png( app ,"set1" ,BTL_BG_SLOT ,btbg_ptn ,BTBG_PTN ,30 ,120 );
 		app.btbg_kousei_tbl_idx = 0;
 		System.Array.Clear( app.btbg_act_koma ,0 ,app.btbg_act_koma.Length );
 		app.gamPha = 52;

@@ -28,12 +28,12 @@ public partial class gameSystem {
 	};
 
 	// The menu entries: name and a line of help, by entry id (the main grid's slots hold the
-	// same ids: 1 strategy, 2 bestiary, 3 magic, 5 quest, 6 help, 7 system, 9 shop, 11 unison;
+	// same ids: 1 strategy, 2 bestiary, 3 magic, 5 quest, 6 help, 7 system, 8 world map, 9 shop, 11 unison;
 	// 16-20 the system menu's save, load, record, options and title).
-	private static readonly string[] menu_name_tbl = { "" ,"作戦" ,"図鑑" ,"魔法" ,"" ,"クエスト" ,"ヘルプ" ,"システム" ,"" ,"ショップ" ,"" ,"連携技" ,"" ,"" ,"" ,"" ,"セーブ" ,"ロード" ,"レコード" ,"オプション" ,"タイトルへ" };
-	private static readonly string[] e_menu_name_tbl = { "" ,"Strategy" ,"Bestiary" ,"Magic" ,"" ,"Quest" ,"Help" ,"System" ,"" ,"Shop" ,"" ,"Unison" ,"" ,"" ,"" ,"" ,"Save" ,"Load" ,"Record" ,"Options" ,"To title" };
-	private static readonly string[] menu_help_line_tbl = { "" ,"隊列と作戦を決めます。" ,"出会ったモンスターを見ます。" ,"魔法を使います。" ,"" ,"クエストを確かめます。" ,"遊び方を見ます。" ,"セーブ・ロードと設定です。" ,"" ,"アイテムを買います。" ,"" ,"連携技を決めます。" ,"" ,"" ,"" ,"" ,"ゲームを記録します。" ,"記録から続けます。" ,"これまでの記録を見ます。" ,"設定を変えます。" ,"タイトルに戻ります。" };
-	private static readonly string[] e_menu_help_line_tbl = { "" ,"Set the formation and tactics." ,"See the monsters met." ,"Use magic." ,"" ,"Check the quests." ,"How to play." ,"Save, load and settings." ,"" ,"Buy items." ,"" ,"Set the unison skills." ,"" ,"" ,"" ,"" ,"Save the game." ,"Go on from a save." ,"See the records so far." ,"Change the settings." ,"Back to the title." };
+	private static readonly string[] menu_name_tbl = { "" ,"作戦" ,"図鑑" ,"魔法" ,"" ,"クエスト" ,"ヘルプ" ,"システム" ,"地図" ,"ショップ" ,"" ,"連携技" ,"" ,"" ,"" ,"" ,"セーブ" ,"ロード" ,"レコード" ,"オプション" ,"タイトルへ" };
+	private static readonly string[] e_menu_name_tbl = { "" ,"Strategy" ,"Bestiary" ,"Magic" ,"" ,"Quest" ,"Help" ,"System" ,"Map" ,"Shop" ,"" ,"Unison" ,"" ,"" ,"" ,"" ,"Save" ,"Load" ,"Record" ,"Options" ,"To title" };
+	private static readonly string[] menu_help_line_tbl = { "" ,"隊列と作戦を決めます。" ,"出会ったモンスターを見ます。" ,"魔法を使います。" ,"" ,"クエストを確かめます。" ,"遊び方を見ます。" ,"セーブ・ロードと設定です。" ,"世界の地図を見ます。" ,"アイテムを買います。" ,"" ,"連携技を決めます。" ,"" ,"" ,"" ,"" ,"ゲームを記録します。" ,"記録から続けます。" ,"これまでの記録を見ます。" ,"設定を変えます。" ,"タイトルに戻ります。" };
+	private static readonly string[] e_menu_help_line_tbl = { "" ,"Set the formation and tactics." ,"See the monsters met." ,"Use magic." ,"" ,"Check the quests." ,"How to play." ,"Save, load and settings." ,"See the world map." ,"Buy items." ,"" ,"Set the unison skills." ,"" ,"" ,"" ,"" ,"Save the game." ,"Go on from a save." ,"See the records so far." ,"Change the settings." ,"Back to the title." };
 
 	// n patterns of w x h, in rows of 16.
 	private static short[] ptn_tbl_make( int n ,int w ,int h ){

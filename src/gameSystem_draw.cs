@@ -340,7 +340,8 @@ public partial class gameSystem {
 		return img_h[slot];
 	}
 
-	// The frame's requests, handed on by the start and emptied for the next frame.
+	// The frame's requests, handed on by the start and emptied for the next frame; while
+	// not_flip_cnt counts down, a frame is not shown (the one before stays up).
 	private void draw_req_trans(){
 		req_flush( 1 );
 		__setColor( gameLibWork ,0xFFFFFF );
@@ -350,7 +351,9 @@ public partial class gameSystem {
 		if( shared_data.soft_label[1]!="" ){
 			drawString_sub( gameLibWork ,shared_data.soft_label[1] ,950 + screen_ofx ,610 + screen_ofy ,2 );
 		}
-		if( draw_out!=null ){
+		if( gameLibWork.not_flip_cnt > 0 ){
+			gameLibWork.not_flip_cnt--;
+		}else if( draw_out!=null ){
 			foreach( string req in shared_data.draw_req ){
 				draw_out( req );
 			}

@@ -34,7 +34,14 @@ public partial class gameSystem : MonoBehaviour {
 	private void Update(){
 		GameLib app = gameLibWork;
 		deltaAmplitude();
-		key_proc( app );
+		if( coroutine_make_flg!=0 ){
+			map_make_coroutine( app );
+		}
+		paint_sub( app );
+		game_end_chk( app );
+		if( shared_data.err_code!=0 ){
+			err_code_draw( app );
+		}
 		ctrlNotifySaveNow_ScrSub( app );
 		execImgCtrl();
 		draw_req_trans();
@@ -44,6 +51,18 @@ public partial class gameSystem : MonoBehaviour {
 		if( GSYS.res_unload_req_flg!=0 ){
 			Resources.UnloadUnusedAssets();
 			GSYS.res_unload_req_flg = 0;
+		}
+	}
+
+	// What paint_sub leaves to its caller when the save folder fails: err_code 1, it cannot be
+	// used; 2, too little room is free in it.
+	private void err_code_draw( GameLib app ){
+		window_draw( app ,8 ,205 ,944 ,230 ,8 ,5 ,100 );
+		__setColor( app ,0xFFFFFF );
+		if( shared_data.err_code==1 ){
+			drawString_sub( app ,japan ? "セーブデータを保存できません。" : "The save data cannot be stored." ,480 ,307 ,9 );
+		}else{
+			drawString_sub( app ,japan ? "セーブデータの空き容量が足りません。" : "There is not enough free space for the save data." ,480 ,307 ,9 );
 		}
 	}
 }

@@ -6,7 +6,7 @@ public partial class gameSystem {
 	// The screen each entry opens, by entry id.
 	private Delegate[] menu_main_init_tbl(){
 		return new Delegate[] {
-			null ,menu_senryaku_init ,menu_zukan_init ,menu_skill_init ,null ,menu_memo_init ,menu_help_init ,menu_sys_init ,null ,menu_kakin_init ,null ,menu_brave_init ,
+			null ,menu_senryaku_init ,menu_zukan_init ,menu_skill_init ,null ,menu_memo_init ,menu_help_init ,menu_sys_init ,menu_world_map_init ,menu_kakin_init ,null ,menu_brave_init ,
 		};
 	}
 

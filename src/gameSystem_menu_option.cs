@@ -281,8 +281,11 @@ public partial class gameSystem {
 	}
 
 	// A tap on the picked volume's strip sets the volume where the gauge (x 359, 504 wide) was
-	// touched.
+	// touched; while a change of the input device clears where taps are, it does nothing.
 	private void option_vol_touch( GameLib app ){
+		if( touch_x < 0 ){
+			return;
+		}
 		int s = sys_sav_tbl[optNarabiTbl[app.selOpt]];
 		int v = System.Math.Max( 0 ,System.Math.Min( 100 ,(touch_x - 359) * 100 / 504 ) );
 		if( v!=app.sys_save[s] ){

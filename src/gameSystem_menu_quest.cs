@@ -44,9 +44,9 @@ public partial class gameSystem {
 	private static readonly string[] e_rireki_str_tbl = {
 		"Record 1" ,"Record 2" ,"Record 3" ,"Record 4" ,"Record 5" ,"Record 6" ,"Record 7" ,"Record 8" ,"Record 9" ,"Record 10" ,"Record 11" ,"Record 12" ,"Record 13" ,"Items found"
 	};
-	// Items to find, per map (map00, map01): none lies in them.
+	// Items to find, per map (map00, map01): the meadow's treasure.
 	private static readonly int[][] map_item_max_tbl = {
-		new int[] { 0 },
+		new int[] { 1 },
 		new int[] { 0 },
 	};
 

@@ -548,5 +548,11 @@ public partial class gameSystem {
 		app.scr_hensu[308] = 500;
 		app.scr_hensu[309] = 0;
 		app.player_max = (sbyte)player_num_get( app );
+		// The game starts on map 0, where its file says.
+		int[] st = warp_start_get( 0 );
+		map_next_no = 0;
+		map_next_x = st[0];
+		map_next_y = st[1];
+		map_next_muki = st[2];
 	}
 }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Battles of the new game's party, run phase by phase as paint_sub runs them.
+// Battles of the new game's party, from the encounter to the field.
 public class BattleTests
 {
 	static Run NewGame()
@@ -15,26 +15,9 @@ public class BattleTests
 		return run;
 	}
 
-	// A frame with keys held: input, then the phase paint_sub runs (75 is its own case).
 	static void Step(Run run, params KeyCode[] keys)
 	{
-		gameSystem.GameLib app = run.app;
 		run.Frames(1, keys);
-		string[] phase = { "pha_btl_ini", "pha_btl_ini_map", "pha_btl_ini_map2", "pha_btl_ini2", "pha_btl_ini3", "pha_btl", "pha_btl_end_ini", "pha_btl_end", "pha_btl_retry_ini" };
-		int i = System.Array.IndexOf(new[] { 32, 33, 52, 76, 77, 34, 47, 37, 49 }, app.gamPha);
-		if (i >= 0)
-		{
-			run.Call(phase[i], app);
-		}
-		else if (app.gamPha == 75)
-		{
-			run.Call("char_font_set", app, 16);
-			if (++app.ply_fbx_load_idx >= 6)
-			{
-				app.gamPha = 76;
-				app.ply_fbx_load_idx = 0;
-			}
-		}
 	}
 
 	// Frames until the phase, with key pressed and let go by turns.

@@ -127,11 +127,13 @@ public class DrawTests
 		run.game.efe_draw(app);
 		app.efe_end_next_pha = 13;
 		for (int i = 0; i < 3; i++) run.game.disp_efe_ctrl(app);
-		run.Frames(1);
-		Assert.Contains("fill 0 0 960x640 #000000 a192", Draws(run)[0]);
 		Assert.Equal(0x80 | gameSystem.KEY_DIR_SC_DN, app.efe_draw_flg);
 		Assert.Equal(13, app.gamPha);
 		Assert.Equal(-1, app.efe_end_next_pha);
+		run.Frames(1);
+		Assert.Contains("fill 0 0 960x640 #000000 a192", Draws(run)[0]);
+		// The frame took note of the handover.
+		Assert.Equal(0, app.efe_end_next_pha);
 	}
 
 	[Fact]

@@ -72,20 +72,25 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void The_dialog_shows_its_text_until_confirm_or_a_click_gives_the_closing_keys()
+	public void The_dialog_shows_its_text_until_confirm_or_a_click_closes_it()
 	{
 		if (Run.Elsewhere(this)) return;
 		Run run = NewGame();
 		gameSystem.GameLib app = run.app;
 		run.Call("dialog", app, "Hello");
 		Assert.NotEqual(0, app.dialogFlg);
-		run.Call("dialog", app, "rewrite");
 		Assert.Contains(Draws(run), l => l.Contains("\"Hello\""));
-		run.Call("dialog", app, "rewrite");
+		run.Frames(1, KeyCode.RightArrow);
+		Assert.NotEqual(0, app.dialogFlg);
 		run.player.Click(100, 100);
-		Assert.NotEqual(0, app.joyTrg & 0x8400);
+		Assert.Equal(0, app.dialogFlg);
+		// The keys are held off five frames after a close.
+		run.Call("dialog", app, "Hello");
+		run.Frames(5, KeyCode.Return);
+		Assert.NotEqual(0, app.dialogFlg);
+		run.Frames(1);
 		run.Frames(1, KeyCode.Return);
-		Assert.NotEqual(0, app.joyTrg & 0x8400);
+		Assert.Equal(0, app.dialogFlg);
 	}
 
 	[Fact]

@@ -43,8 +43,7 @@ public class OptionTests
 		return run;
 	}
 
-	// The title's jump to a screen it hosts, and one frame of the phase that runs it: ctrl, then
-	// the draw while the phase stays.
+	// The title's jump to a screen it hosts (phase pha), and its first frame.
 	static void TitleJump(Run run, int pha, int sel)
 	{
 		gameSystem.GameLib app = run.app;
@@ -54,23 +53,12 @@ public class OptionTests
 		app.title_jump = 1;
 		app.selSys = app.selGrp = sel;
 		app.gamPha = pha;
-		run.Call(pha == 14 ? "menu_help_init" : "menu_option_init", app);
+		run.Frames(1);
 	}
 
 	static void TitleFrame(Run run, params KeyCode[] keys)
 	{
-		gameSystem.GameLib app = run.app;
 		run.Frames(1, keys);
-		if (app.gamPha == 18)
-		{
-			run.Call("menu_help_ctrl", app);
-			if (app.gamPha == 18) run.Call("menu_help_draw", app);
-		}
-		else if (app.gamPha == 19)
-		{
-			run.Call(app.sub_menu_flg == 0 ? "menu_option_ctrl" : "menu_setting_ctrl", app);
-			if (app.gamPha == 19) run.Call(app.sub_menu_flg == 0 ? "menu_option_draw" : "menu_setting_draw", app);
-		}
 	}
 
 	[Fact]
@@ -113,7 +101,8 @@ public class OptionTests
 		TitleFrame(run);
 		TitleFrame(run, KeyCode.X);
 		Assert.Equal(18, app.gamPha);
-		TitleFrame(run);
+		// The title's menu slides out, then the title is back.
+		for (int i = 0; i < 3; i++) TitleFrame(run);
 		Assert.Equal(6, app.gamPha);
 		Assert.Equal(0, app.title_menu_end_flg);
 	}
@@ -138,11 +127,15 @@ public class OptionTests
 		Menu(run);
 		MenuClick(run, 600, 171 + 3 * 102 + 10);
 		Assert.Equal(1, app.sys_save[63]);
-		// The voice volume stops at 100, and a tap on its gauge sets it there.
+		// The voice volume stops at 100, and a tap on its gauge sets it there; the taps of the
+		// frames the change from keys to touch takes are not placed, and change nothing.
 		run = OptionsOnRow(7);
 		app = run.app;
 		Menu(run, KeyCode.RightArrow);
 		Assert.Equal(100, app.sys_save[27]);
+		MenuClick(run, 359 + 252, 185 + 3 * 102 + 10);
+		Assert.Equal(100, app.sys_save[27]);
+		for (int i = 0; i < 5; i++) Menu(run);
 		MenuClick(run, 359 + 252, 185 + 3 * 102 + 10);
 		Assert.Equal(50, app.sys_save[27]);
 	}
@@ -222,7 +215,8 @@ public class OptionTests
 		TitleFrame(run, KeyCode.RightArrow);
 		TitleFrame(run, KeyCode.X);
 		Assert.Equal(19, app.gamPha);
-		TitleFrame(run);
+		// The title's menu slides out, then the title is back.
+		for (int i = 0; i < 3; i++) TitleFrame(run);
 		Assert.Equal(6, app.gamPha);
 		var saved = new sbyte[256];
 		run.game.data_idx_load(app, saved, 0, 256);

@@ -19,12 +19,19 @@ public sealed class Run
 	public gameSystem game { get { return player.game; } }
 	public gameSystem.GameLib app { get { return player.game.gameLibWork; } }
 
-	/// <summary>The scene built as the start command builds it, with an empty save folder of its own, and its first frame run.</summary>
-	public Run()
+	/// <summary>
+	/// The scene built as the start command builds it, with an empty save folder of its own, and
+	/// its first two frames run (the first draws the start screen, the second reads the keys
+	/// once, so that the next are taken); then the game is in phase, behind the title (1, no
+	/// phase's own work: the screens a test opens run alone).
+	/// </summary>
+	public Run(int phase = 1)
 	{
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		player = new Player(output);
 		player.Build();
+		player.Frame();
+		app.gamPha = phase;
 		player.Frame();
 	}
 

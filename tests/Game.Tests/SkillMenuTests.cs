@@ -32,6 +32,14 @@ public class SkillMenuTests
 		app.player_max = 2;
 	}
 
+	// The open dialog closed with confirm (paint_sub holds the keys five frames after).
+	static void CloseDialog(Run run)
+	{
+		run.Frames(1);
+		run.Frames(1, KeyCode.Return);
+		run.Frames(5);
+	}
+
 	// One press of key on the open menu: a frame with it let go, one with it down, and the menu's frame.
 	static void Press(Run run, KeyCode key)
 	{
@@ -92,10 +100,12 @@ public class SkillMenuTests
 		Press(run, KeyCode.Return);
 		Assert.Equal(12, app.scr_hensu[410]);
 		Assert.Equal("Cannot use.", run.Get<string>("dialog_msg"));
+		CloseDialog(run);
 		Press(run, KeyCode.RightArrow);
 		Press(run, KeyCode.Return);
 		Assert.Equal(50, app.scr_hensu[395]);
 		Assert.Equal(9, app.scr_hensu[410]);
+		CloseDialog(run);
 		Press(run, KeyCode.X);
 		Assert.Equal(0, app.mnuFlg & 8192);
 		Assert.Equal(0, app.item_use_mode);
@@ -320,6 +330,7 @@ public class SkillMenuTests
 		Press(run, KeyCode.Return);
 		Assert.Equal(99, app.scr_flg[660]);
 		Assert.Equal(150, run.Call("sint_get", app, app.kakin_hensu, 0));
+		CloseDialog(run);
 		// At the most held they are not sold; Back leaves the shop.
 		Press(run, KeyCode.Return);
 		Assert.Equal(0, app.selSys);
