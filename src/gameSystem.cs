@@ -1000,7 +1000,7 @@ public partial class gameSystem {
 			break;
 		case 42:
 			app.gamPha = KEY_DIR_29;
-			app.proPha = 1;
+			app.proPha = 0;
 			goto case 43;
 		case 43:
 			int _tempbai;

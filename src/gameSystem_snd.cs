@@ -8,6 +8,10 @@ public partial class gameSystem {
 		new AudioTable( "Sound/bgm02", AudioTable.AFLG_BGM ),	// 2 field
 		new AudioTable( "Sound/bgm03", AudioTable.AFLG_BGM ),	// 3 battle
 		new AudioTable( "Sound/bgm04", AudioTable.AFLG_BGM ),	// 4 victory
+		new AudioTable( "Sound/bgm05", AudioTable.AFLG_BGM ),	// 5-7 not asked for yet
+		new AudioTable( "Sound/bgm06", AudioTable.AFLG_BGM ),
+		new AudioTable( "Sound/bgm07", AudioTable.AFLG_BGM ),
+		new AudioTable( "Sound/bgm08", AudioTable.AFLG_BGM ),	// 8 the prologue
 	};
 	private static readonly AudioTable[] se_tbl = {
 		new AudioTable( "Sound/se21", AudioTable.AFLG_SE ),	// 21 cursor

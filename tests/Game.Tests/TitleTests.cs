@@ -192,4 +192,45 @@ public class TitleTests
 		Assert.Equal(weapon, app.scr_hensu[514]);
 		Assert.Equal(181, app.scr_hensu[522]);
 	}
+
+	[Fact]
+	public void The_title_s_last_entry_ends_the_program()
+	{
+		if (Run.Elsewhere(this)) return;
+		var run = new Run();
+		run.app.game_end_flg = 1;
+		run.app.gamPha = 6;
+		run.Frames(1);
+		Assert.True(Application.quit);
+	}
+
+	[Fact]
+	public void The_prologue_scrolls_its_lines_faster_on_confirm_and_ends_in_the_clear_data_notice()
+	{
+		if (Run.Elsewhere(this)) return;
+		var run = new Run();
+		gameSystem.GameLib app = run.app;
+		app.gamPha = 42;
+		Until(run, () => app.proPha == 6);
+		run.Lines();
+		for (int n = 0; n < 400 && app.proPha == 6; n++) run.Frames(1, KeyCode.Return);
+		Assert.Contains(run.Lines(), l => l.Contains("\"Prologue line 1\""));
+		Assert.Equal(7, app.proPha);
+		Until(run, () => app.gamPha == 44);
+		run.Frames(1);
+		run.Frames(1, KeyCode.Return);
+		Assert.Equal(24, app.gamPha);
+		Assert.Equal(1, app.clr_save_flg);
+	}
+
+	[Fact]
+	public void A_boot_on_a_save_folder_that_cannot_be_used_holds_on_its_error()
+	{
+		if (Run.Elsewhere(this)) return;
+		var run = new Run(0);
+		Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempFileName(), "save");
+		run.Frames(30);
+		Assert.Equal(0, run.app.gamPha);
+		Assert.Contains(run.Lines(), l => l.Contains("\"The save data cannot be stored.\""));
+	}
 }
