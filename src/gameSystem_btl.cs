@@ -112,7 +112,6 @@ public partial class gameSystem {
 			app.btl_chr_sp_max[i] = chr_para_get( app ,chr ,4 );
 			app.btl_chr_bp_write[i] = app.scr_hensu[800 + chr];
 			app.btl_chr_stat[i] = app.scr_hensu[864 + chr];
-			app.btl_chr_pos[i] = app.scr_hensu[538 + chr] * 2;
 		}
 		for( int j=0; j<6; j++ ){
 			int k = app.btl_ply_max + j;
@@ -124,7 +123,6 @@ public partial class gameSystem {
 			app.btl_chr_img_no[k] = monster_tbl[mon][0];
 			app.btl_chr_size[k] = 1;
 			app.btl_chr_area[k] = j;
-			app.btl_chr_pos[k] = j < 3 ? 0 : 2;
 			app.kibako_open_chr_flg[j] = false;
 		}
 	}
@@ -1016,15 +1014,12 @@ public partial class gameSystem {
 		}
 	}
 
-	// Back to the field: its music, the monsters' models freed, phase 71 after a short load.
+	// Back to the field: its music, the battle's images and models freed, phase 71 after a short
+	// load.
 	private void btl_field_ret( GameLib app ){
 		app.battle_flg = false;
 		app.btl_auto_flg = app.btl_auto_flg_keep = false;
-		for( int j=0; j<6; j++ ){
-			if( GSYS.cobj_data_obj[8 + j]!=null ){
-				deleteGameObjectRec( 8 + j );
-			}
-		}
+		btl_chr_img_init( app );
 		bgm_req( app ,app.bk_bgm );
 		app.genCnt = 10;
 		app.gamPha = 71;

@@ -162,12 +162,12 @@ public partial class gameSystem {
 			if( w.Length < 4 || w[1]!=cx.ToString() || w[2]!=cy.ToString() ){
 				continue;
 			}
-			int flg = w[0]=="warp" ? 0 : int.Parse( w[3] );
+			int flg = w[0]=="item" ? int.Parse( w[4] ) : int.Parse( w[3] );
 			if( w[0]=="warp" ){
 				scr_warp( app ,int.Parse( w[3] ) ,int.Parse( w[4] ) ,int.Parse( w[5] ) ,int.Parse( w[6] ) );
-			}else if( w[0]=="item" && app.scr_flg[int.Parse( w[4] )]==0 ){
+			}else if( w[0]=="item" && app.scr_flg[flg]==0 ){
 				int item = int.Parse( w[3] );
-				app.scr_flg[int.Parse( w[4] )] = 1;
+				app.scr_flg[flg] = 1;
 				app.scr_flg[660 + item]++;
 				app.scr_hensu[ITEM_FOUND_CNT]++;
 				top_msg_add( app ,str_f( japan ? "{0}を見つけた！" : "Found {0}!" ,japan ? item_nam_tbl[item] : e_item_nam_tbl[item] ) );

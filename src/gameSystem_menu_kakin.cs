@@ -60,16 +60,7 @@ public partial class gameSystem {
 				app.show_chr = (sbyte)((app.show_chr + 1) % app.player_max);
 			}
 		}else{
-			bool pick = (app.joyTrg & _KEY_DIR_SELECT)!=0;
-			if( (app.joyTrg & 0x7F80000L)!=0 ){
-				int a = get_sc_key_idx( app.joyTrg & 0x7F80000L ) - 5 + app.itemIdxSta;
-				pick = a==app.itemIdx;
-				app.itemIdx = a;
-			}else if( !pick ){
-				item_csr_ctrl3( app ,4 ,get_now_brave_max( app ) ,2 );
-			}
-			list_flick_ctrl( app ,8 );
-			if( pick ){
+			if( list_pick_chk( app ,get_now_brave_max( app ) ) ){
 				snd_req_sub( app ,KEY_DIR_8 ,1 );
 				app.menu_csr = (short)app.itemIdx;
 				if( app.have_item_list[app.itemIdx]!=0 ){
@@ -304,22 +295,29 @@ public partial class gameSystem {
 			kakin_ask_ctrl( app );
 			return;
 		}
-		bool pick = (app.joyTrg & _KEY_DIR_SELECT)!=0;
-		if( (app.joyTrg & 0x7F80000L)!=0 ){
-			int a = get_sc_key_idx( app.joyTrg & 0x7F80000L ) - 5 + app.itemIdxSta;
-			pick = a==app.itemIdx;
-			app.itemIdx = a;
-		}else if( !pick ){
-			item_csr_ctrl3( app ,4 ,app.have_item_list_max ,2 );
-		}
-		list_flick_ctrl( app ,8 );
-		if( pick && kakin_buy_chk( app ,app.itemIdx ) ){
+		if( list_pick_chk( app ,app.have_item_list_max ) && kakin_buy_chk( app ,app.itemIdx ) ){
 			snd_req_sub( app ,KEY_DIR_8 ,1 );
 			app.selSys = 1;
 			app.shop_sel_flg = 1;
 			app.selAsk = 0;
 			sel_ctrl_init( app ,1 ,app.selAsk ,2 );
 		}
+	}
+
+	// A list of count rows, 4 of 2 a page (row keys KEY_DIR_5 on): a tap moves the cursor and a
+	// second tap on it picks, as confirm does; else the cursor keys move it and a page slide runs
+	// on. True when the row under the cursor is picked.
+	private bool list_pick_chk( GameLib app ,int count ){
+		bool pick = (app.joyTrg & _KEY_DIR_SELECT)!=0;
+		if( (app.joyTrg & 0x7F80000L)!=0 ){
+			int a = get_sc_key_idx( app.joyTrg & 0x7F80000L ) - 5 + app.itemIdxSta;
+			pick = a==app.itemIdx;
+			app.itemIdx = a;
+		}else if( !pick ){
+			item_csr_ctrl3( app ,4 ,count ,2 );
+		}
+		list_flick_ctrl( app ,8 );
+		return pick;
 	}
 
 	// True when row can be bought: the AMP held covers its price and the item is under the most
