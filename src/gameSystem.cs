@@ -980,6 +980,7 @@ public partial class gameSystem {
 					app.jskl_set_flg = false;
 					app.sftKeyChg = 0;
 					app.gamPha = 11;
+					icade_key_csr_init();
 					app.genCnt = 0;
 					app.genFlg = 0;
 					app.image_ptn[1] = get_ply_ptn( app ,app.scr_hensu[269] );

@@ -139,11 +139,27 @@ public partial class gameSystem {
 				break;
 			}
 		}
-		sys_key_area.Clear();
+		// A screen that reads the key cursor (shared_data._selNum) over its touch keys: a direction
+		// moves the cursor to the next key, the confirm button presses the key under it.
+		int csr_add = sys_menu_csr_add_x + sys_menu_csr_add_y;
+		bool csr_select = sys_menu_csr_select==1;
+		sys_menu_csr_add_x = sys_menu_csr_add_y = 0;
+		if( csr_select ){
+			sys_menu_csr_select = 2;
+		}
+		int keys = sys_key_area.Count;
 		if( app.joy_wait > 0 ){
 			app.joy_wait--;
 			held = tap = 0;
+		}else if( shared_data._selNum >= 0 && keys > 0 ){
+			if( csr_add!=0 ){
+				shared_data._selNum = (shared_data._selNum + csr_add + keys) % keys;
+				snd_req_sub( app ,KEY_DIR_7 ,1 );
+			}else if( csr_select ){
+				tap |= 1L << sys_key_area[System.Math.Min( shared_data._selNum ,keys - 1 )][0];
+			}
 		}
+		sys_key_area.Clear();
 		app.joyTrg = (held & ~app.joy) | tap;
 		app.joy = app.joyCnt = held | tap;
 		pad_chg_chk( app );

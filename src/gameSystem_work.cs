@@ -420,7 +420,7 @@ public partial class gameSystem {
 				one_draw_efe_idx[i] = -1;
 			}
 		}
-		public int _selNum;
+		public int _selNum = -1;	// the key cursor; -1 unset
 		public int[] all_img = new int[IMG_MAX];
 		public int[] analog_gage_x_w = new int[4];
 		public int[] analog_gage_y_w = new int[4];

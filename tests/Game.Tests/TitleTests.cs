@@ -148,6 +148,31 @@ public class TitleTests
 	}
 
 	[Fact]
+	public void The_difficulty_is_chosen_with_the_arrows_and_return()
+	{
+		if (Run.Elsewhere(this)) return;
+		var run = new Run();
+		gameSystem.GameLib app = run.app;
+		// As the title's new game entry leaves it.
+		app.gamPha = 57;
+		app.sftKeyChg = 3;
+		run.Call("icade_key_csr_init");
+		run.Call("sel_ctrl_init", app, 1, 1, 2);
+		run.Frames(1);
+		run.Frames(1, KeyCode.RightArrow);
+		run.Frames(1);
+		run.Frames(1, KeyCode.RightArrow);
+		run.Frames(1);
+		Assert.Contains(run.Lines(), l => l.Contains("\"Hard\" #FFFF00"));
+		Assert.Equal(57, app.gamPha);
+		run.Frames(1, KeyCode.Return);
+		Assert.Equal(11, app.gamPha);
+		Assert.Equal(2, app.scr_flg[140]);
+		// The screens after it read the arrows themselves.
+		Assert.Equal(-1, run.Get<gameSystem.SHARED_DATA>("shared_data")._selNum);
+	}
+
+	[Fact]
 	public void Options_from_the_title_slide_out_on_back_and_the_title_refuses_again()
 	{
 		if (Run.Elsewhere(this)) return;
