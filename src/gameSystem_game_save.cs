@@ -82,12 +82,18 @@ public partial class gameSystem {
 		closeNotifySaveNow_ScrSub();
 	}
 
-	// The quick save the field makes when it is asked (q_save_flg) and saving is free.
+	// The quick save the field makes when it is asked (q_save_flg) and saving is free, under the
+	// "saving data" notice.
 	private void quick_save_make( GameLib app ){
 		app.q_save_flg = false;
-		if( app.scr_hensu[261]==0 && game_save_write( app ,QUICK_SAVE_REC ) ){
+		if( app.scr_hensu[261]!=0 ){
+			return;
+		}
+		requestNotifySaveNow_ScrSub( app ,false );
+		if( game_save_write( app ,QUICK_SAVE_REC ) ){
 			game_q_save_data = 1;
 		}
+		closeNotifySaveNow_ScrSub();
 	}
 
 	// Puts the quick save (mode 3) or the slot under the list cursor (menu_csr) back and goes on

@@ -86,6 +86,7 @@ public partial class gameSystem {
 			snd_req_sub( app ,KEY_DIR_8 ,1 );
 			if( app.title_jump==0 ){
 				kill_menu_ret_all( app );
+				app.mnuFlg = 0;
 			}
 			bgm_stop( app );
 			game_load( app ,0 );

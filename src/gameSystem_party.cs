@@ -496,6 +496,7 @@ public partial class gameSystem {
 	// The new game's data: character 0 alone in the party, with a weapon, armour, three magic
 	// and skills, a few items, a weapon in the stock and 500 gold.
 	private void game_data_init( GameLib app ){
+		save_clear_mark = 0;
 		System.Array.Clear( app.scr_hensu ,0 ,app.scr_hensu.Length );
 		System.Array.Clear( app.scr_flg ,0 ,app.scr_flg.Length );
 		// The party slots, and nothing worn, no element and an empty weapon stock for anyone.

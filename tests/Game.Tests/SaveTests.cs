@@ -89,6 +89,73 @@ public class SaveTests
 		Assert.Equal(1, app.continue_flg);
 	}
 
+	// The new game's field, loaded through phase 11.
+	static Run NewField()
+	{
+		var run = new Run();
+		gameSystem.GameLib app = run.app;
+		run.Call("game_data_init", app);
+		run.Call("char_font_set", app, 1);
+		app.gamPha = 11;
+		for (int n = 0; n < 2000 && app.gamPha != 13; n++) run.Frames(1);
+		return run;
+	}
+
+	[Fact]
+	public void A_load_from_the_field_menu_closes_the_menu_and_the_arrows_walk_again()
+	{
+		if (Run.Elsewhere(this)) return;
+		Run run = NewField();
+		gameSystem.GameLib app = run.app;
+		run.Call("game_save", app, 0);
+		run.Frames(1, KeyCode.Z);
+		// The grid's System entry, its Load button, the first slot.
+		foreach (KeyCode k in new[] { KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.RightArrow, KeyCode.Return, KeyCode.Return })
+		{
+			run.Frames(4);
+			run.Frames(1, k);
+		}
+		Assert.Equal(11, app.gamPha);
+		for (int n = 0; n < 2000 && app.gamPha != 13; n++) run.Frames(1);
+		Assert.Equal(0, app.mnuFlg);
+		int x = app.gchr_x[0];
+		run.Frames(4, KeyCode.RightArrow);
+		Assert.NotEqual(x, app.gchr_x[0]);
+	}
+
+	[Fact]
+	public void A_new_game_after_the_clear_data_save_saves_without_the_clear_mark()
+	{
+		if (Run.Elsewhere(this)) return;
+		var run = new Run();
+		gameSystem.GameLib app = run.app;
+		app.gamPha = 44;
+		run.Frames(1);
+		run.Frames(1, KeyCode.Return);
+		Assert.Equal(1, run.Get<int>("save_clear_mark"));
+		app.gamPha = 57;
+		run.Call("icade_key_csr_init");
+		run.Frames(1);
+		run.Frames(1, KeyCode.Return);
+		Assert.Equal(11, app.gamPha);
+		run.Call("game_save", app, 0);
+		Assert.Equal(0, app.sav_tmp_dat[0][1]);
+	}
+
+	[Fact]
+	public void A_warps_quick_save_shows_the_saving_data_notice()
+	{
+		if (Run.Elsewhere(this)) return;
+		Run run = NewField();
+		gameSystem.GameLib app = run.app;
+		run.Call("scr_warp", app, 1, 4, 2, 0);
+		for (int n = 0; n < 2000 && app.gamPha != 13; n++) run.Frames(1);
+		run.Lines();
+		run.Frames(1);
+		Assert.Contains(run.Lines(), l => l.Contains("\"Saving data...\""));
+		Assert.Equal(1, run.Call("quick_save_chk", app));
+	}
+
 	[Fact]
 	public void A_save_folder_that_cannot_be_written_gives_the_error_path()
 	{
