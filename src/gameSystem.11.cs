@@ -70,7 +70,9 @@ public partial class gameSystem
 		"Seal of love",
 		"Seal of judgement",
 		"Seal of escape",
-		"Seal of abduction"
+		"Seal of abduction",
+		// The English list's headings: one letter each (chk_name_idx).
+		"A" ,"B" ,"C" ,"D" ,"E" ,"F" ,"G" ,"H" ,"I" ,"J" ,"K" ,"L" ,"M" ,"N" ,"O" ,"P" ,"Q" ,"R" ,"S" ,"T" ,"U" ,"V" ,"W" ,"X" ,"Y" ,"Z"
 	};
 	string[] title_str_tbl = {
 "赤鬼",

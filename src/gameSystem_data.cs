@@ -114,6 +114,11 @@ public partial class gameSystem {
 		e_menu_sel_ans_str_tbl[KEY_DIR_15] = new string[] { "Story" ,"Quest" };
 		menu_sel_str_tbl[3] = new string[] { "誰の魔法を使いますか？" };
 		e_menu_sel_str_tbl[3] = new string[] { "Whose magic?" };
+		// The system menu's "To title": answer 1 goes.
+		menu_sel_str_tbl[4] = new string[] { "タイトルに戻りますか？" };
+		e_menu_sel_str_tbl[4] = new string[] { "Return to the title?" };
+		menu_sel_ans_str_tbl[4] = new string[] { "いいえ" ,"はい" };
+		e_menu_sel_ans_str_tbl[4] = new string[] { "No" ,"Yes" };
 		menu_sel_str_tbl[KEY_DIR_11] = new string[] { "誰の連携技を決めますか？" };
 		e_menu_sel_str_tbl[KEY_DIR_11] = new string[] { "Whose unison skills?" };
 		// Quests in the order shown: the main ones first (96 places), then the others.

@@ -92,6 +92,7 @@ public partial class gameSystem {
 		}else if( (app.joyTrg & 9)!=0 ){
 			tab = app.selSys;
 		}else{
+			sel_ctrl_init( app ,1 ,app.selOpt ,2 );
 			app.selOpt = sel_ctrl( app );
 		}
 		if( tab >= 0 ){

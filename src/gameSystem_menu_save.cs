@@ -136,6 +136,7 @@ public partial class gameSystem {
 	// Back to the system menu.
 	private void menu_save_ret( GameLib app ){
 		sel_ctrl_sub_init( app ,2 ,app.selSys ,5 ,2 ,1 );
+		app.menu_title = japan ? "MENU" : "Menu";
 		kill_menu();
 	}
 

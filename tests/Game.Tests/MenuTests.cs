@@ -164,4 +164,54 @@ public class MenuTests
 		Assert.Equal(7, app.selMnu);
 		Assert.Equal(1, app.mnuFlg & 1);
 	}
+	// Keys pressed one by one on the field and its menus, each after the frames that the last
+	// one's wait (a dialog's close holds keys off for five) takes.
+	static void Keys(Run run, params KeyCode[] keys)
+	{
+		foreach (KeyCode k in keys)
+		{
+			run.Frames(6);
+			run.Frames(1, k);
+		}
+	}
+
+	[Fact]
+	public void The_quest_screens_tabs_move_with_the_arrows_and_back_leaves_them()
+	{
+		if (Run.Elsewhere(this)) return;
+		Run run = SaveTests.NewField();
+		gameSystem.GameLib app = run.app;
+		run.Frames(1, KeyCode.Z);
+		// The grid's Quest entry; Back puts the cursor on the tabs.
+		Keys(run, KeyCode.DownArrow, KeyCode.RightArrow, KeyCode.Return, KeyCode.X, KeyCode.RightArrow);
+		Assert.Equal(1, app.selOpt);
+		Keys(run, KeyCode.Return);
+		Assert.Equal(1, app.show_quest);
+		Keys(run, KeyCode.X, KeyCode.LeftArrow);
+		Assert.Equal(0, app.selOpt);
+		Keys(run, KeyCode.X);
+		Assert.Equal(0, run.Get<int>("delegate_idx"));
+	}
+
+	[Fact]
+	public void The_system_menu_is_titled_again_after_a_save_and_to_title_asks_before_it_goes()
+	{
+		if (Run.Elsewhere(this)) return;
+		Run run = SaveTests.NewField();
+		gameSystem.GameLib app = run.app;
+		run.Frames(1, KeyCode.Z);
+		// System, Save, the first slot; the notice, then the dialog closed and Back.
+		Keys(run, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.Return, KeyCode.Return);
+		run.Frames(20);
+		Keys(run, KeyCode.Return, KeyCode.X);
+		Assert.Equal("Menu", app.menu_title);
+		// To title, the question, Yes.
+		Keys(run, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.RightArrow);
+		string[] draws = Draws(run);
+		Assert.Contains(draws, l => l.Contains("\"Return to the title?\""));
+		Assert.Contains(draws, l => l.Contains("\"Yes\""));
+		Keys(run, KeyCode.Return);
+		for (int n = 0; n < 100 && app.gamPha != 5; n++) run.Frames(1);
+		Assert.Equal(5, app.gamPha);
+	}
 }

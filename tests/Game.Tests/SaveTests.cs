@@ -90,7 +90,7 @@ public class SaveTests
 	}
 
 	// The new game's field, loaded through phase 11.
-	static Run NewField()
+	internal static Run NewField()
 	{
 		var run = new Run();
 		gameSystem.GameLib app = run.app;

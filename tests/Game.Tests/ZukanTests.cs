@@ -56,8 +56,13 @@ public class ZukanTests
 		if (Run.Elsewhere(this)) return;
 		Run run = Bestiary();
 		gameSystem.GameLib app = run.app;
-		// The cursor starts on monster 0, not met: its name and figures are hidden.
+		// The cursor starts on the list's heading; below it monster 0, not met: its name and
+		// figures are hidden.
 		string[] draws = Draws(run);
+		Assert.Contains(draws, l => l.Contains("text 150 138 \"【M】\" #FFFF00"));
+		Menu(run, KeyCode.DownArrow);
+		for (int i = 0; i < 6; i++) Menu(run);
+		draws = Draws(run);
 		Assert.Contains(draws, l => l.Contains("text 150 138 \"???\" #FFFF00"));
 		Assert.Contains(draws, l => l.Contains("\"Monster 2\""));
 		Assert.Contains(draws, l => l.Contains("text 359 20 \"-----\""));
@@ -85,12 +90,30 @@ public class ZukanTests
 	}
 
 	[Fact]
+	public void Search_jumps_to_the_lists_heading()
+	{
+		if (Run.Elsewhere(this)) return;
+		Run run = Bestiary();
+		gameSystem.GameLib app = run.app;
+		foreach (KeyCode k in new[] { KeyCode.DownArrow, KeyCode.RightArrow, KeyCode.DownArrow })
+		{
+			Menu(run, k);
+			Menu(run);
+		}
+		Assert.Equal(1, app.itemIdx);
+		Menu(run, KeyCode.Return);
+		Assert.Equal(0, app.itemIdx);
+		Assert.True(app.have_item_list[0] < -1);
+	}
+
+	[Fact]
 	public void The_location_button_shows_the_habitat_on_the_world_map_and_back_closes_it()
 	{
 		if (Run.Elsewhere(this)) return;
 		Run run = Bestiary();
 		gameSystem.GameLib app = run.app;
 		// Not for a monster not met.
+		Menu(run, KeyCode.DownArrow);
 		Menu(run, KeyCode.RightArrow);
 		Menu(run, KeyCode.Return);
 		Assert.Equal(0, app.zukan_jump_flg);
