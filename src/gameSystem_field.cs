@@ -25,6 +25,7 @@ public partial class gameSystem {
 	private int scr_last_x = -1;			// the cell the player's last step ended on
 	private int scr_last_y = -1;
 	private string scr_msg_str;				// the message window's text (scr_msg_wait 1 while shown)
+	private int scr_msg_len;				// its letters shown so far: 1, 2 or 4 more a frame at the text speed
 	private readonly List<string> npc_msg = new List<string>();	// what each map character says
 
 	//--------------------------------------------------
@@ -125,8 +126,15 @@ public partial class gameSystem {
 		}
 		if( app.scr_msg_wait!=0 ){
 			if( (app.joyTrg & (_KEY_DIR_SELECT | _KEY_DIR_0))!=0 ){
+				// Confirm shows the rest of the text at once, and closes a whole one.
 				snd_req_sub( app ,KEY_DIR_8 ,1 );
-				app.scr_msg_wait = 0;
+				if( scr_msg_len < scr_msg_str.Length ){
+					scr_msg_len = scr_msg_str.Length;
+				}else{
+					app.scr_msg_wait = 0;
+				}
+			}else{
+				scr_msg_len += 1 << txt_spd;
 			}
 			return;
 		}
@@ -202,6 +210,7 @@ public partial class gameSystem {
 	// A message in the message window until confirm; it goes into the message log.
 	private void scr_msg_set( GameLib app ,string str ){
 		scr_msg_str = str;
+		scr_msg_len = 0;
 		app.scr_msg_wait = 1;
 		msg_rireki_tbl.Add( str );
 	}
@@ -236,7 +245,7 @@ public partial class gameSystem {
 		if( app.scr_msg_wait!=0 ){
 			msg_window_draw( app ,0 ,460 ,0 );
 			__setColor( app ,0xFFFFFF );
-			drawString_sub( app ,scr_msg_str ,40 ,490 ,8 );
+			drawString_sub( app ,scr_msg_str.Substring( 0 ,System.Math.Min( scr_msg_len ,scr_msg_str.Length ) ) ,40 ,490 ,8 );
 		}
 		if( (app.mnuFlg & 1)!=0 ){
 			menu_main_ctrl( app );

@@ -238,10 +238,11 @@ public partial class gameSystem {
 		icade_csr_move_num_set( 0 ,csr < 0 ? 0 : csr ,mode );
 	}
 
-	// The on-screen pad's place, and keeping it in the system save.
+	// The on-screen pad's place (kept as 16-bit values with their sign), and keeping it in the
+	// system save.
 	private void key_pos_chg( int x ,int y ){
-		shared_data.key_disp_ofs[0].ofsX = x;
-		shared_data.key_disp_ofs[0].ofsY = y;
+		shared_data.key_disp_ofs[0].ofsX = (short)x;
+		shared_data.key_disp_ofs[0].ofsY = (short)y;
 	}
 
 	private void key_pos_save( GameLib app ,int x ,int y ){

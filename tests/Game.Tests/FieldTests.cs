@@ -141,11 +141,42 @@ public class FieldTests
 		Assert.Equal(new[] { 4, 2, 0 }, Cell(app));
 		Walk(run, 1);
 		Walk(run, 1, KeyCode.Return);
-		Walk(run, 1);
+		Walk(run, 8);
 		Assert.Equal(1, app.scr_msg_wait);
 		Assert.Contains(run.Lines(), l => l.Contains("\"Welcome.\""));
 		Walk(run, 1, KeyCode.Return);
 		Assert.Equal(0, app.scr_msg_wait);
+	}
+
+	[Fact]
+	public void A_message_appears_at_the_text_speed_and_confirm_shows_the_rest()
+	{
+		if (Run.Elsewhere(this)) return;
+		var run = new Run();
+		gameSystem.GameLib app = Meadow(run, 2, 2);
+		run.Call("scr_warp", app, 1, 4, 2, 0);
+		Until(run, () => app.gamPha == 13);
+		Walk(run, 4, KeyCode.RightArrow);
+		Walk(run, 1);
+		// Slow: a letter a frame.
+		app.sys_save[29] = 0;
+		run.Call("option_save", app);
+		Walk(run, 1, KeyCode.Return);
+		Walk(run, 3);
+		Assert.Contains(run.Lines(), l => l.Contains("\"Wel\""));
+		Walk(run, 1, KeyCode.Return);
+		Assert.Equal(1, app.scr_msg_wait);
+		Walk(run, 1);
+		Assert.Contains(run.Lines(), l => l.Contains("\"Welcome.\""));
+		Walk(run, 1, KeyCode.Return);
+		Assert.Equal(0, app.scr_msg_wait);
+		// Fast: four a frame.
+		app.sys_save[29] = 2;
+		run.Call("option_save", app);
+		Walk(run, 1);
+		Walk(run, 1, KeyCode.Return);
+		Walk(run, 1);
+		Assert.Contains(run.Lines(), l => l.Contains("\"Welc\""));
 	}
 
 	[Fact]

@@ -62,7 +62,7 @@ public class TitleTests
 	}
 
 	[Fact]
-	public void A_saved_system_save_is_taken_with_its_volume_and_seed_and_no_new_points()
+	public void A_saved_system_save_is_taken_with_its_volume_seed_and_pad_place_and_no_new_points()
 	{
 		if (Run.Elsewhere(this)) return;
 		var run = new Run(0);
@@ -71,9 +71,12 @@ public class TitleTests
 		saved[0] = 1;
 		saved[2] = 40;
 		saved[110] = 7;
+		// The pad moved up on the location screen.
+		run.game.bdat_set(app, saved, 202, -21, 2);
 		run.game.data_idx_save(app, saved, 0, 0, 256);
 		Until(run, () => app.gamPha == 9);
 		Assert.Equal(40, app.sys_save[2]);
+		Assert.Equal(-21, run.Get<gameSystem.SHARED_DATA>("shared_data").key_disp_ofs[0].ofsY);
 		Assert.Equal(7, app.srnd_x[1]);
 		Assert.Equal(0, run.Call("sint_get", app, app.kakin_hensu, 0));
 		// On the PC keys and pads are always there.
