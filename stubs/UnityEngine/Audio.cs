@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.AudioSource and AudioClip (the Unity engine is not on this machine).
 // There is no sound: a source keeps its state (clip, volume, loop, playing) and a played clip
-// counts as playing until its length has passed, unless it loops. The host can watch what starts
+// counts as playing from the call (a delayed one too, as in Unity) until its delay and length
+// have passed, unless it loops. The host can watch what starts
 // and stops through AudioSource.played.
 using System.Collections.Generic;
 
@@ -31,7 +32,7 @@ namespace UnityEngine
 			{
 				if (playing && !loop && clip != null && Time.time - startTime >= clip.length) playing = false;
 				shotEnds.RemoveAll(end => end <= Time.time);
-				return (playing && Time.time >= startTime) || shotEnds.Count > 0;
+				return playing || shotEnds.Count > 0;
 			}
 		}
 

@@ -53,4 +53,29 @@ public class SoundTests
 		Assert.Equal(0.3f, Run.Source("SEObject").volume, 3);
 		Assert.Equal(0.8f, Run.Source("SEObject(Clone)").volume, 3);
 	}
+
+	[Fact]
+	public void A_delayed_voice_lowers_the_music_while_it_plays_and_the_music_comes_back()
+	{
+		if (Run.Elsewhere(this)) return;
+		var run = new Run();
+		AudioSource bgm = Run.Source("MainCamera");
+		run.app.sys_save[2] = 60;
+		run.game.snd_on_off_chk(run.app);
+		run.game.bgm_req(run.app, 2);
+		run.Frames(5);
+		Velroren.SndDrv.voi_trans_name("Sound/voice01");
+		Velroren.SndDrv.voice_req(-1);
+		// The voice waits 0.5 s, then plays its clip's second.
+		for (int i = 0; i < 40; i++)
+		{
+			run.Frames(1);
+			Assert.True(Velroren.SndDrv.voice_isplaying());
+			Assert.Equal(0.18f, bgm.volume, 3);
+		}
+		run.Frames(10);
+		Assert.False(Velroren.SndDrv.voice_isplaying());
+		run.Frames(40);
+		Assert.Equal(0.6f, bgm.volume, 3);
+	}
 }
