@@ -194,7 +194,7 @@ public partial class gameSystem
 		else if (app.scr_hensu[984 + num] == 1 || app.scr_hensu[984 + num] == 4)
 		{
 			bool flag = false;
-			int num3 = 0;
+			int num3 = -1;
 			this.use_zoku_set(app, num, 0);
 			for (int i = 0; i < app.use_zoku_max; i++)
 			{

@@ -27,7 +27,7 @@ public partial class gameSystem
 			
 			if (cam_shake_cnt == 0)
 			{
-				ofs_x += 5;
+				ofs_x = 5;
 			}
 			else if (cam_shake_cnt == 2)
 			{

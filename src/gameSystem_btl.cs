@@ -901,6 +901,10 @@ public partial class gameSystem {
 
 	// A number 0 to max-1 from xorshift series slot.
 	private int srnd_get( GameLib app ,int slot ,int max ){
+		// A series never seeded (all zero, as the boot tells it) is seeded from the clock.
+		if( (app.srnd_x[slot] | app.srnd_y[slot] | app.srnd_z[slot] | app.srnd_w[slot])==0 ){
+			set_seed( app ,slot ,(int)System.DateTime.Now.Millisecond + 1 );
+		}
 		int t = app.srnd_x[slot] ^ (app.srnd_x[slot] << 11);
 		app.srnd_x[slot] = app.srnd_y[slot];
 		app.srnd_y[slot] = app.srnd_z[slot];
@@ -1045,7 +1049,9 @@ public partial class gameSystem {
 		btl_map_draw( app ,0 ,100 ,0 );
 		req_flush( 1 );
 		for( int i=0; i<app.btl_ply_max; i++ ){
+			// The portrait and gauges (mode 1), then the HP, MP and BP numbers over them (1 + 11).
 			ply_stat_one_draw( app ,90 + i % 3 * 250 ,420 + i / 3 * 110 ,i ,1 ,app.btl_pha==2 && app.btl_act_que_tbl[0]==i ? 1 : 0 );
+			ply_stat_one_draw( app ,90 + i % 3 * 250 ,420 + i / 3 * 110 ,i ,1 + 11 ,0 );
 		}
 		isDrawBtn_Auto = isDrawBtn_SemiAuto = isDrawBtn_Escape = isDrawBtn_TagChg = false;
 		if( delegate_idx==0 || app.btl_pha!=2 ){

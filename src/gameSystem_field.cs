@@ -340,5 +340,7 @@ public partial class gameSystem {
 		app.selAsk = pick;
 		app.q_active2 = pick + 1;
 		app.q_selAsk = 0;
+		// The press that chose is used up: the question waits for the next one.
+		app.joyTrg = 0;
 	}
 }

@@ -129,8 +129,10 @@ public partial class gameSystem {
 		}
 	}
 
-	// A band across the screen behind a notice.
+	// A band across the screen behind a notice; with mode bit 16384 (the chosen one) it is blue
+	// and pulses, as window_draw's alpha does.
 	private void window_draw3( GameLib app ,int x ,int y ,int w ,int h ,int mode ){
-		fillRectRGB( x ,y ,w ,h ,unchecked((int)0xB0000000) ,0 ,1 );
+		int col = (mode & 16384)!=0 ? (icade_col_par_get( 0 ) * 0xB0 / 100)<<24 | 0x3060C0 : unchecked((int)0xB0000000);
+		fillRectRGB( x ,y ,w ,h ,col ,0 ,1 );
 	}
 }

@@ -59,6 +59,9 @@ public class BattleTests
 		string[] lines = run.Lines();
 		Assert.Contains(lines, l => l.Contains("text 100 52 \"Chara 1 attacks!\""));
 		Assert.Contains(lines, l => l.Contains("text 100 82 \"Monster 1 takes "));
+		// The status panel: the HP, MP and BP labels and numbers.
+		foreach (string n in new[] { "text 191 421 \"H\"", "text 191 452 \"M\"", "text 191 483 \"B\"", "text 245 452 \"12\"" })
+			Assert.Contains(lines, l => l.Contains(n));
 		Until(run, () => app.gamPha == 37, KeyCode.Return);
 		Until(run, () => app.gamPha == 71, KeyCode.Return);
 		Assert.Equal(508, run.Call("sint_get", app, app.scr_hensu, 308));
@@ -116,11 +119,38 @@ public class BattleTests
 		Assert.Equal(0, app.btl_chr_hp[0]);
 		Assert.True(app.btl_end_flg);
 
-		app.q_active2 = 2;
-		app.gamPha = 49;
+		// Retry asks first; No leaves the choice open, Yes fights again.
+		Until(run, () => app.gamPha == 39 && app.q_active == 1);
+		Press(run, KeyCode.DownArrow);
+		Press(run, KeyCode.Return);
+		Assert.Equal(2, app.q_active2);
+		Assert.Equal(0, app.q_selAsk);
+		Press(run, KeyCode.DownArrow);
+		run.Lines();
+		Step(run);
+		// The chosen answer's band stands out.
+		Assert.Contains(run.Lines(), l => l.Contains("fill 82 370 800x42 #3060C0"));
+		Press(run, KeyCode.Return);
+		Assert.Equal(0, app.q_active2);
+		Assert.Equal(39, app.gamPha);
+		Press(run, KeyCode.Return);
+		Press(run, KeyCode.Return);
 		Until(run, () => app.gamPha == 34);
 		Assert.Equal(1, app.btl_chr_hp[0]);
 		Assert.Equal(120, app.btl_chr_hp[1]);
+	}
+
+	[Fact]
+	public void On_a_first_run_two_blows_of_the_same_character_can_differ()
+	{
+		if (Run.Elsewhere(this)) return;
+		var run = new Run();
+		gameSystem.GameLib app = run.app;
+		run.Call("game_data_init", app);
+		run.Call("btl_encount", app, new[] { 0 }, true);
+		Until(run, () => Asking(run));
+		var dams = Enumerable.Range(0, 20).Select(n => (int)run.Call("btl_atk_dam_get", app, 0, 1)).Distinct();
+		Assert.True(dams.Count() > 1);
 	}
 
 	[Fact]

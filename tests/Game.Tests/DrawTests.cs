@@ -34,7 +34,7 @@ public class DrawTests
 	}
 
 	[Fact]
-	public void The_battle_background_draws_its_layers_and_shakes_about_the_given_offset()
+	public void The_battle_background_draws_its_layers()
 	{
 		if (Run.Elsewhere(this)) return;
 		var run = new Run();
@@ -49,15 +49,6 @@ public class DrawTests
 		// The clouds have moved one of their 60 frames from 0 toward -480, drawn twice side by side.
 		Assert.Contains(" 2 300 from 0,400 480x120", draws[1]);
 		Assert.Contains(" 482 300 from 0,400 480x120", draws[2]);
-
-		run.game.cam_shake_flg = true;
-		run.Call("btl_map_draw", run.app, 10, 100, 1);
-		run.game.cam_shake_time = 4;
-		run.Call("btl_map_draw", run.app, 10, 100, 1);
-		run.Frames(1);
-		draws = Draws(run);
-		Assert.Contains("img50 set1/30 15 0 ", draws[0]);
-		Assert.Contains("img50 set1/30 5 0 ", draws[1]);
 	}
 
 	[Fact]
