@@ -50,6 +50,16 @@ public sealed class Player
 		Engine.Frame();
 	}
 
+	/// <summary>Runs frames frames with the mouse button held, moving from (x1,y1) to (x2,y2); it is let go on the frame after.</summary>
+	public void Drag(int x1, int y1, int x2, int y2, int frames)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			int n = Math.Max(1, frames - 1);
+			Click(x1 + (x2 - x1) * i / n, y1 + (y2 - y1) * i / n);
+		}
+	}
+
 	/// <summary>Runs frames with the keys of the script, or until the game quits.</summary>
 	public void Run(int frames, KeyScript keys)
 	{
@@ -72,7 +82,9 @@ public sealed class Player
 /// <summary>
 /// Keys per frame, one line each: "frame key[,key...]" holds the keys during that frame, and
 /// "first-last key[,key...]" during those frames; "frame click x y" clicks at (x,y) on the
-/// 960x640 screen. Key names are Unity's KeyCode names; "#" starts a comment.
+/// 960x640 screen, and "frame drag x1 y1 x2 y2 n" holds the mouse button from that frame for n
+/// frames, moving from (x1,y1) to (x2,y2). Key names are Unity's KeyCode names; "#" starts a
+/// comment.
 /// </summary>
 public sealed class KeyScript
 {
@@ -90,6 +102,14 @@ public sealed class KeyScript
 			if (parts.Length == 4 && parts[1] == "click")
 			{
 				script.clicks[int.Parse(parts[0], CultureInfo.InvariantCulture)] = new[] { int.Parse(parts[2], CultureInfo.InvariantCulture), int.Parse(parts[3], CultureInfo.InvariantCulture) };
+				continue;
+			}
+			if (parts.Length == 7 && parts[1] == "drag")
+			{
+				int[] v = Array.ConvertAll(parts, p => p == "drag" ? 0 : int.Parse(p, CultureInfo.InvariantCulture));
+				int n = Math.Max(1, v[6] - 1);
+				for (int i = 0; i < v[6]; i++)
+					script.clicks[v[0] + i] = new[] { v[2] + (v[4] - v[2]) * i / n, v[3] + (v[5] - v[3]) * i / n };
 				continue;
 			}
 			if (parts.Length != 2) throw new FormatException("key script: " + raw);

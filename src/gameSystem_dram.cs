@@ -1,5 +1,6 @@
 // The drum-roll lists of gameSystem.11: a wheel of entries per drag_id that turns a row at a
-// time with up and down, wraps round, and picks the entry at its select row on a click.
+// time with up and down, wraps round, turns a clicked row to its select row and picks it, and
+// turns with a drag that starts on it.
 public partial class gameSystem {
 	private const int DRAM_STEP = 3;	// frames a turn of one row takes
 	// Per wheel: the entry at its top row, the shift of the turn under way (pixels), where it is
@@ -7,6 +8,9 @@ public partial class gameSystem {
 	private int[] dram_top = new int[3];
 	private int[] dram_ofs = new int[3];
 	private int[][] dram_area = { new int[6] ,new int[6] ,new int[6] };
+	// The wheel a drag turns (-1 none), and the pointer's y it last followed.
+	private int dram_drag = -1;
+	private int dram_drag_y;
 
 	// Wheel drag_id over list (names strs, icons icons) of count entries, rows rows of rowH
 	// pixels, width w; top is the entry on the top row (any whole number, wrapped) and selRow
@@ -23,6 +27,7 @@ public partial class gameSystem {
 		drag_btn_select_idx[drag_id] = selRow;
 		dram_top[drag_id] = (top % count + count) % count;
 		dram_ofs[drag_id] = 0;
+		dram_drag = -1;
 		dram_area_set( drag_id ,x ,y ,x ,y ,w ,rowH * rows );
 	}
 
@@ -37,14 +42,29 @@ public partial class gameSystem {
 		area[5] = ah;
 	}
 
-	// One frame of the wheel: a turn under way goes on; else held up or down (key) starts one.
+	// One frame of the wheel: a drag on it moves it with the pointer, keeping the entry nearest
+	// the select row there; else a turn under way goes on; else held up or down (key) starts one.
 	// cash_sta gets the top entry and select_pos the entry at the select row; a click on a row
-	// gives that row, else -1.
+	// turns it to the select row and gives that row, else -1.
 	private int dram_button_ctrl( int drag_id ,ref int cash_sta ,ref int select_pos ,bool flg ,long key ){
 		int n = drag_btn_list_all_num[drag_id];
 		int h = drag_btn_height[drag_id];
 		int ret = -1;
-		if( dram_ofs[drag_id]!=0 ){
+		if( dram_drag==drag_id ){
+			if( drag_y!=dram_drag_y ){
+				dram_ofs[drag_id] += drag_y - dram_drag_y;
+				dram_drag_y = drag_y;
+				for( ; dram_ofs[drag_id] > h / 2; dram_ofs[drag_id] -= h ){
+					dram_top[drag_id] = (dram_top[drag_id] + n - 1) % n;
+				}
+				for( ; dram_ofs[drag_id] <= -h / 2; dram_ofs[drag_id] += h ){
+					dram_top[drag_id] = (dram_top[drag_id] + 1) % n;
+				}
+			}
+			if( !drag_run ){
+				dram_drag = -1;
+			}
+		}else if( dram_ofs[drag_id]!=0 ){
 			int step = h / DRAM_STEP;
 			dram_ofs[drag_id] = dram_ofs[drag_id] > 0 ? System.Math.Max( 0 ,dram_ofs[drag_id] - step ) : System.Math.Min( 0 ,dram_ofs[drag_id] + step );
 		}else if( (key & 1)!=0 ){
@@ -60,7 +80,14 @@ public partial class gameSystem {
 			if( touch_x >= a[2] && touch_x < a[2] + a[4] && touch_y >= a[3] && touch_y < a[3] + a[5] ){
 				int row = (touch_y - a[1] - drag_key_area_ofy[drag_id]) / h;
 				if( row >= 0 && row < drag_btn_gyo[drag_id] ){
-					ret = row;
+					int d = drag_btn_select_idx[drag_id] >= 0 ? row - drag_btn_select_idx[drag_id] : 0;
+					dram_top[drag_id] = ((dram_top[drag_id] + d) % n + n) % n;
+					dram_ofs[drag_id] = d * h;
+					ret = row - d;
+				}
+				if( drag_run ){
+					dram_drag = drag_id;
+					dram_drag_y = touch_y;
 				}
 			}
 		}
@@ -69,15 +96,14 @@ public partial class gameSystem {
 		return ret;
 	}
 
-	// Where to draw: from the top entry, shifted by the turn under way; non-zero while it turns.
+	// Where to draw: from the top entry, shifted by the turn under way (whole rows of it are
+	// rows before or after the top); non-zero while it turns.
 	private int dram_button_draw_ctrl( int drag_id ,ref int x ,ref int y ,ref int sta ){
 		int ofs = dram_ofs[drag_id];
-		sta = dram_top[drag_id];
-		if( ofs > 0 ){
-			sta--;
-			ofs -= drag_btn_height[drag_id];
-		}
-		y += ofs;
+		int h = drag_btn_height[drag_id];
+		int rows = ofs > 0 ? (ofs + h - 1) / h : ofs / h;
+		sta = dram_top[drag_id] - rows;
+		y += ofs - rows * h;
 		return dram_ofs[drag_id];
 	}
 }

@@ -123,6 +123,7 @@ public partial class gameSystem {
 			}
 		}
 		touch_pos_clr();
+		drag_proc();
 		if( Input.GetMouseButtonDown( 0 ) ){
 			touch_x = (int)Input.mousePosition.x - screen_ofx;
 			touch_y = screen_height - (int)Input.mousePosition.y - screen_ofy;

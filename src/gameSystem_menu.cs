@@ -1,5 +1,7 @@
+using UnityEngine;
+
 // The machinery the menu screens share: the stack of open screens and its driver, the cursor
-// controllers, page slides and page dots, the (never started) drags, and the one-message dialog.
+// controllers, page slides and page dots, the drags and flicks, and the one-message dialog.
 public partial class gameSystem {
 	// One screen of the menu stack: its input, its drawing and its answer to Back.
 	private delegate void Delegate( GameLib app );
@@ -251,10 +253,25 @@ public partial class gameSystem {
 		app.menu_flick_jump_csr = -1;
 	}
 
-	// 1 while a slide runs, else 0. A flick (2: on from the last page round to the first, 3:
-	// back from the first round to the last) needs a drag, and the host gives only clicks.
+	// 1 while a slide runs or when this frame's flick starts one (to the left a page on, to the
+	// right a page back), 2 for a flick on from the last page (sta at last: round to the first),
+	// 3 for one back from the first (round to the last); else 0.
 	private int menu_flick_chk( GameLib app ,int sta ,int last ){
-		return app.menu_pos_spd_x!=0 ? 1 : 0;
+		if( app.menu_pos_spd_x!=0 ){
+			return 1;
+		}
+		int flick = drag_flick;
+		drag_flick = 0;
+		if( flick==0 ){
+			return 0;
+		}
+		if( flick < 0 ? sta >= last : sta <= 0 ){
+			return flick < 0 ? 2 : 3;
+		}
+		snd_req_sub( app ,KEY_DIR_7 ,1 );
+		app.menu_pos_add_x = 0;
+		app.menu_pos_spd_x = flick;
+		return 1;
 	}
 
 	// A jump to page target (of step entries) from the list shown from sta: it slides back when
@@ -321,15 +338,63 @@ public partial class gameSystem {
 	}
 
 	//--------------------------------------------------
-	//  Drags over a list. The host gives clicks only, so no drag ever starts: the lists take their
-	//  taps through their touch keys.
+	//  Drags: the mouse button held (a touch), read each frame by drag_proc. A drag that starts
+	//  on a drum-roll list turns it (gameSystem_dram); a quick sideways one that starts in the
+	//  page area is a flick, that menu_flick_chk turns into a page.
 	//--------------------------------------------------
 
+	private const int FLICK_MIN = 60;	// pixels sideways a flick moves at least
+	private const int FLICK_TIME = 10;	// in at most these frames
+	private bool drag_hold;				// the button is held
+	private bool drag_run;				// held, and the press was not held off
+	private int drag_x;					// where it is (where it was let go)
+	private int drag_y;
+	private int drag_sta_x;				// where it was pressed
+	private int drag_sta_y;
+	private int drag_time;				// frames held
+	private int drag_wait;				// frames left in which a press starts no drag
+	private int drag_flick;				// this frame's flick: -1 to the left, 1 to the right, 0 none
+	private readonly int[] drag_area = { 0 ,0 ,960 ,640 };	// the page area: x, y, width, height
+
+	private void drag_proc(){
+		bool hold = Input.GetMouseButton( 0 );
+		drag_flick = 0;
+		if( drag_wait > 0 ){
+			drag_wait--;
+		}
+		if( hold ){
+			drag_x = (int)Input.mousePosition.x - screen_ofx;
+			drag_y = screen_height - (int)Input.mousePosition.y - screen_ofy;
+			if( !drag_hold ){
+				drag_sta_x = drag_x;
+				drag_sta_y = drag_y;
+				drag_time = 0;
+				drag_run = drag_wait==0;
+			}
+			drag_time++;
+		}else if( drag_run ){
+			drag_run = false;
+			int dx = drag_x - drag_sta_x;
+			int[] a = drag_area;
+			if( drag_time <= FLICK_TIME && System.Math.Abs( dx ) >= FLICK_MIN && System.Math.Abs( dx ) > System.Math.Abs( drag_y - drag_sta_y )
+			 && drag_sta_x >= a[0] && drag_sta_x < a[0] + a[2] && drag_sta_y >= a[1] && drag_sta_y < a[1] + a[3] ){
+				drag_flick = dx > 0 ? 1 : -1;
+			}
+		}
+		drag_hold = hold;
+	}
+
+	// The page area that flicks are taken in.
 	private void drag_area_set( int id ,int x ,int y ,int w ,int h ,int p5 ,int p6 ,int p7 ,int p8 ,int p9 ,int p10 ,int p11 ,int p12 ){
+		drag_area[0] = x;
+		drag_area[1] = y;
+		drag_area[2] = w;
+		drag_area[3] = h;
 	}
 
 	// Holds drag input off for frames frames.
 	private void drag_ctrl_wait_set( int id ,int frames ){
+		drag_wait = frames;
 	}
 
 	// The row a drag picked, or -1.
@@ -350,9 +415,9 @@ public partial class gameSystem {
 		gs.dram_ofs[id] = 0;
 	}
 
-	// Nonzero while dragging.
+	// Nonzero while a drag turns drum-roll list id.
 	public static int drag_button_stat_chk( int id ){
-		return 0;
+		return Glb.Wk.game_system.dram_drag==id ? 1 : 0;
 	}
 
 	//--------------------------------------------------

@@ -42,6 +42,7 @@ namespace UnityEngine
 			mousePosition = new Vector3(x, y, 0);
 		}
 
+		public static bool GetMouseButton(int button) { return button == 0 && mouseNow; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseNow && !mouseBefore; }
 
 		public static bool GetButton(string name) { return GetKey(buttons[name]); }

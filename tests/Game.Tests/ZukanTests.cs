@@ -187,6 +187,59 @@ public class ZukanTests
 		Assert.Contains(draws, l => l.Contains("text 735 189 \"/\""));
 	}
 
+	// The field's menu grid, the keys pressed one by one after its opening.
+	static Run FieldMenu(params KeyCode[] keys)
+	{
+		Run run = SaveTests.NewField();
+		run.Frames(1, KeyCode.Z);
+		foreach (KeyCode k in keys)
+		{
+			run.Frames(6);
+			run.Frames(1, k);
+		}
+		run.Frames(10);
+		return run;
+	}
+
+	[Fact]
+	public void A_drag_turns_the_bestiary_list_and_a_clicked_row_stays_selected()
+	{
+		if (Run.Elsewhere(this)) return;
+		Run run = FieldMenu(KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.Return);
+		gameSystem.GameLib app = run.app;
+		Assert.Equal(0, app.itemIdx);
+		// A row (60 pixels) up: nothing is chosen while the drag runs.
+		run.player.Drag(160, 364, 160, 304, 4);
+		Assert.Equal(1, gameSystem.drag_button_stat_chk(0));
+		Assert.Equal(0, app.itemIdx);
+		run.Frames(1);
+		Assert.Equal(0, gameSystem.drag_button_stat_chk(0));
+		Assert.Equal(1, app.itemIdx);
+		// The row below the select row.
+		run.player.Click(160, 424);
+		run.Frames(10);
+		Assert.Equal(2, app.itemIdx);
+	}
+
+	[Fact]
+	public void A_flick_turns_the_record_page_and_goes_round_from_the_last()
+	{
+		if (Run.Elsewhere(this)) return;
+		// System, its record button.
+		Run run = FieldMenu(KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.DownArrow, KeyCode.Return);
+		gameSystem.GameLib app = run.app;
+		run.player.Drag(700, 300, 300, 300, 5);
+		run.Frames(30);
+		Assert.Equal(1, app.selGrp);
+		// A slow drag is no flick.
+		run.player.Drag(700, 300, 300, 300, 30);
+		run.Frames(30);
+		Assert.Equal(1, app.selGrp);
+		run.player.Drag(700, 300, 300, 300, 5);
+		run.Frames(30);
+		Assert.Equal(0, app.selGrp);
+	}
+
 	[Fact]
 	public void A_monster_bit_is_bit_n_of_the_block_low_bit_first_and_set_leaves_the_others()
 	{
