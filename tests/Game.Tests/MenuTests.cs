@@ -166,7 +166,7 @@ public class MenuTests
 	}
 	// Keys pressed one by one on the field and its menus, each after the frames that the last
 	// one's wait (a dialog's close holds keys off for five) takes.
-	static void Keys(Run run, params KeyCode[] keys)
+	internal static void Keys(Run run, params KeyCode[] keys)
 	{
 		foreach (KeyCode k in keys)
 		{

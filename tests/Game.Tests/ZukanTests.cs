@@ -192,11 +192,7 @@ public class ZukanTests
 	{
 		Run run = SaveTests.NewField();
 		run.Frames(1, KeyCode.Z);
-		foreach (KeyCode k in keys)
-		{
-			run.Frames(6);
-			run.Frames(1, k);
-		}
+		MenuTests.Keys(run, keys);
 		run.Frames(10);
 		return run;
 	}
