@@ -53,11 +53,7 @@ public sealed class Player
 	/// <summary>Runs frames frames with the mouse button held, moving from (x1,y1) to (x2,y2); it is let go on the frame after.</summary>
 	public void Drag(int x1, int y1, int x2, int y2, int frames)
 	{
-		for (int i = 0; i < frames; i++)
-		{
-			int n = Math.Max(1, frames - 1);
-			Click(x1 + (x2 - x1) * i / n, y1 + (y2 - y1) * i / n);
-		}
+		Run(frames, KeyScript.Parse(new[] { string.Join(" ", frame + 1, "drag", x1, y1, x2, y2, frames) }));
 	}
 
 	/// <summary>Runs frames with the keys of the script, or until the game quits.</summary>

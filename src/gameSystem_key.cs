@@ -125,8 +125,9 @@ public partial class gameSystem {
 		touch_pos_clr();
 		drag_proc();
 		if( Input.GetMouseButtonDown( 0 ) ){
-			touch_x = (int)Input.mousePosition.x - screen_ofx;
-			touch_y = screen_height - (int)Input.mousePosition.y - screen_ofy;
+			// The press, on the screen as drag_proc took it.
+			touch_x = drag_x;
+			touch_y = drag_y;
 			// Where the pad-position screen drags the pad to.
 			shared_data.analog_gage_x_w[1] = touch_x + disp_size_ofs;
 			shared_data.analog_gage_y_w[1] = touch_y + screen_ofy;

@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine.AudioSource and AudioClip (the Unity engine is not on this machine).
 // There is no sound: a source keeps its state (clip, volume, loop, playing) and a played clip
 // counts as playing from the call (a delayed one too, as in Unity) until its delay and length
-// have passed, unless it loops. The host can watch what starts
-// and stops through AudioSource.played.
+// have passed, unless it loops. The host can watch what starts and stops through
+// AudioSource.played.
 using System.Collections.Generic;
 
 namespace UnityEngine
