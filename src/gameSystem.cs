@@ -295,6 +295,7 @@ public partial class gameSystem {
 					data_idx_load( app ,app.sys_save , 0 ,app.sys_save.Length );
 					setPlatform_sys_save( app );
 					snd_vol_chg( app );
+					txt_spd_chg( app );
 					// The saved key position is two little-endian 16-bit pairs. Bytes 200 and 201
 					// form the first value, and 202 and 203 form the second. For example, 0x34 and
 					// 0x12 give 0x1234.

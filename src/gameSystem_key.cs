@@ -124,23 +124,27 @@ public partial class gameSystem {
 		}
 		touch_pos_clr();
 		drag_proc();
+		if( drag_hold ){
+			// Where the pad-position screen drags the pad to, while the button is held.
+			shared_data.analog_gage_x_w[1] = drag_x + disp_size_ofs;
+			shared_data.analog_gage_y_w[1] = drag_y + screen_ofy;
+		}
 		if( Input.GetMouseButtonDown( 0 ) ){
 			// The press, on the screen as drag_proc took it.
 			touch_x = drag_x;
 			touch_y = drag_y;
-			// Where the pad-position screen drags the pad to.
-			shared_data.analog_gage_x_w[1] = touch_x + disp_size_ofs;
-			shared_data.analog_gage_y_w[1] = touch_y + screen_ofy;
 		}
-		long tap = 0;
+		// The touch key under the held button stays held; on the press it is new (tap).
+		long touch = 0;
 		// The area registered last lies on top.
-		for( int i=sys_key_area.Count - 1; i>=0 && touch_x>=0; i-- ){
+		for( int i=sys_key_area.Count - 1; i>=0 && drag_hold; i-- ){
 			int[] a = sys_key_area[i];
-			if( touch_x >= a[1] && touch_x < a[1] + a[3] && touch_y >= a[2] && touch_y < a[2] + a[4] ){
-				tap = 1L << a[0];
+			if( drag_x >= a[1] && drag_x < a[1] + a[3] && drag_y >= a[2] && drag_y < a[2] + a[4] ){
+				touch = 1L << a[0];
 				break;
 			}
 		}
+		long tap = touch_x >= 0 ? touch : 0;
 		// A screen that reads the key cursor (shared_data._selNum) over its touch keys: a direction
 		// moves the cursor to the next key, the confirm button presses the key under it.
 		int csr_add = sys_menu_csr_add_x + sys_menu_csr_add_y;
@@ -152,7 +156,7 @@ public partial class gameSystem {
 		int keys = sys_key_area.Count;
 		if( app.joy_wait > 0 ){
 			app.joy_wait--;
-			held = tap = 0;
+			held = tap = touch = 0;
 		}else if( shared_data._selNum >= 0 && keys > 0 ){
 			if( csr_add!=0 ){
 				shared_data._selNum = (shared_data._selNum + csr_add + keys) % keys;
@@ -163,7 +167,7 @@ public partial class gameSystem {
 		}
 		sys_key_area.Clear();
 		app.joyTrg = (held & ~app.joy) | tap;
-		app.joy = app.joyCnt = held | tap;
+		app.joy = app.joyCnt = held | tap | touch;
 		pad_chg_chk( app );
 	}
 

@@ -394,10 +394,12 @@ public partial class gameSystem {
 		public byte zukan_jump_flg;
 
 		public GameLib(){
-			// A fresh system save starts with the BGM, SE and voice volumes (0-100) full.
+			// A fresh system save starts with the BGM, SE and voice volumes (0-100) full, and the
+			// pad opaque (its transparency 10-100).
 			sys_save[2] = 100;
 			sys_save[26] = 100;
 			sys_save[27] = 100;
+			sys_save[44] = 100;
 		}
 	}
 

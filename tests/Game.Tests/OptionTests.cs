@@ -141,6 +141,50 @@ public class OptionTests
 	}
 
 	[Fact]
+	public void A_text_speed_chosen_in_the_options_is_in_force_after_a_new_start()
+	{
+		if (Run.Elsewhere(this)) return;
+		var run = new Run(0);
+		for (int n = 0; n < 400 && run.app.gamPha != 9; n++) run.Frames(1);
+		TitleJump(run, 17, 4);
+		TitleFrame(run, KeyCode.DownArrow);
+		TitleFrame(run, KeyCode.RightArrow);
+		TitleFrame(run);
+		TitleFrame(run, KeyCode.RightArrow);
+		Assert.Equal(2, run.app.sys_save[29]);
+		TitleFrame(run, KeyCode.X);
+		run = new Run(0, Application.persistentDataPath);
+		for (int n = 0; n < 400 && run.app.gamPha != 9; n++) run.Frames(1);
+		Assert.Equal(9, run.app.gamPha);
+		Assert.Equal(2, run.Get<int>("txt_spd"));
+	}
+
+	[Fact]
+	public void On_location_settings_the_pad_follows_a_drag_and_confirm_keeps_its_place()
+	{
+		if (Run.Elsewhere(this)) return;
+		Run run = OptionsOnRow(4);
+		gameSystem.GameLib app = run.app;
+		Menu(run, KeyCode.Return);
+		Menu(run);
+		Menu(run, KeyCode.LeftArrow);
+		Menu(run, KeyCode.Return);
+		Menu(run);
+		// A fresh system save draws the pad opaque.
+		Assert.Equal(100, app.sys_save[44]);
+		Assert.Contains(run.Lines(), l => l.Contains("\"100%\""));
+		// Held from (100,400) to (40,200): the pad is centred on the pointer, inside the area.
+		for (int i = 0; i <= 5; i++) MenuClick(run, 100 - 12 * i, 400 - 40 * i);
+		Menu(run);
+		int h = (int)run.Call("get_sys_image_size", 2, 1);
+		int y = System.Math.Max(170 - 340, 200 - h / 2 - 340);
+		Assert.Equal(y, app.genCnt);
+		Menu(run, KeyCode.Return);
+		Assert.Equal("Option", app.menu_title);
+		Assert.Equal(y, run.Get<gameSystem.SHARED_DATA>("shared_data").key_disp_ofs[0].ofsY);
+	}
+
+	[Fact]
 	public void The_arrows_turn_the_page_with_a_slide_and_round_the_ends_with_a_jump()
 	{
 		if (Run.Elsewhere(this)) return;

@@ -20,14 +20,15 @@ public sealed class Run
 	public gameSystem.GameLib app { get { return player.game.gameLibWork; } }
 
 	/// <summary>
-	/// The scene built as the start command builds it, with an empty save folder of its own, and
+	/// The scene built as the start command builds it, with an empty save folder of its own (or
+	/// the folder given), and
 	/// its first two frames run (the first draws the start screen, the second reads the keys
 	/// once, so that the next are taken); then the game is in phase, behind the title (1, no
 	/// phase's own work: the screens a test opens run alone).
 	/// </summary>
-	public Run(int phase = 1)
+	public Run(int phase = 1, string folder = null)
 	{
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Application.persistentDataPath = folder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		player = new Player(output);
 		player.Build();
 		player.Frame();
