@@ -116,6 +116,7 @@ public partial class gameSystem {
 		app.player_max = (sbyte)player_num_get( app );
 		app.continue_flg = 1;
 		app.game_load_flg = 1;
+		app.battle_flg = false;
 		app.title_jump = 0;
 		app.gamPha = 11;
 	}

@@ -141,6 +141,38 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void A_game_loaded_from_the_title_after_a_game_over_is_no_longer_in_battle()
+	{
+		if (Run.Elsewhere(this)) return;
+		Run run = SaveTests.NewField();
+		gameSystem.GameLib app = run.app;
+		run.Call("game_save", app, 0);
+		short hp = app.scr_hensu[394];
+		run.Call("set_seed", app, 0, 1);
+		app.scr_hensu[394] = 1;
+		run.Call("btl_encount", app, new[] { 1 }, true);
+		Until(run, () => app.gamPha == 39 && app.q_active == 1);
+		// Title, and yes.
+		Press(run, KeyCode.DownArrow);
+		Press(run, KeyCode.DownArrow);
+		Press(run, KeyCode.Return);
+		Assert.Equal(3, app.q_active2);
+		Press(run, KeyCode.Return);
+		Until(run, () => app.gamPha == 7);
+		// The title's load entry, and No.01.
+		app.title_jump = 1;
+		app.gamPha = 20;
+		Until(run, () => app.gamPha == 11, KeyCode.Return);
+		Until(run, () => app.gamPha == 13);
+		// The field menu's status panel shows the saved HP in white.
+		run.Frames(6);
+		Press(run, KeyCode.Z);
+		run.Lines();
+		run.Frames(1);
+		Assert.Contains(run.Lines(), l => l.Contains("draw text 153 479 \"" + hp + "\" #FFFFFF"));
+	}
+
+	[Fact]
 	public void On_a_first_run_two_blows_of_the_same_character_can_differ()
 	{
 		if (Run.Elsewhere(this)) return;
