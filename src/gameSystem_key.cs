@@ -144,6 +144,11 @@ public partial class gameSystem {
 				break;
 			}
 		}
+		// Under every area, the left soft key's label while one is drawn (draw_req_trans): a tap
+		// on it presses that soft key, and menu_ctrl takes it as a tap on Back.
+		if( touch==0 && drag_hold && shared_data.soft_label[0]!="" && drag_x < 160 - screen_ofx && drag_y >= 590 + screen_ofy ){
+			touch = (1L << MENU_RET_KEY) | _KEY_DIR_SOFT1;
+		}
 		long tap = touch_x >= 0 ? touch : 0;
 		// A screen that reads the key cursor (shared_data._selNum) over its touch keys: a direction
 		// moves the cursor to the next key, the confirm button presses the key under it.
@@ -207,10 +212,10 @@ public partial class gameSystem {
 				type = 1;
 			}
 		}
-		if( type < 0 && (app.joyTrg & 0x3FFF)!=0 ){
-			type = 0;
-		}else if( type < 0 && (app.joyTrg & ~0x3FFFL)!=0 ){
+		if( type < 0 && (app.joyTrg & ~0x3FFFL)!=0 ){
 			type = 2;
+		}else if( type < 0 && (app.joyTrg & 0x3FFF)!=0 ){
+			type = 0;
 		}
 		if( type >= 0 && type!=pad_type ){
 			pad_type = type;

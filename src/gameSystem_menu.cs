@@ -7,7 +7,7 @@ public partial class gameSystem {
 	private delegate void Delegate( GameLib app );
 
 	private const int MENU_STACK_MAX = 8;
-	// The touch key over the left soft key while it reads Back (sftKeyTbl[3]).
+	// The touch key of a tap on the left soft key's label (key_proc).
 	private const int MENU_RET_KEY = 45;
 	// The touch keys of the page dots, one a dot for the first PAGE_KEY_MAX dots.
 	private const int PAGE_KEY_BASE = 54;
@@ -106,11 +106,6 @@ public partial class gameSystem {
 		}
 		menu_ret_tap = false;
 		if( delegate_idx > 0 ){
-			// The soft key is drawn at the bottom left (draw_req_trans); the screen's own touch
-			// keys, registered after it, lie on top.
-			if( app.sftKeyNum==3 ){
-				sys_key_req( MENU_RET_KEY ,-screen_ofx ,590 + screen_ofy ,160 ,50 ,1 ,2 );
-			}
 			menu_draw_tbl[delegate_idx - 1]( app );
 		}
 		return true;

@@ -57,6 +57,37 @@ public class InputTests
 	}
 
 	[Fact]
+	public void A_tap_on_the_soft_key_label_presses_that_soft_key_on_every_screen()
+	{
+		if (Run.Elsewhere(this)) return;
+		// The world map from the field menu: back to the field.
+		Run run = SaveTests.NewField();
+		gameSystem.GameLib app = run.app;
+		MenuTests.Keys(run, KeyCode.Z, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
+		run.Frames(2);
+		Assert.Equal(41, app.gamPha);
+		run.player.Click(30, 620);
+		for (int n = 0; n < 100 && app.gamPha != 13; n++) run.Frames(1);
+		Assert.Equal(13, app.gamPha);
+		// The system menu over the field menu: one screen closes.
+		run = SaveTests.NewField();
+		app = run.app;
+		MenuTests.Keys(run, KeyCode.Z, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.Return);
+		run.Frames(6);
+		Assert.Equal(1, run.Get<int>("delegate_idx"));
+		run.player.Click(30, 620);
+		Assert.Equal(0, run.Get<int>("delegate_idx"));
+		Assert.Equal(1, app.mnuFlg & 1);
+		// The difficulty screen, as the title's new game entry leaves it: back to the title.
+		app.gamPha = 57;
+		app.sftKeyChg = 3;
+		run.Call("icade_key_csr_init");
+		run.Frames(2);
+		run.player.Click(30, 620);
+		Assert.Equal(6, app.gamPha);
+	}
+
+	[Fact]
 	public void The_system_save_is_read_back_as_it_was_written()
 	{
 		if (Run.Elsewhere(this)) return;

@@ -153,6 +153,8 @@ public class OptionTests
 		TitleFrame(run, KeyCode.RightArrow);
 		Assert.Equal(2, run.app.sys_save[29]);
 		TitleFrame(run, KeyCode.X);
+		// The title's menu slides out, and the settings are kept.
+		for (int i = 0; i < 3; i++) TitleFrame(run);
 		run = new Run(0, Application.persistentDataPath);
 		for (int n = 0; n < 400 && run.app.gamPha != 9; n++) run.Frames(1);
 		Assert.Equal(9, run.app.gamPha);

@@ -28,6 +28,8 @@ public sealed class Run
 	/// </summary>
 	public Run(int phase = 1, string folder = null)
 	{
+		// A new start: the scene of a run before it is gone.
+		Engine.Reset();
 		Application.persistentDataPath = folder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		player = new Player(output);
 		player.Build();
