@@ -21,10 +21,9 @@ public sealed class Run
 
 	/// <summary>
 	/// The scene built as the start command builds it, with an empty save folder of its own (or
-	/// the folder given), and
-	/// its first two frames run (the first draws the start screen, the second reads the keys
-	/// once, so that the next are taken); then the game is in phase, behind the title (1, no
-	/// phase's own work: the screens a test opens run alone).
+	/// the folder given), and its first two frames run (the first draws the start screen, the
+	/// second reads the keys once, so that the next are taken); then the game is in phase, behind
+	/// the title (1, no phase's own work: the screens a test opens run alone).
 	/// </summary>
 	public Run(int phase = 1, string folder = null)
 	{
