@@ -164,7 +164,7 @@ public class ParticleScript2 : MonoBehaviour
 		ResourceRequest request = Resources.LoadAsync(fname);
 		yield return request;
 
-		GameObject particle = Instantiate(request.asset) as GameObject;
+		GameObject particle = request.asset != null ? Instantiate(request.asset) as GameObject : null;
 
 		// Effects spawned without motion are played silent.
 		if(!mo_flg)
@@ -314,7 +314,8 @@ public class ParticleScript2 : MonoBehaviour
 			x += 0.65f;
 
 		// Loads synchronously and uses game_system.cam_layer for every transform.
-		GameObject particle = (GameObject)Instantiate(Resources.Load(fname));
+		Object res = Resources.Load(fname);
+		GameObject particle = res != null ? (GameObject)Instantiate(res) : null;
 
 		if(!mo_flg)
 			vol = 0f;

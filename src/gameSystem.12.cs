@@ -289,7 +289,7 @@ public partial class gameSystem {
 							rn=get_item_icon(_now_list);
 							if (rn>=0)
 								draw_ptn_sub2(app,rn,bw+KEY_DIR_SC_DN,by+KEY_DIR_17,60,60,0,100,ck,0,0,0,0,0,0);
-							wep_name_draw(app,app.shop_item_list[un],bw+60,by+10,0,ck&8);
+							wep_name_draw(app,app.shop_item_list[un],bw+60,by+10,(ck!=100)?1:0,8);
 							wep_option_draw(app,bw+58,by+KEY_DIR_24,(short)((app.scr_hensu[1700+app.shop_item_list[un]]>>8)&255),0);
 							if (japan)
 								drawString_sub(app,"ＡＴＫ",bw+189-KEY_DIR_2,by+72,8);
@@ -306,7 +306,7 @@ public partial class gameSystem {
 									draw_kazu_str_sub(app,pn,1,bw+366,by+72,1,8,KEY_DIR_2);
 								}
 							}
-							if (app.shop_price_list[un]!=0) {
+							if (app.shop_buy_num_list[un]!=0) {
 								__setColor(app,0xff0700);
 								_fillRect(bw+390+6,by+KEY_DIR_23+6,KEY_DIR_2,KEY_DIR_2);
 							}

@@ -194,7 +194,7 @@ public partial class gameSystem
 		else if (app.scr_hensu[984 + num] == 1 || app.scr_hensu[984 + num] == 4)
 		{
 			bool flag = false;
-			int num3 = -1;
+			int num3 = 0;
 			this.use_zoku_set(app, num, 0);
 			for (int i = 0; i < app.use_zoku_max; i++)
 			{
@@ -595,7 +595,7 @@ public partial class gameSystem
 							if (app.btl_com_pha == 1)
 							{
 								num7 = array[1][num10 * 3];
-								this.drawSelectIconScale(this.shared_data.all_img[(int)app.all_idx[num7]], array[1][num10 * 3 + 1] + num, array[1][num10 * 3 + 2], (int)app.all_ptn[num7 * 4], (int)app.all_ptn[num7 * 4 + 1], (int)app.all_ptn[num7 * 4 + 2], (int)app.all_ptn[num7 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, this.icade_col_par_get(0) * num6 / 100, -1);
+								this.drawSelectIconScale(this.shared_data.all_img[(int)app.all_idx[num7]], array[1][num10 * 3 + 1] - num, array[1][num10 * 3 + 2], (int)app.all_ptn[num7 * 4], (int)app.all_ptn[num7 * 4 + 1], (int)app.all_ptn[num7 * 4 + 2], (int)app.all_ptn[num7 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, this.icade_col_par_get(0) * num6 / 100, -1);
 							}
 							else
 							{

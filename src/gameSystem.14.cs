@@ -27,7 +27,7 @@ public partial class gameSystem
 			
 			if (cam_shake_cnt == 0)
 			{
-				ofs_x = 5;
+				ofs_x += 5;
 			}
 			else if (cam_shake_cnt == 2)
 			{
@@ -1037,8 +1037,8 @@ public partial class gameSystem
 						}
 						else{
 							epos[0] = (int)(gameLibWork.btl_chr_pos_dat[tag, 0] * 100);
-							epos[1] = (int)(gameLibWork.btl_chr_pos_dat[tag, 0] * 100);
-							epos[2] = (int)(gameLibWork.btl_chr_pos_dat[tag, 0] * 100);
+							epos[1] = (int)(gameLibWork.btl_chr_pos_dat[tag, 1] * 100);
+							epos[2] = (int)(gameLibWork.btl_chr_pos_dat[tag, 2] * 100);
 						}
 					}
 					else if (mov_efe_tbl[st][1] == 2)
@@ -1183,7 +1183,7 @@ public partial class gameSystem
 				}
 				else if(anime_link_tbl2[ani_no][1 + i*2 +2] < 0)
 				{
-					new_efe_idx = this.efe_req(0, dtg_idx, ext_pos[0], ext_pos[1], ext_pos[2], mode, (anime_link_tbl2[ani_no][1 + i*2 +2] * -1) + wait, 0, size, tag, tag2);
+					new_efe_idx = this.efe_req(0, dtg_idx, ext_pos[0], ext_pos[1], ext_pos[2], mode, (anime_link_tbl2[ani_no][1 + i*2 +2] * -1) + wait, 1, size, tag, tag2);
 				}
 				else
 				{

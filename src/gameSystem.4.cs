@@ -457,7 +457,7 @@ public partial class gameSystem {
 		int type_mask = this.item_type_tbl[this.soubi_type_tbl[mode]];
 		app.have_item_list_max = 0;
 		int sort_start = 0;
-		if (app.scr_hensu[this.soubi_idx_tbl[mode] + soubi_chr] != -1) {
+		if (soubi_chr != -1 && app.scr_hensu[this.soubi_idx_tbl[mode] + soubi_chr] != -1) {
 			app.have_item_list[app.have_item_list_max++] = 9999;
 			sort_start = 1;
 		}

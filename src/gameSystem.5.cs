@@ -200,8 +200,8 @@ public partial class gameSystem
 				}
 				else
 				{
-					obx -= dam_cen_tbl[app.gchr_dam_atb[b]][0];
-					oby -= dam_cen_tbl[app.gchr_dam_atb[b]][1];
+					obx -= dam_cen_tbl[app.brk_hit_atr[b]][0];
+					oby -= dam_cen_tbl[app.brk_hit_atr[b]][1];
 				}
 				draw_chr(app, KEY_DIR_19, obx, oby, php, oby);
 

@@ -863,7 +863,7 @@ public partial class gameSystem {
 
 				// A positive fade_cnt fades in toward zero. A negative one fades out toward zero,
 				// and on reaching zero it is parked at 9999 so neither branch runs again.
-				if( app.fade_cnt!=0 ){
+				if( app.fade_cnt!=0 && app.fade_cnt!=9999 ){
 					if( app.fade_cnt>0 ){
 						str_canvas_flush();
 						fillRectRGB( 0 ,0 ,960 ,640 ,(255*app.fade_cnt/5 & 0xFF)<<KEY_DIR_10 ,0x000000  ,1 );

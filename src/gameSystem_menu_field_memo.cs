@@ -552,8 +552,8 @@ void	menu_quest_draw( GameLib app )
 					drawString_sub(app, "Prize: ", w + 456, y + 288 - 60 + KEY_DIR_16 + qYoffset, FNT_SIZ_MC | ANCHOR_HCENTER);
 				}
 
-				if ((japan && quest_setumei_tbl[a].Length >= 8) ||
-					(!japan && e_quest_setumei_tbl[a].Length >= 8)) {
+				if ((japan && quest_setumei_tbl[a].Length >= 7) ||
+					(!japan && e_quest_setumei_tbl[a].Length >= 7)) {
 					__setColor(app, color_w);
 					for (t = 0; t < 2; t++) {
 						if (japan) {

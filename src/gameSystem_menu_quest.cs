@@ -12,23 +12,23 @@ public partial class gameSystem {
 	private const int color_k = 0x000000;
 
 	// Quests by number: a main quest's lines are its description; a subquest's are [0] client,
-	// [1] place, [2]-[4] description, [5]-[6] reward ([7] is not read, but the reward is shown
-	// only with 8 lines). "%N" is the hero's name. The rest have a name and no lines.
+	// [1] place, [2]-[4] description, [5]-[6] reward. "%N" is the hero's name. The rest have a
+	// name and no lines.
 	private static readonly string[] quest_name_tbl = quest_name_make( "メインクエスト" ,"サブクエスト" ,true );
 	private static readonly string[] e_quest_name_tbl = quest_name_make( "Main quest " ,"Subquest " ,false );
 	private static readonly string[][] quest_setumei_tbl = quest_setumei_make( new string[][] {
 		new string[] { "メインクエスト１の１行目。" ,"メインクエスト１の２行目：%N" },
 		new string[] { "メインクエスト２の１行目。" },
 	} ,new string[][] {
-		new string[] { "依頼主１" ,"草原" ,"サブクエスト１の１行目。" ,"サブクエスト１の２行目。" ,"サブクエスト１の３行目。" ,"薬草" ,"" ,"" },
-		new string[] { "依頼主２" ,"小屋" ,"サブクエスト２の１行目。" ,"" ,"" ,"上薬草" ,"" ,"" },
+		new string[] { "依頼主１" ,"草原" ,"サブクエスト１の１行目。" ,"サブクエスト１の２行目。" ,"サブクエスト１の３行目。" ,"薬草" ,"" },
+		new string[] { "依頼主２" ,"小屋" ,"サブクエスト２の１行目。" ,"" ,"" ,"上薬草" ,"" },
 	} );
 	private static readonly string[][] e_quest_setumei_tbl = quest_setumei_make( new string[][] {
 		new string[] { "Main quest 1, line 1." ,"Main quest 1, line 2: %N." },
 		new string[] { "Main quest 2, line 1." },
 	} ,new string[][] {
-		new string[] { "Client 1" ,"Meadow" ,"Subquest 1, line 1." ,"Subquest 1, line 2." ,"Subquest 1, line 3." ,"Herb" ,"" ,"" },
-		new string[] { "Client 2" ,"Hut" ,"Subquest 2, line 1." ,"" ,"" ,"Fine Herb" ,"" ,"" },
+		new string[] { "Client 1" ,"Meadow" ,"Subquest 1, line 1." ,"Subquest 1, line 2." ,"Subquest 1, line 3." ,"Herb" ,"" },
+		new string[] { "Client 2" ,"Hut" ,"Subquest 2, line 1." ,"" ,"" ,"Fine Herb" ,"" },
 	} );
 	// Monsters to defeat for a quest: quest number, the scr_flg that must be positive for the
 	// count to show, the number needed, the scr_flg that counts them (1500 and 1501 are free).

@@ -61,8 +61,8 @@ public class motion : MonoBehaviour
 				{
 					if(kp_act_obj != null)
 					{
-						// Stops the last explicitly named motion, or the default one if none was
-						// played yet, and restores its speed to 1.
+						// Stops the motion this entry replaces (the last named one whose fade has
+						// ended, or the default one if there is none), and restores its speed to 1.
 						if(del_motion_name == string.Empty)
 						{
 							kp_act_obj.GetComponent<Animation>()[kp_motion_name].speed = 1.0f;
@@ -87,7 +87,6 @@ public class motion : MonoBehaviour
 					else
 					{
 						mo_name = mo_dat[i].mo_name;
-						del_motion_name = mo_dat[i].mo_name;
 					}
 
 					if(kp_act_obj != null)
@@ -122,7 +121,11 @@ public class motion : MonoBehaviour
 
 				// フェードタイム分動けば動作データを初期化する。
 				if( (act_time - mo_dat[i].wait) >= mo_dat[i].fade_time )
+				{
+					if(mo_dat[i].mo_name != "end")
+						del_motion_name = mo_dat[i].mo_name;
 					mo_dat[i].mo_name = string.Empty;
+				}
 			}
 		}
 		// Time advances after the checks, so an entry with wait 0 fires on the first frame.

@@ -343,6 +343,10 @@ namespace Velroren
                     }
                 }
             }
+            if (audio_bundle != null)
+            {
+                audio_bundle.Unload(false);
+            }
         }
 
         //  名前を指定してボイスを読み込む

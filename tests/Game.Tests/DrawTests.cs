@@ -34,7 +34,7 @@ public class DrawTests
 	}
 
 	[Fact]
-	public void The_battle_background_draws_its_layers()
+	public void The_battle_background_draws_its_layers_and_shakes_about_the_given_offset()
 	{
 		if (Run.Elsewhere(this)) return;
 		var run = new Run();
@@ -49,6 +49,15 @@ public class DrawTests
 		// The clouds have moved one of their 60 frames from 0 toward -480, drawn twice side by side.
 		Assert.Contains(" 2 300 from 0,400 480x120", draws[1]);
 		Assert.Contains(" 482 300 from 0,400 480x120", draws[2]);
+
+		run.game.cam_shake_flg = true;
+		run.Call("btl_map_draw", run.app, 10, 100, 1);
+		run.game.cam_shake_time = 4;
+		run.Call("btl_map_draw", run.app, 10, 100, 1);
+		run.Frames(1);
+		draws = Draws(run);
+		Assert.Contains("img50 set1/30 15 0 ", draws[0]);
+		Assert.Contains("img50 set1/30 5 0 ", draws[1]);
 	}
 
 	[Fact]
@@ -104,6 +113,29 @@ public class DrawTests
 		Assert.Equal(new Vector3(0.5f, 0, 5), ef.transform.position);
 		Assert.Equal(1.5f, run.game.req_efe_size);
 		Assert.Equal(1, run.game.req_efe_idx);
+
+		// An effect whose prefab is missing is given back.
+		Resources.Add("Effect/ef011", null);
+		run.Call("effect_request", 11, 0, 0, 0, 0, 0, 1f, new Vector3(), new Vector3());
+		run.Call("draw_req_effect", 0, 0);
+		Assert.Equal(1, run.game.req_efe_idx);
+	}
+
+	[Fact]
+	public void A_linked_effect_of_the_actor_itself_is_placed_at_the_actor()
+	{
+		if (Run.Elsewhere(this)) return;
+		var run = new Run();
+		gameSystem.GameLib app = run.app;
+		app.btl_ply_max = 1;
+		app.btl_chr_pos_dat[0, 0] = 2;
+		app.btl_chr_pos_dat[0, 1] = 0.5f;
+		app.btl_chr_pos_dat[0, 2] = 1;
+		// Link 511 ends with effect 13, which mov_efe_tbl places at the acting character.
+		int idx = (int)run.Call("effect_request", 511, 0, 0, 0, 1, 0, 1f, new Vector3(), new Vector3());
+		var data = run.Get<gameSystem.SHARED_DATA>("shared_data");
+		Assert.Equal(13, data.efe_buff_data_efe_no[idx]);
+		Assert.Equal(new[] { 200, 50, 100 }, new int[] { data.efe_buff_data_x[idx], data.efe_buff_data_y[idx], data.efe_buff_data_z[idx] });
 	}
 
 	[Fact]

@@ -79,6 +79,18 @@ public class EffectTests
 	}
 
 	[Fact]
+	public void Motion_cross_faded_in_keeps_playing_once_its_fade_has_ended()
+	{
+		if (Run.Elsewhere(this)) return;
+		var run = new Run();
+		GameObject ef = Make(run, "motion");
+		ef.GetComponent<motion>().mo_dat[0].fade_time = 0.2f;
+		Animation anim = Effects.actor.GetComponent<Animation>();
+		run.Frames(10);
+		Assert.Equal(new[] { "attack" }, anim.playing);
+	}
+
+	[Fact]
 	public void Tag_mov_moves_the_target_through_its_points()
 	{
 		if (Run.Elsewhere(this)) return;

@@ -222,6 +222,24 @@ public class TitleTests
 	}
 
 	[Fact]
+	public void A_fade_out_on_the_title_stops_once_it_has_run()
+	{
+		if (Run.Elsewhere(this)) return;
+		var run = new Run();
+		gameSystem.GameLib app = run.app;
+		app.gamPha = 6;
+		app.fade_cnt = -2;
+		run.Lines();
+		run.Frames(1);
+		// The title runs on for a frame each time its Steam message is closed.
+		Action again = () => { run.Frames(5); run.Frames(1, KeyCode.Return); run.Frames(1); };
+		again();
+		Assert.Equal(2, run.Lines().Count(l => l.Contains("fill 0 0 960x640 #000000")));
+		again();
+		Assert.DoesNotContain(run.Lines(), l => l.Contains("fill 0 0 960x640 #000000"));
+	}
+
+	[Fact]
 	public void The_title_s_last_entry_ends_the_program()
 	{
 		if (Run.Elsewhere(this)) return;

@@ -152,6 +152,8 @@ public class ZukanTests
 		Assert.Contains(draws, l => l.Contains("\"：Client 1\""));
 		Assert.Contains(draws, l => l.Contains("\"Subquest 1, line 1.\""));
 		Assert.Contains(draws, l => l.Contains("\"Left to kill:  2\""));
+		// Its reward, the sixth of its seven lines.
+		Assert.Contains(draws, l => l.Contains("\"Herb\""));
 		Assert.DoesNotContain(draws, l => l.Contains("\"Resolved\""));
 
 		Menu(run, KeyCode.RightArrow);
