@@ -86,8 +86,8 @@ public partial class gameSystem
 							if(dd == icade_opt_chg_btn) {
 								gameLibWork.sys_save[ii] = (sbyte)save_dat;
 								gameLibWork.sys_save[save_idx] = (sbyte)icade_opt_chg_btn;
-								snd_req_sub(w,KEY_DIR_8,1);
-								data_idx_save(w,gameLibWork.sys_save,0,0,SYS_KEY_BUTTON_ON);
+								snd_req_sub(w,22,1);
+								data_idx_save(w,gameLibWork.sys_save,0,0,256);
 								icade_joy_data_work_set();
 							}
 						}
@@ -248,7 +248,7 @@ public partial class gameSystem
 	{
 		// Reset the buttons
 		
-		for (int i = 0; i < KEY_DIR_SC_UP; i++)
+		for (int i = 0; i < 12; i++)
 		{
 			
 			icade_button_selected[i] = false;
@@ -341,7 +341,7 @@ public partial class gameSystem
 				if (state == true && this.sys_key_flg == 0)
 				{
 					this.sys_key_flg = 1;
-					this.sys_key_wait = (sbyte)(8 * (GSYS.fps / KEY_DIR_16));
+					this.sys_key_wait = (sbyte)(8 * (GSYS.fps / 30));
 					this.icade_btn_num = n;
 
 					if(n >= 4) {
@@ -897,7 +897,7 @@ public partial class gameSystem
 		}
         // okのみにする
 		if(f_ok != 0) {
-			for(i = 0;i < KEY_DIR_SC_UP;i++) {
+			for(i = 0;i < 12;i++) {
 				if((f_ok & (1<<i)) != 0) {
 					icade_buttonUp(1<<i);
 				}

@@ -34,7 +34,7 @@ public partial class gameSystem {
 			back_draw_cnt--;
 			return;
 		}
-		setFont( 0 ,KEY_DIR_10 );
+		setFont( 0 ,24 );
 		key_proc( app );
 
 		// The keep_data_chk_start check happens both before the dispatch (chr_soubi_keep) and
@@ -48,7 +48,7 @@ public partial class gameSystem {
 			if( (app.joyTrg & 0x8400)!=0 ){
 				// In these two phases, not_flip_cnt = 2 is set before the dialog state is torn
 				// down.
-				if( app.gamPha == KEY_DIR_SC_DN || app.gamPha == 10 ){
+				if( app.gamPha == 13 || app.gamPha == 10 ){
 					app.not_flip_cnt = 2;
 				}
 
@@ -64,14 +64,14 @@ public partial class gameSystem {
 				// Restores the frame counter that was saved as diaTim, so time-based animations
 				// resume where they were when the dialog opened.
 				app.sysTim = app.diaTim;
-				// If menu flag 0x080000 is set, the soft keys are restored with KEY_DIR_7 on the
+				// If menu flag 0x080000 is set, the soft keys are restored with label 21 on the
 				// second key and a selection of player_max entries. Otherwise both keys are
 				// cleared and any pending item or skill use is checked again.
 				if( (app.mnuFlg & 0x080000)!=0 ){
 					app.sftKeyChg = app.sftKeyNum;
 					app.sftKeyNum = 0;
-					app.sftKeyChg2 = KEY_DIR_7;
-					app.sftKeyNum2 = KEY_DIR_7;
+					app.sftKeyChg2 = 21;
+					app.sftKeyNum2 = 21;
 					sel_ctrl_init( app ,2 ,app.selUse ,app.player_max );
 					drag_ctrl_wait_set( 0 ,5 );
 				}else{
@@ -84,7 +84,7 @@ public partial class gameSystem {
 					// the use is still possible. flg stays 0 when it is not, and the use state is
 					// then cleared.
 					if( app.item_use_mode != 0 ){
-						snd_req_sub( app, KEY_DIR_8 ,1 );
+						snd_req_sub( app, 22 ,1 );
 						int flg;
 						flg = 0;
 						// Item modes 1, 2 and 7 need at least one of the item left. Mode 2 limits
@@ -139,7 +139,7 @@ public partial class gameSystem {
 		// indexed by get_res_mode_idx, and returns. The step value decides the work done and the
 		// loading-bar length: 0, 90, 180, 270 or 360.
 		if( app.get_res_mode!=0 ){
-			shared_data.sys_window_flg = KEY_DIR_18;
+			shared_data.sys_window_flg = 32;
 				switch( get_res_mode_tbl[app.get_res_mode-1][app.get_res_mode_idx] ){
 				case 5 ://dummy
 					break;
@@ -258,7 +258,7 @@ public partial class gameSystem {
 					return ;
 				}
 				
-				app.gamMod = KEY_DIR_6;
+				app.gamMod = 20;
 				break;
 			case 20 :
 				_initRecordStore( app );
@@ -313,7 +313,7 @@ public partial class gameSystem {
 						bdat_set( app ,app.sys_save , 114 ,(int)(app.srnd_y[1]&0xFFFFFFFFL) ,4 );
 						bdat_set( app ,app.sys_save , 118 ,(int)(app.srnd_z[1]&0xFFFFFFFFL) ,4 );
 						bdat_set( app ,app.sys_save , 122 ,(int)(app.srnd_w[1]&0xFFFFFFFFL) ,4 );
-						data_idx_save( app ,app.sys_save , 0 ,0 , SYS_KEY_BUTTON_ON );
+						data_idx_save( app ,app.sys_save , 0 ,0 , 256 );
 					}else{
 						set_seed( app ,1 ,tmp_seed_x ,tmp_seed_y ,tmp_seed_z ,tmp_seed_w );
 					}
@@ -330,7 +330,7 @@ public partial class gameSystem {
 				// The first-run mark is written only when it changes, to avoid a needless save.
 				if( app.sys_save[0]!=1 ){
 					app.sys_save[0] = 1;
-					data_idx_save( app ,app.sys_save , 0 ,0 , SYS_KEY_BUTTON_ON );
+					data_idx_save( app ,app.sys_save , 0 ,0 , 256 );
 				}
 				app.gamMod++;
 				break;
@@ -383,7 +383,7 @@ public partial class gameSystem {
 			// seconds. Lines with index 10 and above are drawn in red.
 			int x ,y;
 			int c;
-			x = KEY_DIR_ANA_ALL;
+			x = 50;
 			y = 160;
 			fillRectGradationRGB( x ,y ,860 ,160 ,0xff0000 ,0x000000 ,100 ,100 , 0 );
 			fillRectGradationRGB( x ,y+160 ,860 ,160 ,0x000000 ,0xff0000 ,100 ,100 , 0 );
@@ -404,9 +404,9 @@ public partial class gameSystem {
 					__setColor( app ,0xFF0000);
 				}
 				if( japan ) {
-					drawString_sub( app, shokai_msg_str[i] ,480 ,154+i*KEY_DIR_22, 9  );
+					drawString_sub( app, shokai_msg_str[i] ,480 ,154+i*36, 9  );
 				} else {
-					drawString_sub( app, e_shokai_msg_str[i] ,480 ,154+i*KEY_DIR_22, 9  );
+					drawString_sub( app, e_shokai_msg_str[i] ,480 ,154+i*36, 9  );
 				}
 			}
 			if( (Time.time-app.time_f)>=3 ){
@@ -421,7 +421,7 @@ public partial class gameSystem {
 						app.genCnt = 5;
 					}
 				}else{
-					fillRectRGB( 0 ,0 ,960 ,640 ,(255*(5-app.genCnt)/5 & 0xFF)<<KEY_DIR_10 ,0x000000  ,1 );
+					fillRectRGB( 0 ,0 ,960 ,640 ,(255*(5-app.genCnt)/5 & 0xFF)<<24 ,0x000000  ,1 );
 					app.genCnt--;
 					if(app.genCnt==0){
 						app.gamPha = 9;
@@ -438,7 +438,7 @@ public partial class gameSystem {
 				app.gamPha = 2;
 			}else{
 				init_start_draw();
-				if(app.fade_cnt>0) fillRectRGB( 0 ,0 ,960 ,640 ,(255*app.fade_cnt/5 & 0xFF)<<KEY_DIR_10 ,0x000000  ,1 );
+				if(app.fade_cnt>0) fillRectRGB( 0 ,0 ,960 ,640 ,(255*app.fade_cnt/5 & 0xFF)<<24 ,0x000000  ,1 );
 			}
 			break;
 		case 2:
@@ -455,7 +455,7 @@ public partial class gameSystem {
 			// Only one logo entry exists, so logo_idx must stay 0 here. The index is raised in
 			// phase 4 only after logo_pha_chg has been read.
 			int[] logo_ptn_tbl = { 1 };
-			image_ptn_set_name_png( app ,"set" ,1 ,null ,-1 ,logo_ptn_tbl[app.logo_idx] ,KEY_ALL_WORK_IDX );
+			image_ptn_set_name_png( app ,"set" ,1 ,null ,-1 ,logo_ptn_tbl[app.logo_idx] ,120 );
 			app.logo_cnt = logo_cnt_tim[ app.logo_idx ];
 			app.fade_cnt = 5;
 			app.gamPha = 4;
@@ -469,7 +469,7 @@ public partial class gameSystem {
 			SprReqSubF(shared_data.all_img[1] , -88, 0 , -1, -1 , -1 , -1 ,0 ,0
 					, 1136f/Iget_image_width(1)  ,640f/Iget_image_height(1) ,0 ,-1  ,0 ,100 ,100 );
 			clip_enable_flg = true;
-			fillRectRGB( 0 ,0 ,960 ,640 ,(255*app.fade_cnt/5 & 0xFF)<<KEY_DIR_10 ,0x000000  ,1 );
+			fillRectRGB( 0 ,0 ,960 ,640 ,(255*app.fade_cnt/5 & 0xFF)<<24 ,0x000000  ,1 );
 			i3d_flush( app );
 			if( app.logo_cnt==0 ) {
 				app.gamPha = logo_pha_chg[ app.logo_idx ];
@@ -482,18 +482,18 @@ public partial class gameSystem {
 				}
 			} else {
 				// On the first logo frame, the character models and their shadows are loaded while
-				// the logo is showing. sys_save[KEY_DIR_29] gives the model count, and a shadow
+				// the logo is showing. sys_save[43] gives the model count, and a shadow
 				// object is made only for objects that loaded.
 				if( app.logo_cnt==logo_cnt_tim[ app.logo_idx ] ) {
 					btl_chr_material_load();
-					app.def_chr_obj_num = app.sys_save[KEY_DIR_29];
-					for( int i=0;i<app.sys_save[KEY_DIR_29];i++ ) {
+					app.def_chr_obj_num = app.sys_save[43];
+					for( int i=0;i<app.sys_save[43];i++ ) {
 						GSYS.fbx_data_read( i ,"cha/cha0"+i );
 						btl_chr_material_set( i );
 						cha_btl_trans_obj_set( app, i, 0 );
 						if( !app.shadow_use_flg && GSYS.cobj_data_obj[i]!=null ){
-							GSYS.fbx_data_read( KEY_DIR_22+i ,"cha/S" );
-							GSYS.obj_parent_set( i ,KEY_DIR_22+i ,"shadow" );
+							GSYS.fbx_data_read( 36+i ,"cha/S" );
+							GSYS.obj_parent_set( i ,36+i ,"shadow" );
 						}
 					}
 				}
@@ -520,7 +520,7 @@ public partial class gameSystem {
 					data_idx_save_short( app ,app.kakin_hensu ,6 ,0 ,app.kakin_hensu.Length );
 					app.btl_shouhi_agp_num = 0;
 				}
-				image_ptn_set_name_png( app ,"set1" ,KEY_DIR_25 ,null ,-1 ,KEY_DIR_11 ,KEY_ALL_WORK_IDX );
+				image_ptn_set_name_png( app ,"set1" ,39 ,null ,-1 ,25 ,120 );
 				menu_bup_img_reset( app );
 				app_image_load();
 				app.map_op_del_flg = false;
@@ -565,11 +565,11 @@ public partial class gameSystem {
 			
 			app.keep_data_chk_start = 0;
 
-			image_ptn_set_name_png( app ,"set" ,1 ,title_new_ptn ,420 ,0 ,KEY_ALL_WORK_IDX );
-			image_ptn_set_name_png( app ,"set" ,2 ,null ,-1 ,3 ,KEY_ALL_WORK_IDX );
-			image_ptn_set_name_png( app ,"set" ,9 ,kumo03_ptn ,425 ,7 ,KEY_ALL_WORK_IDX );
-			image_ptn_set_name_png( app ,"set" ,3 ,null ,-1 ,10 ,KEY_ALL_WORK_IDX );
-			image_ptn_set_name_png( app ,"set" ,10 ,null ,-1 ,8 ,KEY_ALL_WORK_IDX );
+			image_ptn_set_name_png( app ,"set" ,1 ,title_new_ptn ,420 ,0 ,120 );
+			image_ptn_set_name_png( app ,"set" ,2 ,null ,-1 ,3 ,120 );
+			image_ptn_set_name_png( app ,"set" ,9 ,kumo03_ptn ,425 ,7 ,120 );
+			image_ptn_set_name_png( app ,"set" ,3 ,null ,-1 ,10 ,120 );
+			image_ptn_set_name_png( app ,"set" ,10 ,null ,-1 ,8 ,120 );
 
 			app.title_bg_cnt = 0;
 			app.title_bg_cnt2 = 0;
@@ -669,7 +669,7 @@ public partial class gameSystem {
 			app.bk_gamPha = 6;
 			app.gamPha = 7;
 			app.keep_data_chk_start = 0;
-			shared_data.sys_window_flg = KEY_DIR_2;
+			shared_data.sys_window_flg = 16;
 			shared_data.key_spr_not_draw = 1;
 			app.menu_act_time = 0;
 			gctrl_game_init( app );
@@ -792,7 +792,7 @@ public partial class gameSystem {
 						app.sftKeyChg = -1;
 						app.sftKeyNum = 0;
 						app.joy_wait = 2;
-						snd_req_sub( app, KEY_DIR_8, 1 );
+						snd_req_sub( app, 22, 1 );
 						app.continue_flg = 0;
 						app.con_mst_flg = 0;
 						app.worpFlg = 0;
@@ -818,7 +818,7 @@ public partial class gameSystem {
 							app.sftKeyChg = 0;
 							app.selOpt = 0;//タイトル初期位置
 							app.selOptSta = 0;
-							app.gamPha = KEY_DIR_3;
+							app.gamPha = 17;
 							app.selMnu = 10;
 							app.title_jump = 1;
 							app.selSys = app.selGrp = 4;
@@ -831,7 +831,7 @@ public partial class gameSystem {
 							app.title_jump = 1;
 							app.selSys = app.selGrp = 3;
 						}else if(app.selNum==2) {
-							app.gamPha = KEY_DIR_6;
+							app.gamPha = 20;
 							app.selMnu = 10;
 							app.title_jump = 1;
 							app.selSys = app.selGrp = 1;
@@ -850,7 +850,7 @@ public partial class gameSystem {
 							sel_ctrl_init(app, 1, 1, 2 );
 						}
 					}else if(cds==1) {
-						snd_req_sub( app, KEY_DIR_7, 1 );
+						snd_req_sub( app, 21, 1 );
 					}
 					sel_done = 1;
 				}
@@ -866,12 +866,12 @@ public partial class gameSystem {
 				if( app.fade_cnt!=0 && app.fade_cnt!=9999 ){
 					if( app.fade_cnt>0 ){
 						str_canvas_flush();
-						fillRectRGB( 0 ,0 ,960 ,640 ,(255*app.fade_cnt/5 & 0xFF)<<KEY_DIR_10 ,0x000000  ,1 );
+						fillRectRGB( 0 ,0 ,960 ,640 ,(255*app.fade_cnt/5 & 0xFF)<<24 ,0x000000  ,1 );
 						i3d_flush( app );
 						app.fade_cnt--;
 					}else{
 						str_canvas_flush();
-						fillRectRGB( 0 ,0 ,960 ,640 ,(255*(5+app.fade_cnt)/5 & 0xFF)<<KEY_DIR_10 ,0x000000  ,1 );
+						fillRectRGB( 0 ,0 ,960 ,640 ,(255*(5+app.fade_cnt)/5 & 0xFF)<<24 ,0x000000  ,1 );
 						i3d_flush( app );
 						app.fade_cnt++;
 						if(app.fade_cnt==0) app.fade_cnt=9999;
@@ -894,7 +894,7 @@ public partial class gameSystem {
 
 			if( japan )
 			{
-				draw_ptn_key_sub( app, "ＥＡＳＹ", KEY_DIR_16, 385, 202, 72, 14, 0, app.selNum, 0 );
+				draw_ptn_key_sub( app, "ＥＡＳＹ", 30, 385, 202, 72, 14, 0, app.selNum, 0 );
 				draw_ptn_key_sub( app, "ＮＯＲＭＡＬ", 255, 385, 202, 72, KEY_DIR_1, 1, app.selNum, 0 );
 				draw_ptn_key_sub( app, "ＨＡＲＤ", 480, 385, 202, 72, KEY_DIR_2, 2, app.selNum, 0 );
 				draw_ptn_key_sub( app, "ＨＥＬＬ", 705, 385, 202, 72, KEY_DIR_3, 3, app.selNum, 0 );
@@ -909,7 +909,7 @@ public partial class gameSystem {
 				__setColor( app ,0xFF3344 );
 				drawStringCenter( "ＨＥＬＬ: 上級者向けでとても敵が強く、獲得経験値なども高いです。" , 480 ,610+screen_ofy );
 			}else{
-				draw_ptn_key_sub( app, "Easy", KEY_DIR_16, 385, 202, 72, 14, 0, app.selNum, 0 );
+				draw_ptn_key_sub( app, "Easy", 30, 385, 202, 72, 14, 0, app.selNum, 0 );
 				draw_ptn_key_sub( app, "Normal", 255, 385, 202, 72, KEY_DIR_1, 1, app.selNum, 0 );
 				draw_ptn_key_sub( app, "Hard", 480, 385, 202, 72, KEY_DIR_2, 2, app.selNum, 0 );
 				draw_ptn_key_sub( app, "Expert", 705, 385, 202, 72, KEY_DIR_3, 3, app.selNum, 0 );
@@ -957,10 +957,10 @@ public partial class gameSystem {
 					others=0;
 				}
 				if(others==0){
-					snd_req_sub( app, KEY_DIR_8 ,1 );
+					snd_req_sub( app, 22 ,1 );
 					snd_stop( app ,0 );
 					image_delete( app ,1 );
-					app.sync_time = KEY_DIR_ALL;
+					app.sync_time = 33;
 					image_delete( app ,2 );
 					image_delete( app ,9 );
 					image_delete( app ,3 );
@@ -973,8 +973,8 @@ public partial class gameSystem {
 					// The chosen difficulty is stored both in script flag 140 and in the system
 					// save, and it is saved right away, before phase 11 starts loading.
 					app.scr_flg[140] = (sbyte)app.selNum;
-					app.sys_save[KEY_DIR_11] = app.scr_flg[140];
-					data_idx_save( app ,app.sys_save , 0 ,0 , SYS_KEY_BUTTON_ON );
+					app.sys_save[25] = app.scr_flg[140];
+					data_idx_save( app ,app.sys_save , 0 ,0 , 256 );
 					app.map_name_idx = app.scr_hensu[260];
 					app.map_name_cancel = 0;
 					app.battle_flg = false;
@@ -991,17 +991,17 @@ public partial class gameSystem {
 					msg_rireki_init( app );
 
 				} else if(others==1) {
-					snd_req_sub( app, KEY_DIR_7, 1 );
+					snd_req_sub( app, 21, 1 );
 				}
 			}else if( (app.joyTrg & _KEY_DIR_SOFT1)!=0 ){
-				snd_req_sub( app, KEY_DIR_8 ,1 );
+				snd_req_sub( app, 22 ,1 );
 				app.gamPha = 6;
 				app.sftKeyChg = 0;
 			}
 			cock_waku_draw( app ,0 );
 			break;
 		case 42:
-			app.gamPha = KEY_DIR_29;
+			app.gamPha = 43;
 			app.proPha = 0;
 			goto case 43;
 		case 43:
@@ -1025,8 +1025,8 @@ public partial class gameSystem {
 			case 0 :
 				bgm_req( app ,8 );
 				app.proPha = 5;
-				app.pro_fill_ht = KEY_DIR_26;
-				efe_set( app ,KEY_DIR_SC_DN ,10 ,0 ,0 ,0 );
+				app.pro_fill_ht = 40;
+				efe_set( app ,13 ,10 ,0 ,0 ,0 );
 				goto case 5;
 			case 5 :
 				SprReqSubF(shared_data.all_img[1] , -88, -64 , -1, -1 , -1 , -1 ,0 ,0
@@ -1045,10 +1045,10 @@ public partial class gameSystem {
 						, 1136f/Iget_image_width(1) ,768f/Iget_image_height(1) ,0 ,-1  ,0 ,100 ,100 );
 				setClipPush();
 				setClip( 0, 115 ,960 ,429 );
-				// A new text line appears every KEY_DIR_12 frames. pro_str_idx starts at -9, so
+				// A new text line appears every 26 frames. pro_str_idx starts at -9, so
 				// the first lines enter from below, and any index outside the string table is
 				// skipped.
-				if( app.genCnt>=(app.pro_str_idx+10)*KEY_DIR_12 ){
+				if( app.genCnt>=(app.pro_str_idx+10)*26 ){
 					app.pro_str_idx++;
 				}
 				for(int i=0;i<9;i++){
@@ -1057,20 +1057,20 @@ public partial class gameSystem {
 						int n;
 						n = int.Parse(prologue2_str[i+app.pro_str_idx][0]);
 						__setColor( app, col_tbl[n] );
-						drawString_sub( app, prologue2_str[i+app.pro_str_idx][1] ,480 ,(USER_KEY_BUTTON_MAX+i*KEY_DIR_12-app.genCnt%KEY_DIR_12)*2 ,1 );
+						drawString_sub( app, prologue2_str[i+app.pro_str_idx][1] ,480 ,(64+i*26-app.genCnt%26)*2 ,1 );
 					} else {
 						if( i+app.pro_str_idx<0 || i+app.pro_str_idx>=e_prologue2_str.Length )continue;
 						int n;
 						n = int.Parse(e_prologue2_str[i+app.pro_str_idx][0]);
 						__setColor( app, col_tbl[n] );
-						drawString_sub( app, e_prologue2_str[i+app.pro_str_idx][1] ,480 ,(USER_KEY_BUTTON_MAX+i*KEY_DIR_12-app.genCnt%KEY_DIR_12)*2 ,1 );
+						drawString_sub( app, e_prologue2_str[i+app.pro_str_idx][1] ,480 ,(64+i*26-app.genCnt%26)*2 ,1 );
 					}
 				}
 				setClipPop();
 				// The prologue ends once the scroll has gone 8 line heights past the last line,
-				// plus KEY_DIR_16 extra frames.
-				if( (japan && (app.genCnt>(prologue2_str.Length+8)*KEY_DIR_12+KEY_DIR_16))
-				 || (!japan && (app.genCnt>(e_prologue2_str.Length+8)*KEY_DIR_12+KEY_DIR_16)) ){
+				// plus 30 extra frames.
+				if( (japan && (app.genCnt>(prologue2_str.Length+8)*26+30))
+				 || (!japan && (app.genCnt>(e_prologue2_str.Length+8)*26+30)) ){
 					app.proPha = 7;
 					efe_set( app ,14 ,10 ,0 ,0 ,0 );
 				}
@@ -1083,11 +1083,11 @@ public partial class gameSystem {
 					__setColor( app ,0x00 );
 					_fillRect( 0 ,0 ,960 ,640 );
 					image_delete( app ,1 );
-					// A zero scr_hensu[90] goes to phase KEY_DIR_30. A non-zero value goes
+					// A zero scr_hensu[90] goes to phase 44. A non-zero value goes
 					// straight to map loading and hides the map name.
 					if( app.scr_hensu[90]==0 ){
-						app.gamPha = KEY_DIR_30;
-						app.sftKeyChg = KEY_DIR_4;
+						app.gamPha = 44;
+						app.sftKeyChg = 18;
 						app.sftKeyChg2 = 0;
 					}else{
 						app.gamPha = 11;
@@ -1119,30 +1119,30 @@ public partial class gameSystem {
 			
 			_fillRect( 0 ,0 ,960 ,640 );
 			msg_window_draw( app ,-screen_ofx,480+screen_ofy , 0 );
-			setFont( 0 ,KEY_DIR_18 );
+			setFont( 0 ,32 );
 			__setColor( app, 0xFFFFFF );
 			if( japan ){
-				drawStringCenter( "クリアデータをセーブすると「◆」マークがつきます。" ,480  ,480+screen_ofy+KEY_DIR_24-KEY_DIR_SC_UP );
-				drawStringCenter( "このセーブデータをロードすると" ,480  ,480+screen_ofy+KEY_DIR_24-KEY_DIR_SC_UP+KEY_DIR_28 );
-				drawStringCenter( "新たなお話の展開があるかもしれません。"  ,480  ,480+screen_ofy+KEY_DIR_24-KEY_DIR_SC_UP+84 );
+				drawStringCenter( "クリアデータをセーブすると「◆」マークがつきます。" ,480  ,480+screen_ofy+26 );
+				drawStringCenter( "このセーブデータをロードすると" ,480  ,480+screen_ofy+26+42 );
+				drawStringCenter( "新たなお話の展開があるかもしれません。"  ,480  ,480+screen_ofy+26+84 );
 			}else{
-				drawStringCenter( "Saving the Clear Data will cause a ◆ mark to appear" ,480  ,480+screen_ofy+KEY_DIR_24-KEY_DIR_SC_UP );
-				drawStringCenter( "next to the Save Data. Loading this Save Data will"  ,480  ,480+screen_ofy+KEY_DIR_24-KEY_DIR_SC_UP+KEY_DIR_28);
-				drawStringCenter( "allow for a new ending!"  ,480  ,480+screen_ofy+KEY_DIR_24-KEY_DIR_SC_UP+84);
+				drawStringCenter( "Saving the Clear Data will cause a ◆ mark to appear" ,480  ,480+screen_ofy+26 );
+				drawStringCenter( "next to the Save Data. Loading this Save Data will"  ,480  ,480+screen_ofy+26+42);
+				drawStringCenter( "allow for a new ending!"  ,480  ,480+screen_ofy+26+84);
 			}
-			setFont( 0 ,KEY_DIR_10 );
-			draw_ptn( app, 281 ,894+screen_ofx ,480+104-KEY_DIR_SC_UP+screen_ofy+app.sysTim/4%5 );
+			setFont( 0 ,24 );
+			draw_ptn( app, 281 ,894+screen_ofx ,480+104-12+screen_ofy+app.sysTim/4%5 );
 			sys_key_req( 10 ,-screen_ofx ,-screen_ofy ,screen_width ,screen_height ,1 ,2  );
 			if( (app.joyTrg & _KEY_DIR_SELECT)!=0 ){
-				snd_req_sub( app, KEY_DIR_8 ,1 );
-				app.gamPha = KEY_DIR_10;
+				snd_req_sub( app, 22 ,1 );
+				app.gamPha = 24;
 				app.clr_save_flg = 1;
 				app.title_jump = 1;
 				// Saving the clear data also sets the system-save mark for it, and the save
 				// happens in the same frame.
 				clear_save_make( app );// ここでクリアを保存する
-				app.sys_save[KEY_DIR_5] = 1;
-				data_idx_save( app ,app.sys_save , 0 ,0 , SYS_KEY_BUTTON_ON );
+				app.sys_save[19] = 1;
+				data_idx_save( app ,app.sys_save , 0 ,0 , 256 );
 				app.sftKeyChg = 9;
 			}
 			break;
@@ -1152,7 +1152,7 @@ public partial class gameSystem {
 		case 21:
 			draw_title( app );
 			menu_load_ctrl( app );
-			if( app.gamPha == KEY_DIR_7 ){
+			if( app.gamPha == 21 ){
 				title_menu_back( app );
 				if( app.menu_act_time != 0|| app.title_menu_end_flg==0 ){
 					menu_load_draw( app );
@@ -1170,7 +1170,7 @@ public partial class gameSystem {
 			__setColor( app ,0x00 );
 			_fillRect( 0 ,0 ,960 ,640 );
 			menu_save_ctrl( app );
-			if( app.gamPha == KEY_DIR_11 ){
+			if( app.gamPha == 25 ){
 				title_menu_back( app );
 				if( app.menu_act_time != 0|| app.title_menu_end_flg==0 ){
 					menu_save_draw( app );
@@ -1185,11 +1185,11 @@ public partial class gameSystem {
 			btl_voi_all_release();
 			map_chr_img_free( app );
 			
-			image_delete( app ,KEY_DIR_ANA_ALL );
-			image_delete( app ,KEY_DIR_ANA_ALL2 );
+			image_delete( app ,50 );
+			image_delete( app ,51 );
 			image_delete( app ,57 );
 			image_delete( app ,11 );
-			image_delete( app ,KEY_DIR_MOVE );
+			image_delete( app ,49 );
 			
 			// Continuing on a map that does not have scr_flg[60] set queues the entry effect
 			// (efe_wait_pha 2) in place of a warp walk.
@@ -1204,7 +1204,7 @@ public partial class gameSystem {
 			app.get_res_mode_idx = 0;
 			app.draw_gage_len = 0;
 			
-			app.gamPha = KEY_DIR_SC_UP;
+			app.gamPha = 12;
 			app.sftKeyChg = 0;
 			app.bk_sftKeyChg = app.bk_sftKeyChg2 = -1;
 			app.niku_reset_cancel_flg = 0;
@@ -1247,8 +1247,8 @@ public partial class gameSystem {
 			if( coroutine_pha == 0 && coroutine_make_flg==0 ){
 				GSYS.route_ctrl_init( 1 );
 				zoom_tx = zoom_ty = -1;
-				app.gamPha = KEY_DIR_SC_DN;
-				app.scr_flg[KEY_DIR_14] = KEY_DIR_2;
+				app.gamPha = 13;
+				app.scr_flg[28] = 16;
 				app.scr_flg[63] = 0;
 				app.now_loading_type = 0;
 				
@@ -1260,7 +1260,7 @@ public partial class gameSystem {
 				wep_work_err_chk( app );
 			}
 			
-			shared_data.sys_window_flg = KEY_DIR_2;
+			shared_data.sys_window_flg = 16;
 			break;
 		case 32://battle
 			pha_btl_ini( app );
@@ -1278,7 +1278,7 @@ public partial class gameSystem {
 			pha_btl_ini_map2( app );
 			break;
 		case 75:
-			char_font_set( app ,KEY_DIR_2 );
+			char_font_set( app ,16 );
 			__setColor( app ,0x000000);
 			_fillRect( 0 ,0 ,960 ,640 );
 			draw_now_loading( app ,app.sysTim ,icade_col_par_get( 0 ) );
@@ -1299,14 +1299,14 @@ public partial class gameSystem {
 			break;
 		case 13://フィールド
 			player_move_flg = 0;
-			shared_data.sys_window_flg |= KEY_DIR_2;
+			shared_data.sys_window_flg |= 16;
 			snd_on_off_chk( app );
-			app.sync_time = KEY_DIR_ALL;
+			app.sync_time = 33;
 			// While the message log is shown, only message and capture flags are updated. Movement
 			// and script stay paused.
 			if(app.rireki_disp_flg!=0){
 				app.cptDrw |= app.msgFlg;
-				if( (app.efe_draw_flg & 0x7f)==2 || (app.efe_draw_flg & 0x7f)==3 || (app.efe_draw_flg & 0x7f)==1 || (shared_data.effect_req_cnt>app.tefe_lock_cnt && app.gamPha!=KEY_DIR_MAX) ){
+				if( (app.efe_draw_flg & 0x7f)==2 || (app.efe_draw_flg & 0x7f)==3 || (app.efe_draw_flg & 0x7f)==1 || (shared_data.effect_req_cnt>app.tefe_lock_cnt && app.gamPha!=64) ){
 					if( !app.mov_next_flg ) app.cptDrw &= ~(8|512);
 				}
 				if( app.scr_msg_wait== 2){
@@ -1327,7 +1327,7 @@ public partial class gameSystem {
 						if( app.mnuFlg == 0 ){
 							GSYS.route_ctrl_exec();
 							
-							if( app.sys_save[KEY_DIR_17] == 0 ){
+							if( app.sys_save[31] == 0 ){
 								app.key_pad_chg_draw = 1;
 							}
 							
@@ -1367,10 +1367,10 @@ public partial class gameSystem {
 			// ゲーム終了処理
 			game_end_chk( app );
 			
-			// cock_half_wait counts idle frames up to KEY_DIR_26 while there is no movement input.
+			// cock_half_wait counts idle frames up to 40 while there is no movement input.
 			// Any movement input or queued target resets it.
 			if( player_move_flg==0 && shared_data.key_deg==-1 && !icade_move_key_on() ){
-				if( app.cock_half_wait<KEY_DIR_26 ){
+				if( app.cock_half_wait<40 ){
 					app.cock_half_wait++;
 				}
 			}else if( shared_data.key_deg!=-1 || icade_move_key_on() || app.ply_next_pos_x>=0 || app.ply_next_pos_y>=0 ){
@@ -1393,25 +1393,25 @@ public partial class gameSystem {
 				map_chr_img_set( app ,app.scr_hensu[299] );
 				
 				// When leaving the opening map, the font set depends on map scr_hensu[299]: ≤3
-				// uses KEY_DIR_18, otherwise USER_KEY_BUTTON_MAX.
+				// uses flag 32, otherwise flag 64.
 				if( app.map_op_del_flg ){
 					if( app.scr_hensu[299]<=3 ){
-						char_font_set( app ,KEY_DIR_18 );
+						char_font_set( app ,32 );
 					}else{
-						char_font_set( app ,USER_KEY_BUTTON_MAX );
+						char_font_set( app ,64 );
 					}
 					app.map_op_del_flg = false;
 				}
 				if( app.scr_hensu[261]==2 ){
 					app.scr_hensu[261] = 0;
-					efe_set( app ,KEY_DIR_SC_DN ,5 ,0 ,0 ,0 );
+					efe_set( app ,13 ,5 ,0 ,0 ,0 );
 				}
 				
 				app.mnuFlg = 0;
 				app.selMnu = 0;
 				app.map_rewrite_flg = 1;
-				app.gamPha = KEY_DIR_SC_DN;
-				app.bk_gamPha = KEY_DIR_SC_DN;
+				app.gamPha = 13;
+				app.bk_gamPha = 13;
 				shared_data.sys_window_flg &= ~0x20;
 				shared_data.key_spr_not_draw = 0;
 				if( app.bk_layer_zoom!=0f ){
@@ -1430,7 +1430,7 @@ public partial class gameSystem {
 			}
 			break;
 		case 38:
-			app.gamPha = KEY_DIR_25;
+			app.gamPha = 39;
 			app.genCnt = 0;
 			app.sftKeyChg = 0;
 			app.sftKeyChg2 = 0;
@@ -1438,7 +1438,7 @@ public partial class gameSystem {
 			app.q_active2 = 0;
 			goto case 39;
 		case 39:
-			shared_data.sys_window_flg = KEY_DIR_2;
+			shared_data.sys_window_flg = 16;
 			snd_on_off_chk( app );
 			app.genCnt++;
 
@@ -1455,7 +1455,7 @@ public partial class gameSystem {
 			req_flush(1);
 			g2d_req_init( 1f );
 			__setColor( app ,0xFFFFFF);
-			setFont( 0 ,KEY_DIR_18 );
+			setFont( 0 ,32 );
 			if( japan ){
 				if( app.q_active2==0 ) {
 					_drawStringWidthCenter( "ゲームオーバー" ,480 ,188+app.fonty );
@@ -1476,7 +1476,7 @@ public partial class gameSystem {
 				}
 			}
 			
-			setFont( 0 ,KEY_DIR_10 );
+			setFont( 0 ,24 );
 			if( app.q_active == 1 ){
 				if( app.q_active2 == 0 || app.efe_draw_flg!=0 ){
 					q_select( app );
@@ -1485,9 +1485,9 @@ public partial class gameSystem {
 				if( app.q_active2 != 0 ){
 					int hito;
 					hito = 0;
-					setFont( 0 ,KEY_DIR_16 );
+					setFont( 0 ,30 );
 					int fif;
-					fif = KEY_DIR_SHARP;
+					fif = 48;
 					if( app.q_active2==1 ){
 						if( japan ){
 							_drawStringWidthCenter( "１００ＡＭＰを消費し、途中から戦闘を再開します。",480 ,126+app.fonty );
@@ -1524,7 +1524,7 @@ public partial class gameSystem {
 						_drawStringWidthCenter( "Is this okay?", 480,126+fif+app.fonty );
 					}
 					for( int i=0;i<2;i++){
-						int selcolor = KEY_DIR_18;
+						int selcolor = 32;
 						int _flip = 0x01;
 						__setColor( app, 0xFFFFFF);
 						if(i==app.q_selAsk) {
@@ -1534,8 +1534,8 @@ public partial class gameSystem {
 							_flip |= 4;
 						}
 						app.sys_key_req_hosei_flg = 0;
-						window_draw3( app ,82 ,312+i*62-4-((i==app.q_selAsk)?0:1) ,800 ,KEY_DIR_28 ,selcolor );
-						sys_key_req( 14+i ,80 ,312+i*62-6 , 800 ,KEY_DIR_MENU , 1 , 2  );
+						window_draw3( app ,82 ,312+i*62-4-((i==app.q_selAsk)?0:1) ,800 ,42 ,selcolor );
+						sys_key_req( 14+i ,80 ,312+i*62-6 , 800 ,46 , 1 , 2  );
 						app.sys_key_req_hosei_flg = 1;
 						if( japan ){
 							drawString_sub( app ,ask_str2[i] , 480, 312+i*62,	_flip );
@@ -1544,7 +1544,7 @@ public partial class gameSystem {
 						}
 					}
 
-					setFont( 0 ,KEY_DIR_10 );
+					setFont( 0 ,24 );
 					// Direct selection by the 0xC000 keys is only accepted while no direction or
 					// other held keys in the mask are down. Choosing the current option again
 					// confirms it.
@@ -1555,20 +1555,20 @@ public partial class gameSystem {
 						if( oldSel == app.q_selAsk ){
 							hito = 1;
 						}else{
-							snd_req_sub( app, KEY_DIR_7 ,1 );
+							snd_req_sub( app, 21 ,1 );
 							hito = 2;
 						}
 					}
 					if(hito!=2){
 						if( (app.joyTrg & _KEY_DIR_SELECT)!=0 || hito!=0 ) {
-							snd_req_sub( app, KEY_DIR_8 ,1 );
+							snd_req_sub( app, 22 ,1 );
 							if(app.q_selAsk==0) {
 								efe_set( app ,14 ,5 ,0 ,0 ,0 );
 							}else{
 								app.q_active2 = 0;
 							}
 						}else if( (app.joyCnt & (1+8))!=0 ){
-							snd_req_sub( app, KEY_DIR_7 ,1 );
+							snd_req_sub( app, 21 ,1 );
 							// Held up or down keys swap between the two answers. (q_selAsk+1)&1
 							// turns 0 into 1 and 1 into 0.
 							app.q_selAsk = (sbyte)((app.q_selAsk+1)&1);
@@ -1586,14 +1586,14 @@ public partial class gameSystem {
 				}else{
 					efe_draw( app );
 				}
-			}else if( app.gamPha!= KEY_DIR_25){
+			}else if( app.gamPha!= 39){
 				__setColor( app ,0x00 );
 				_fillRect( 0 ,0 ,960 ,640 );
 				app.scr_flg[59] = 0;
 			}
 			break;
 		case 40:
-			app.gamPha = KEY_DIR_27;
+			app.gamPha = 41;
 			app.sftKeyChg2 = 0;
 			app.sftKeyChg = 3;
 			app.map_name_pha = 0;
@@ -1615,7 +1615,7 @@ public partial class gameSystem {
 			app.sync_time = 90;
 			snd_on_off_chk( app );
 			for( int i=0; i<app.eveChrCnt; i++ ){
-				if( app.gchr_flg[i]!=0 && (app.gchr_flg[i]&KEY_DIR_SHARP)==0 ){
+				if( app.gchr_flg[i]!=0 && (app.gchr_flg[i]&48)==0 ){
 					gchr_cnt_ctrl( app ,i );
 				}
 			}
@@ -1624,10 +1624,10 @@ public partial class gameSystem {
 			cock_waku_draw( app ,0 );
 			if( app.efe_draw_flg==0 ){
 				if( (app.joyTrg & _KEY_DIR_SOFT1)!=0 ) {
-					snd_req_sub( app, KEY_DIR_8 ,1 );
+					snd_req_sub( app, 22 ,1 );
 					efe_set( app ,14 ,5 ,0 ,0 ,0 );
 					app.efe_end_next_pha = (short)app.bk_gamPha;
-					app.sync_time = KEY_DIR_ALL;
+					app.sync_time = 33;
 				}
 			}else{
 				disp_efe_ctrl( app );
@@ -1647,7 +1647,7 @@ public partial class gameSystem {
 					app.selGrp = 0;
 				}
 				if( (app.efe_draw_flg & 0x80)!=0 ){
-					if( (app.efe_draw_flg & 0x7f)==KEY_DIR_SC_DN){
+					if( (app.efe_draw_flg & 0x7f)==13){
 						/*fadout*/app.efe_draw_flg = 0;
 					}
 				}else{
@@ -1673,7 +1673,7 @@ public partial class gameSystem {
 		case 18:
 			draw_title( app );
 			menu_help_ctrl( app );
-			if( app.gamPha == KEY_DIR_4 ){
+			if( app.gamPha == 18 ){
 				title_menu_back( app );
 				if( app.menu_act_time != 0|| app.title_menu_end_flg==0 ){
 					menu_help_draw( app );
@@ -1701,7 +1701,7 @@ public partial class gameSystem {
 			}else{
 				app.sftKeyChg = 3;
 			}
-			if( app.gamPha == KEY_DIR_5 ){
+			if( app.gamPha == 19 ){
 				title_menu_back( app );
 				if( app.menu_act_time != 0|| app.title_menu_end_flg==0 ){
 					if( app.sub_menu_flg == 0 ){
@@ -1737,8 +1737,8 @@ public partial class gameSystem {
 			}
 			break;
 		case 50://credit
-			app.gamPha = KEY_DIR_30;
-			app.sftKeyChg = KEY_DIR_4;
+			app.gamPha = 44;
+			app.sftKeyChg = 18;
 			app.sftKeyChg2 = 0;
 			app.credit_timer = -6;
 			app.credit_img_idx = 0;
