@@ -36,7 +36,6 @@ public partial class gameSystem
 			// other row puts it on the column stored in sys_save, so the cursor lands on the
 			// current setting. A null typ_tbl treats every row as type 0.
 			if(icade_btn_num_trg == 0 || icade_btn_num_trg == 2) {
-				var w = gameLibWork;
 				int typ = 0;
 				if(typ_tbl != null) {
 					typ = typ_tbl[check_dim_key_csr_y];
@@ -53,7 +52,6 @@ public partial class gameSystem
 			icade_btn_num_trg = -1;
 		}
         if(icade_opt_chg_btn != -1 && typ_tbl != null) {
-			var w = gameLibWork;
 			int j = 0;
 			int i,n;
 			i = n = 0;
@@ -86,8 +84,8 @@ public partial class gameSystem
 							if(dd == icade_opt_chg_btn) {
 								gameLibWork.sys_save[ii] = (sbyte)save_dat;
 								gameLibWork.sys_save[save_idx] = (sbyte)icade_opt_chg_btn;
-								snd_req_sub(w,22,1);
-								data_idx_save(w,gameLibWork.sys_save,0,0,256);
+								snd_req_sub(gameLibWork,22,1);
+								data_idx_save(gameLibWork,gameLibWork.sys_save,0,0,256);
 								icade_joy_data_work_set();
 							}
 						}
@@ -345,7 +343,6 @@ public partial class gameSystem
 					this.icade_btn_num = n;
 
 					if(n >= 4) {
-						var gameLibWork = this.gameLibWork;
 						if (n == gameLibWork.sys_save[102]) {// click_po
 							this.sys_menu_csr_select = 1;	// click on
 						}
@@ -430,7 +427,6 @@ public partial class gameSystem
 	private bool key_code_event_down_chk(int code)
 	{
 		bool ret = false;
-		var gameLibWork = this.gameLibWork;
 		switch(code) {
 		case 24:
 			if((this.chk_real_ana_key_trg & 1L) != 0) {
@@ -693,7 +689,6 @@ public partial class gameSystem
     private bool key_code_event_now_chk(int code)
 	{
 		bool ret = false;
-		var gameLibWork = this.gameLibWork;
         switch (code)
         {
 			case 24:
@@ -952,29 +947,16 @@ public partial class gameSystem
 
     public bool IsKeyDown(KeyCode code)
     {
-        bool ret = false;
-
-   
-        ret = Input.GetKeyDown(code);
-		return ret;
+        return Input.GetKeyDown(code);
     }
     public bool IsKey(KeyCode code)
     {
-        bool ret = false;
-
-   
-        ret = Input.GetKey(code);
-		return ret;
+        return Input.GetKey(code);
     }
 
 	public bool IsBackKey()
 	{
-		bool ret = false;
-
-	
-		ret = CSteamBridge.IsBackKey();
-
-		return ret;
+		return CSteamBridge.IsBackKey();
 	}
 	/// <summary>
 	/// Returns false whenever isCheck is false. Each sftKeyCheck code maps to a Steam button or a
@@ -988,7 +970,6 @@ public partial class gameSystem
 		if(isCheck == true) {
 			
 			
-			var gameLibWork = this.gameLibWork;
 			switch(sftKeyCheck) {
 			case 3://lea
 				ret = CSteamBridge.IsButtonDown(CSteamBridge.EButton.B) || CSteamBridge.IsButtonDown(CSteamBridge.EButton.Back) || IsBackKey();

@@ -308,7 +308,7 @@ public partial class gameSystem {
 					// the current millisecond +1, so it is never 0, and it is written back right
 					// away so later boots reuse it.
 					if( tmp_seed_x==0 && tmp_seed_y==0 && tmp_seed_z==0 && tmp_seed_w==0 ){
-						set_seed( app ,1 ,(int)DateTime.Now.Millisecond+1 );
+						set_seed( app ,1 ,DateTime.Now.Millisecond+1 );
 						bdat_set( app ,app.sys_save , 110 ,(int)(app.srnd_x[1]&0xFFFFFFFFL) ,4 );
 						bdat_set( app ,app.sys_save , 114 ,(int)(app.srnd_y[1]&0xFFFFFFFFL) ,4 );
 						bdat_set( app ,app.sys_save , 118 ,(int)(app.srnd_z[1]&0xFFFFFFFFL) ,4 );
@@ -1637,8 +1637,8 @@ public partial class gameSystem {
 				if( app.efe_end_next_pha<0 ){
 					image_delete( app ,1 );
 					shared_data.key_spr_not_draw = 0;
-					app.sftKeyChg = 1+1;
-					app.sftKeyChg2 = 0+5;
+					app.sftKeyChg = 2;
+					app.sftKeyChg2 = 5;
 					app.selEqu = 0;
 					app.genCnt = 0;
 					app.selOpt = 0;
