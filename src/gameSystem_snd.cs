@@ -74,12 +74,8 @@ public partial class gameSystem {
 		}
 	}
 
-	// No asset bundle ships with the game: these name files that are not there, so the driver
-	// loads from Resources.
-	public string get_bgm_bundle_name(){
-		return "AssetBundles/bgm";
-	}
-
+	// No asset bundle ships with the game: this names a file that is not there, so the driver
+	// loads the voices from Resources.
 	public string get_bvoice_bundle_name(){
 		return "AssetBundles/bvoice";
 	}

@@ -141,7 +141,7 @@ namespace Velroren
                 {
                     // Glb.Wk.base_camera must already exist with an "SEObject" child that carries
                     // an AudioSource, or this throws.
-                    GameObject obj = (GameObject)Glb.Wk.base_camera.GetComponent<Transform>().Find("SEObject").gameObject;
+                    GameObject obj = Glb.Wk.base_camera.GetComponent<Transform>().Find("SEObject").gameObject;
                     audio_se = obj.GetComponent<AudioSource>();
                     GameObject n_obj;
                     // The voice source is a copy of the SE object under the same parent, so it
@@ -200,20 +200,6 @@ namespace Velroren
         public static void snd_table_trans()
         {
             int i;
-            int is_exist_exec;
-            string bgm_bundle;
-
-            is_exist_exec = 0;
-            bgm_bundle = string.Empty;
-            if (Glb.Wk.game_system != null)
-            {
-                bgm_bundle = Glb.Wk.game_system.get_bgm_bundle_name();
-            }
-
-            if (System.IO.File.Exists(bgm_bundle))
-            {
-                is_exist_exec = 1;
-            }
 
             for (i = 0; i < Glb.Def.SeMax; i++)
             {
@@ -352,15 +338,6 @@ namespace Velroren
         //  名前を指定してボイスを読み込む
         public static void voi_trans_name(string name)
         {
-            AssetBundle audio_bundle = null;
-            string bvoice_bundle;
-            bvoice_bundle = string.Empty;
-
-            if (Glb.Wk.game_system != null)
-            {
-                bvoice_bundle = Glb.Wk.game_system.get_bvoice_bundle_name();
-            }
-
             try
             {
                 voice_data = null;
@@ -373,10 +350,6 @@ namespace Velroren
             catch (Exception e)
             {
                 err_msg = e.ToString();
-            }
-            if (audio_bundle != null)
-            {
-                audio_bundle.Unload(false);
             }
         }
 
@@ -592,15 +565,6 @@ namespace Velroren
         //　BGMに割り当てられた配列番号を再生
         public static void bgm_req_proc(int no)
         {
-            AssetBundle audio_bundle = null;
-            string bgm_bundle;
-
-            bgm_bundle = string.Empty;
-            if (Glb.Wk.game_system != null)
-            {
-            bgm_bundle = Glb.Wk.game_system.get_bgm_bundle_name();
-            }
-
             if (pause_flg != 0)
             {
                 return;
@@ -649,10 +613,6 @@ namespace Velroren
                 Glb.Wk.main_camear.GetComponent<AudioSource>().loop = true;
                 Glb.Wk.main_camear.GetComponent<AudioSource>().Play();
 
-                if (audio_bundle != null)
-                {
-                    audio_bundle.Unload(false);
-                }
                 req_now_bgm = no;
             }
         }
