@@ -119,7 +119,7 @@ public partial class gameSystem
 				    ref int draw_idx_sta,
 					int stop_sel, int draw_type)
 	{
-		setFont(0,KEY_DIR_14);
+		setFont(0,28);
 		int	drw_ystop;
 		int	 idx;
 		int i;
@@ -232,7 +232,7 @@ public partial class gameSystem
 					// Entry 2 is greyed out while the title flag is zero.
 					if( roll_list[idx] == 2 && app.ttlDsp == 0 ){
 						__setColor(app, 0x949494 );
-						text_col_id = KEY_DIR_ANA_ALL;
+						text_col_id = 50;
 					}
 					if(japan == true) {
 						drawString_sub(app,""+title_str_tbl[roll_list[idx]] , x+dram_roll_width[drag_id]/2 , sh+drag_btn_height[drag_id]/2 +move_speed, drw_ystop);
@@ -247,14 +247,14 @@ public partial class gameSystem
 					// roll_list[idx].
 					if( app.shop_item_list[idx]==1 ){
 						__setColor(app, 0x949494 );
-						text_col_id = KEY_DIR_ANA_ALL;
+						text_col_id = 50;
 					}
 					//名称
 					str = roll_str_list[roll_list[idx]];
 					//アイコン
 					ite_pt = roll_icon_list[roll_list[idx]];
 					drawString_sub(app,""+str , x+dram_roll_width[drag_id]/2 , sh+drag_btn_height[drag_id]/2 +move_speed, drw_ystop);
-					draw_ptn_sub2(app,ite_pt, x+KEY_DIR_16-5 , sh+5, 100,100,0,100, text_col_id, 0,0,0,0,0,0);
+					draw_ptn_sub2(app,ite_pt, x+30-5 , sh+5, 100,100,0,100, text_col_id, 0,0,0,0,0,0);
 				break;
 				case 3://クイック
 					drawString_sub(app,""+roll_str_list[idx] , x+dram_roll_width[drag_id]/2, sh+drag_btn_height[drag_id]/2 +move_speed, drw_ystop);
@@ -262,8 +262,8 @@ public partial class gameSystem
 				case 4://バイオリズム表示
 					// Shifts the number right by half a digit width for each digit after the
 					// first, so the number stays centred.
-					wk_updw=((""+roll_list[idx]).Length-1)*KEY_DIR_5/2;
-					draw_kazu_str_sub( app, roll_list[idx], 1 , x+dram_roll_width[drag_id]/2+wk_updw, sh+drag_btn_height[drag_id]/2 +move_speed, 1,drw_ystop,KEY_DIR_5);
+					wk_updw=((""+roll_list[idx]).Length-1)*19/2;
+					draw_kazu_str_sub( app, roll_list[idx], 1 , x+dram_roll_width[drag_id]/2+wk_updw, sh+drag_btn_height[drag_id]/2 +move_speed, 1,drw_ystop,19);
 				break;
 				case 5://図鑑
 					if( roll_list[idx] > -1 ){
@@ -321,9 +321,9 @@ public partial class gameSystem
 				wk_updw = (dram_roll_width[drag_id]+2)*0x0000ffff/5;
 				aa =(wk_updw*100+0x0000e666)/0x0000ffff;
 				draw_ptn_sub2(app,pt_no, ev-1, eh+2, aa,90,0,100,icade_col_par_get_sub(2,app.sysTim,0),0,0,0,0,0,0);
-				draw_ptn( app, 178, ev-KEY_DIR_SC_UP, eh );
-				draw_ptn( app, 179, ev+dram_roll_width[drag_id]-KEY_DIR_SC_DN, eh );
-				setFont(0,KEY_DIR_10);
+				draw_ptn( app, 178, ev-12, eh );
+				draw_ptn( app, 179, ev+dram_roll_width[drag_id]-13, eh );
+				setFont(0,24);
 	}
 	/*-------------------------------------------------------------------------------
 		ホイール関係制御

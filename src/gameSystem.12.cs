@@ -38,7 +38,7 @@ public partial class gameSystem {
 				sys_timer_sts=true;
 			ex=app.scr_hensu[269+app.show_chr];
 			ey=app.show_chr;
-		} else if ((draw_type==KEY_DIR_1) || (draw_type==KEY_DIR_2)) {
+		} else if ((draw_type==15) || (draw_type==16)) {
 			if (app.selSys!=0)
 				sys_timer_sts=true;
 		}
@@ -107,9 +107,9 @@ public partial class gameSystem {
 						__setColor(app,0);
 						setShadowColor(app,0);
 						if (japan)
-							drawString_sub(app,"ＬＯＣＫＥＤ",bw+191,by+KEY_DIR_30,9);
+							drawString_sub(app,"ＬＯＣＫＥＤ",bw+191,by+44,9);
 						else
-							drawString_sub(app,"Locked",bw+191,by+KEY_DIR_30,9);
+							drawString_sub(app,"Locked",bw+191,by+44,9);
 					} else {
 						window_draw(app,bw,by,wh,ht,8,5,100);
 					}
@@ -136,27 +136,27 @@ public partial class gameSystem {
 
 					if (draw_type==0) {
 						// アイテムサブ //
-						if (((item_dat_tbl[_now_list][0]&KEY_DIR_2)==0) && (app.selGrp==0) && (app.battle_flg==false)) {
+						if (((item_dat_tbl[_now_list][0]&16)==0) && (app.selGrp==0) && (app.battle_flg==false)) {
 							// Greying resets the frame style to 8 but keeps the cursor bit, so a
 							// disabled row can still show as selected.
 							dh=8|(dh&0x4000);
 							// ck=100 means normal drawing. Any other value greys the window, the
 							// icon and, after window_draw, the text.
-							ck=KEY_DIR_ANA_ALL;
+							ck=50;
 						}
 						if (app.battle_flg) {
-							if (item_dat_tbl[_now_list][2]!=KEY_DIR_25) {
-								if ((item_dat_tbl[_now_list][2]==KEY_DIR_13) || (item_dat_tbl[_now_list][2]==KEY_DIR_14)) {
+							if (item_dat_tbl[_now_list][2]!=39) {
+								if ((item_dat_tbl[_now_list][2]==27) || (item_dat_tbl[_now_list][2]==28)) {
 									// Items and skills whose kind is one of the listed values are
 									// greyed when living_chr_get returns btl_ply_max.
 									if (living_chr_get(app,0)==app.btl_ply_max)
-										ck=KEY_DIR_ANA_ALL;
+										ck=50;
 								}
 								// In battle, items with these effect bits are greyed when
 								// scr_hensu[317] holds one of the listed values.
 								if ((item_effect_no_tbl[_now_list][2]&0x010800)!=0) {
 									if ((app.scr_hensu[317]==174) || (app.scr_hensu[317]==180) || (app.scr_hensu[317]==175) || (app.scr_hensu[317]==999))
-										ck=KEY_DIR_ANA_ALL;
+										ck=50;
 								}
 							}
 						}
@@ -172,19 +172,19 @@ public partial class gameSystem {
 						} else if (option==1) {
 							in_=1;
 							// In battle, the first queued actor's pool decides use. Skills below
-							// KEY_DIR_16 or in 154..213 are checked against its SP, and the rest
+							// 30 or in 154..213 are checked against its SP, and the rest
 							// against its BP. Everything is greyed during a combo.
-							if (app.bcombo_ply_flg || ((_now_list<KEY_DIR_16 || _now_list>=154 && _now_list<214) && skill_use_chk(app,ex,_now_list,app.btl_chr_sp_write[(int)app.btl_act_que_tbl[0]],1)==0) || ((_now_list>=KEY_DIR_16 && _now_list<154 || _now_list>=214) && skill_use_chk(app,ex,_now_list,app.btl_chr_bp_write[(int)app.btl_act_que_tbl[0]],1)==0))
+							if (app.bcombo_ply_flg || ((_now_list<30 || _now_list>=154 && _now_list<214) && skill_use_chk(app,ex,_now_list,app.btl_chr_sp_write[(int)app.btl_act_que_tbl[0]],1)==0) || ((_now_list>=30 && _now_list<154 || _now_list>=214) && skill_use_chk(app,ex,_now_list,app.btl_chr_bp_write[(int)app.btl_act_que_tbl[0]],1)==0))
 								in_=0;
 						}
 						if (in_!=0) {
-							ck=KEY_DIR_ANA_ALL;
+							ck=50;
 							dh=8|(dh&0x4000);
 						}
 						if (app.battle_flg) {
-							if ((skill_data_tbl[_now_list][8]==KEY_DIR_8) || (skill_data_tbl[_now_list][8]==92)) {
+							if ((skill_data_tbl[_now_list][8]==22) || (skill_data_tbl[_now_list][8]==92)) {
 								if (living_chr_get(app,0)==app.btl_ply_max) {
-									ck=KEY_DIR_ANA_ALL;
+									ck=50;
 									dh=8|(dh&0x4000);
 								}
 							}
@@ -195,10 +195,10 @@ public partial class gameSystem {
 							|| ((app.shop_mode==0) && ((sint_cmp(app,app.scr_hensu,308,app.shop_all_price+app.shop_price_list[un])<0) || (((item_dat_tbl[(int)list[un]][0]&0x0001)==0) && (get_have_item_num(app,list[un],0)+app.shop_buy_num_list[un])>=99) || (((item_dat_tbl[(int)list[un]][0]&0x0001)!=0) && ((get_have_wep_num(app)+app.shop_buy_num_list[un])>=get_now_wep_have_max(app)))))
 							|| ((app.shop_mode==4) && (((app.scr_hensu[255]-(app.shop_all_price+app.shop_price_list[un]))<0) || (getHaveItemCnt(_now_list,app.shop_buy_num_list[un])>=getHaveItemMax(_now_list))))
 							|| ((app.shop_mode==8) && (((sint_get(app,app.kakin_hensu,0)-(app.shop_all_price+app.shop_price_list[un]))<0) || (getHaveItemCnt(_now_list,app.shop_buy_num_list[un])>=getZokuHaveItemMax(_now_list,1,kakin_item_para[un,4]))))) {
-							ck=KEY_DIR_ANA_ALL;
+							ck=50;
 							dh=8|(dh&0x4000);
 						}
-						if ((app.shop_mode==1) && (app.shop_sell_type==0) && (app.selOdr!=0) && (app.sys_save[KEY_DIR_17]!=0)) {
+						if ((app.shop_mode==1) && (app.shop_sell_type==0) && (app.selOdr!=0) && (app.sys_save[31]!=0)) {
 							// In this sell state, with the option on, no row is highlighted and
 							// text stays white.
 							dh&=(~0x4000);
@@ -214,7 +214,7 @@ public partial class gameSystem {
 								// slot, or if it is a ring (240..248) that fails
 								// ring_soubi_ok_chk.
 								if (((item_dat_tbl[_now_list][2]==0) && (chr_soubi_chk(app,app.show_chr,_now_list)!=0) && (app.scr_hensu[soubi_idx_tbl[app.selEqu]+app.scr_hensu[269+app.show_chr]]!=_now_list)) || ((_now_list>=240 && _now_list<=248) && (ring_soubi_ok_chk(app,app.show_chr,app.selEqu-2,_now_list)==0))) {
-									ck=KEY_DIR_ANA_ALL;
+									ck=50;
 									dh=8|(dh&0x4000);
 								}
 							}
@@ -230,10 +230,10 @@ public partial class gameSystem {
 							int exs=0;
 							int eys=0;
 							// A packed combination entry holds skill index+1 in the low 12 bits
-							// and, above KEY_DIR_SC_UP, a partner field masked with KEY_DIR_1. For
+							// and, above bit 12, a partner field masked with 15. For
 							// example, low bits 155 give skill 154. The value 0 marks an unset
 							// slot.
-							int _hp=(short)((_now_list>>KEY_DIR_SC_UP)&KEY_DIR_1);
+							int _hp=(short)((_now_list>>12)&15);
 							// Skills 154..213 are pair skills. Both partners' attributes come from
 							// the high and low bytes of the stored pair and must pass
 							// chr_zoku_chk.
@@ -243,34 +243,34 @@ public partial class gameSystem {
 							}
 							if (((short)((_now_list&4095)-1)>=154) && ((short)((_now_list&4095)-1)<214)) {
 								if ((brave_skill_use_chk(app,_now_list,0)!=0) || (chr_zoku_chk(app,ex,exs)==0) || (chr_zoku_chk(app,_hp,eys)==0)) {
-									ck=KEY_DIR_ANA_ALL;
+									ck=50;
 								} else {
-									if ((skill_data_tbl[(short)((_now_list&4095)-1)][8]==KEY_DIR_8) || (skill_data_tbl[(short)((_now_list&4095)-1)][8]==92)) {
+									if ((skill_data_tbl[(short)((_now_list&4095)-1)][8]==22) || (skill_data_tbl[(short)((_now_list&4095)-1)][8]==92)) {
 										if (living_chr_get(app,0)==app.btl_ply_max)
-											ck=KEY_DIR_ANA_ALL;
+											ck=50;
 									}
 								}
 							} else {
-								if ((skill_data_tbl[(short)((_now_list&4095)-1)][8]==KEY_DIR_8) || (skill_data_tbl[(short)((_now_list&4095)-1)][8]==92)) {
+								if ((skill_data_tbl[(short)((_now_list&4095)-1)][8]==22) || (skill_data_tbl[(short)((_now_list&4095)-1)][8]==92)) {
 									if (living_chr_get(app,0)==app.btl_ply_max)
-										ck=KEY_DIR_ANA_ALL;
+										ck=50;
 								}
 							}
 						}
-					} else if (draw_type==KEY_DIR_SC_UP) {
+					} else if (draw_type==12) {
 						// ロッドカスタム //
 						if ((app.selAsk==0) && (app.selEqu==0)) {
 							dh&=(~0x4000);
 							dj=0;
 							__setColor(app,0xffffff);
 						}
-					} else if (draw_type==KEY_DIR_SC_DN) {
+					} else if (draw_type==13) {
 						// ロッドカスタム容量チェック //
-						if (((short)((app.skill_gousei[0]&4095)-1)<KEY_DIR_16) && (chr_zoku_chk(app,(short)((_now_list>>KEY_DIR_SC_UP)&KEY_DIR_1),(short)((_now_list&4095)-1))==0))
-							ck=KEY_DIR_ANA_ALL;
-					} else if ((draw_type==KEY_DIR_1) || (draw_type==KEY_DIR_2)) {
+						if (((short)((app.skill_gousei[0]&4095)-1)<30) && (chr_zoku_chk(app,(short)((_now_list>>12)&15),(short)((_now_list&4095)-1))==0))
+							ck=50;
+					} else if ((draw_type==15) || (draw_type==16)) {
 						// 携帯ショップ //
-						if ((app.selOpt!=0) && (app.sys_save[KEY_DIR_17]!=0)) {
+						if ((app.selOpt!=0) && (app.sys_save[31]!=0)) {
 							dh&=(~0x4000);
 							dj=0;
 							__setColor(app,0xffffff);
@@ -288,35 +288,35 @@ public partial class gameSystem {
 						if (draw_type==9) {
 							rn=get_item_icon(_now_list);
 							if (rn>=0)
-								draw_ptn_sub2(app,rn,bw+KEY_DIR_SC_DN,by+KEY_DIR_17,60,60,0,100,ck,0,0,0,0,0,0);
+								draw_ptn_sub2(app,rn,bw+13,by+31,60,60,0,100,ck,0,0,0,0,0,0);
 							wep_name_draw(app,app.shop_item_list[un],bw+60,by+10,(ck!=100)?1:0,8);
-							wep_option_draw(app,bw+58,by+KEY_DIR_24,(short)((app.scr_hensu[1700+app.shop_item_list[un]]>>8)&255),0);
+							wep_option_draw(app,bw+58,by+38,(short)((app.scr_hensu[1700+app.shop_item_list[un]]>>8)&255),0);
 							if (japan)
-								drawString_sub(app,"ＡＴＫ",bw+189-KEY_DIR_2,by+72,8);
+								drawString_sub(app,"ＡＴＫ",bw+189-16,by+72,8);
 							else
-								drawString_sub(app,"ATK",bw+189-KEY_DIR_2,by+72,8);
-							draw_kazu_str_sub(app,wep_str_tbl[_now_list-60],1,bw+366-80,by+72,1,8,KEY_DIR_2);
+								drawString_sub(app,"ATK",bw+189-16,by+72,8);
+							draw_kazu_str_sub(app,wep_str_tbl[_now_list-60],1,bw+366-80,by+72,1,8,16);
 							pn=get_have_wep_atk(app,(int)app.shop_item_list[un],2);
 							if (pn>0) {
 								if (japan) {
-									drawString_sub(app,"＋",bw+366+6-USER_KEY_BUTTON_MAX,by+72,8);
-									draw_kazu_str_sub(app,pn,1,bw+366,by+72,1,8,KEY_DIR_2);
+									drawString_sub(app,"＋",bw+366+6-64,by+72,8);
+									draw_kazu_str_sub(app,pn,1,bw+366,by+72,1,8,16);
 								} else {
-									drawString_sub(app,"+",bw+366+6-USER_KEY_BUTTON_MAX,by+72,8);
-									draw_kazu_str_sub(app,pn,1,bw+366,by+72,1,8,KEY_DIR_2);
+									drawString_sub(app,"+",bw+366+6-64,by+72,8);
+									draw_kazu_str_sub(app,pn,1,bw+366,by+72,1,8,16);
 								}
 							}
 							if (app.shop_buy_num_list[un]!=0) {
 								__setColor(app,0xff0700);
-								_fillRect(bw+390+6,by+KEY_DIR_23+6,KEY_DIR_2,KEY_DIR_2);
+								_fillRect(bw+390+6,by+37+6,16,16);
 							}
-							draw_ptn(app,238,bw+390,by+KEY_DIR_23);
+							draw_ptn(app,238,bw+390,by+37);
 						} else if ((draw_type==0) || (_now_list!=9999)) {
 							if ((draw_type==5) && (app.selEqu==0))
 								_now_list=(short)(app.scr_hensu[1700+list[un]]&255)+60;
 							rn=get_item_icon(_now_list);
 							if (rn>=0)
-								draw_ptn_sub2(app,rn,bw+KEY_DIR_SC_DN,by+KEY_DIR_3,60,60,0,100,ck,0,0,0,0,0,0);
+								draw_ptn_sub2(app,rn,bw+13,by+17,60,60,0,100,ck,0,0,0,0,0,0);
 							if (_now_list<300) {
 								// From here on, ck holds the owned count rather than the grey
 								// flag. The icon and frame have already used the flag.
@@ -328,80 +328,80 @@ public partial class gameSystem {
 							// weapons, shown by name and option. Everything else is a plain item
 							// with its count.
 							if ((_now_list>=180) && (_now_list<240)) {
-								draw_kazu_str_sub(app,ck,1,bw+357-KEY_DIR_2,by+10,1,8,KEY_DIR_2);
+								draw_kazu_str_sub(app,ck,1,bw+357-16,by+10,1,8,16);
 								drawString_sub(app,draw_str_tbl[_now_list],bw+60,by+10,8);
 								if (japan) {
-									drawString_sub(app,"ＤＥＦ",bw+260-KEY_DIR_18,by+KEY_DIR_28,8);
-									draw_kazu_str_sub(app,amr_def_tbl[list[un]-180],1,bw+260+97-KEY_DIR_2,by+KEY_DIR_28,1,8,KEY_DIR_2);
+									drawString_sub(app,"ＤＥＦ",bw+260-32,by+42,8);
+									draw_kazu_str_sub(app,amr_def_tbl[list[un]-180],1,bw+260+97-16,by+42,1,8,16);
 								} else {
-									drawString_sub(app,"DEF",bw+260-KEY_DIR_18,by+KEY_DIR_28,8);
-									draw_kazu_str_sub(app,amr_def_tbl[list[un]-180],1,bw+260+97-KEY_DIR_2,by+KEY_DIR_28,1,8,KEY_DIR_2);
+									drawString_sub(app,"DEF",bw+260-32,by+42,8);
+									draw_kazu_str_sub(app,amr_def_tbl[list[un]-180],1,bw+260+97-16,by+42,1,8,16);
 								}
 							} else if ((_now_list>=60) && (_now_list<180)) {
 								wep_name_draw(app,list[un],bw+60,by+10,0,8);
-								wep_option_draw(app,bw+58,by+KEY_DIR_24,(short)((app.scr_hensu[1700+list[un]]>>8)&255),0);
+								wep_option_draw(app,bw+58,by+38,(short)((app.scr_hensu[1700+list[un]]>>8)&255),0);
 							} else {
-								draw_kazu_str_sub(app,ck,1,bw+360-KEY_DIR_2,by+KEY_DIR_11,1,8,KEY_DIR_2);
-								drawString_sub(app,draw_str_tbl[_now_list],bw+60,by+KEY_DIR_11,8);
+								draw_kazu_str_sub(app,ck,1,bw+360-16,by+25,1,8,16);
+								drawString_sub(app,draw_str_tbl[_now_list],bw+60,by+25,8);
 							}
 						} else {
 							if (japan) {
-								drawString_sub(app,"装備を外す",bw+60,by+KEY_DIR_11,8);
+								drawString_sub(app,"装備を外す",bw+60,by+25,8);
 							} else {
-								drawString_sub(app,"Unequip",bw+60,by+KEY_DIR_11,8);
+								drawString_sub(app,"Unequip",bw+60,by+25,8);
 							}
 						}
 
 					// アーツメニュー //
 					} else if ((draw_type==2) || (draw_type==1) || (draw_type==3)) {
-						draw_ptn_sub2(app,get_skill_icon(_now_list),bw+KEY_DIR_SC_DN,by+KEY_DIR_3,60,60,0,100,ck,0,0,0,0,0,0);
-						// Skills below KEY_DIR_16 cost MP on a single row. Higher skills cost BP,
+						draw_ptn_sub2(app,get_skill_icon(_now_list),bw+13,by+17,60,60,0,100,ck,0,0,0,0,0,0);
+						// Skills below 30 cost MP on a single row. Higher skills cost BP,
 						// and their text moves up 14 pixels to fit a level and EXP row. Their
 						// level and EXP are stored once for each group of three skills
-						// ((index-KEY_DIR_16)/3).
-						if (_now_list<KEY_DIR_16) {
+						// ((index-30)/3).
+						if (_now_list<30) {
 							hn=0;
 							if (japan) {
-								drawString_sub(app,"ＭＰ",bw+291-KEY_DIR_2,by+KEY_DIR_11,8,KEY_DIR_6);
+								drawString_sub(app,"ＭＰ",bw+291-16,by+25,8,20);
 							} else {
-								drawString_sub(app,"MP",bw+291-KEY_DIR_2,by+KEY_DIR_11,8,KEY_DIR_6);
+								drawString_sub(app,"MP",bw+291-16,by+25,8,20);
 							}
 						} else {
 							hn=14;
 							if (japan) {
-								drawString_sub(app,"ＢＰ",bw+291-KEY_DIR_2,by+KEY_DIR_11-hn,8,KEY_DIR_6);
-								drawString_sub(app,"ＬＶ",bw+60-8,by+KEY_DIR_11-hn+KEY_DIR_14,8,KEY_DIR_6);
-								draw_kazu_str_sub(app,app.scr_hensu[1155+(_now_list-KEY_DIR_16)/3]+1,1,bw+60-8+58,by+KEY_DIR_11-hn+KEY_DIR_14,1,8,KEY_DIR_2);
-								drawString_sub(app,"ＥＸＰ",bw+196,by+KEY_DIR_11-hn+KEY_DIR_14,8,KEY_DIR_6);
+								drawString_sub(app,"ＢＰ",bw+291-16,by+25-hn,8,20);
+								drawString_sub(app,"ＬＶ",bw+60-8,by+25-hn+28,8,20);
+								draw_kazu_str_sub(app,app.scr_hensu[1155+(_now_list-30)/3]+1,1,bw+60-8+58,by+25-hn+28,1,8,16);
+								drawString_sub(app,"ＥＸＰ",bw+196,by+25-hn+28,8,20);
 							} else {
-								drawString_sub(app,"BP",bw+291-KEY_DIR_2,by+KEY_DIR_11-hn,8,KEY_DIR_6);
-								drawString_sub(app,"LV",bw+60-8,by+KEY_DIR_11-hn+KEY_DIR_14,8,KEY_DIR_6);
-								draw_kazu_str_sub(app,app.scr_hensu[1155+(_now_list-KEY_DIR_16)/3]+1,1,bw+60-8+58,by+KEY_DIR_11-hn+KEY_DIR_14,1,8,KEY_DIR_2);
-								drawString_sub(app,"EXP",bw+196,by+KEY_DIR_11-hn+KEY_DIR_14,8,KEY_DIR_6);
+								drawString_sub(app,"BP",bw+291-16,by+25-hn,8,20);
+								drawString_sub(app,"LV",bw+60-8,by+25-hn+28,8,20);
+								draw_kazu_str_sub(app,app.scr_hensu[1155+(_now_list-30)/3]+1,1,bw+60-8+58,by+25-hn+28,1,8,16);
+								drawString_sub(app,"EXP",bw+196,by+25-hn+28,8,20);
 							}
 							// At level 99 the EXP counts are shown as dashes, with no next-level
 							// value.
-							if ((app.scr_hensu[1155+(_now_list-KEY_DIR_16)/3]+1)>=99) {
-								minus_draw_str(app,bw+360-KEY_DIR_2+4-KEY_DIR_SHARP-8,by+KEY_DIR_11-hn+KEY_DIR_14,2,1,8,KEY_DIR_2);
+							if ((app.scr_hensu[1155+(_now_list-30)/3]+1)>=99) {
+								minus_draw_str(app,bw+360-16+4-48-8,by+25-hn+28,2,1,8,16);
 								if (japan) {
-									drawString_sub(app,"／",bw+360-KEY_DIR_2+4-KEY_DIR_18-4,by+KEY_DIR_11-hn+KEY_DIR_14,8);
+									drawString_sub(app,"／",bw+360-16+4-32-4,by+25-hn+28,8);
 								} else {
-									drawString_sub(app,"/",bw+360-KEY_DIR_2+4-KEY_DIR_18-4,by+KEY_DIR_11-hn+KEY_DIR_14,8);
+									drawString_sub(app,"/",bw+360-16+4-32-4,by+25-hn+28,8);
 								}
-								minus_draw_str(app,bw+360-KEY_DIR_2+4,by+KEY_DIR_11-hn+KEY_DIR_14,2,1,8,KEY_DIR_2);
+								minus_draw_str(app,bw+360-16+4,by+25-hn+28,2,1,8,16);
 							} else {
-								draw_kazu_str_sub(app,skl_next_exp_tbl[(_now_list-KEY_DIR_16)/3],1,bw+360-KEY_DIR_2+4,by+KEY_DIR_11-hn+KEY_DIR_14,1,8,KEY_DIR_2);
+								draw_kazu_str_sub(app,skl_next_exp_tbl[(_now_list-30)/3],1,bw+360-16+4,by+25-hn+28,1,8,16);
 								if (japan) {
-									drawString_sub(app,"／",bw+360-KEY_DIR_2+4-KEY_DIR_18-4,by+KEY_DIR_11-hn+KEY_DIR_14,8);
-									draw_kazu_str_sub(app,app.scr_hensu[1195+(_now_list-KEY_DIR_16)/3],1,bw+360-KEY_DIR_2+4-KEY_DIR_SHARP-8,by+KEY_DIR_11-hn+KEY_DIR_14,1,8,KEY_DIR_2);
+									drawString_sub(app,"／",bw+360-16+4-32-4,by+25-hn+28,8);
+									draw_kazu_str_sub(app,app.scr_hensu[1195+(_now_list-30)/3],1,bw+360-16+4-48-8,by+25-hn+28,1,8,16);
 								} else {
-									drawString_sub(app,"/",bw+360-KEY_DIR_2+4-KEY_DIR_18-4,by+KEY_DIR_11-hn+KEY_DIR_14,8);
-									draw_kazu_str_sub(app,app.scr_hensu[1195+(_now_list-KEY_DIR_16)/3],1,bw+360-KEY_DIR_2+4-KEY_DIR_SHARP-8,by+KEY_DIR_11-hn+KEY_DIR_14,1,8,KEY_DIR_2);
+									drawString_sub(app,"/",bw+360-16+4-32-4,by+25-hn+28,8);
+									draw_kazu_str_sub(app,app.scr_hensu[1195+(_now_list-30)/3],1,bw+360-16+4-48-8,by+25-hn+28,1,8,16);
 								}
 							}
 						}
-						draw_kazu_str_sub(app,ace_shouhi_sp_get(app,app.show_chr,skill_data_tbl[_now_list][0],_now_list),1,bw+360-KEY_DIR_2+4,by+KEY_DIR_11-hn,1,8,KEY_DIR_2);
-						drawString_sub(app,draw_str_tbl[_now_list],bw+60-8,by+KEY_DIR_11-hn,8);
+						draw_kazu_str_sub(app,ace_shouhi_sp_get(app,app.show_chr,skill_data_tbl[_now_list][0],_now_list),1,bw+360-16+4,by+25-hn,1,8,16);
+						drawString_sub(app,draw_str_tbl[_now_list],bw+60-8,by+25-hn,8);
 						
 					} else if ((draw_type==11) || (draw_type==10)) {
 						// プレイヤーステータス //
@@ -409,20 +409,20 @@ public partial class gameSystem {
 							// Stored entries are index+1, so subtracting one gives the skill table
 							// index.
 							rn=(short)((_now_list&4095)-1);
-							draw_ptn_sub2(app,get_skill_icon(rn),bw+KEY_DIR_SC_DN,by+KEY_DIR_3,60,60,0,100,ck,0,0,0,0,0,0);
+							draw_ptn_sub2(app,get_skill_icon(rn),bw+13,by+17,60,60,0,100,ck,0,0,0,0,0,0);
 							if (rn<214) {
 								if (japan) {
-									drawString_sub(app,"ＭＰ",bw+291-KEY_DIR_2+KEY_DIR_SC_UP,by+KEY_DIR_11,8,KEY_DIR_6);
+									drawString_sub(app,"ＭＰ",bw+291-16+12,by+25,8,20);
 								} else {
-									drawString_sub(app,"MP",bw+291-KEY_DIR_2+KEY_DIR_SC_UP,by+KEY_DIR_11,8,KEY_DIR_6);
+									drawString_sub(app,"MP",bw+291-16+12,by+25,8,20);
 								}
 							}
-							draw_kazu_str_sub(app,ace_shouhi_sp_get(app,app.show_chr,skill_data_tbl[rn][0],rn),1,bw+360-KEY_DIR_2+KEY_DIR_6,by+KEY_DIR_11,1,8,KEY_DIR_2);
-							drawString_sub(app,draw_str_tbl[rn],bw+60,by+KEY_DIR_11,8);
+							draw_kazu_str_sub(app,ace_shouhi_sp_get(app,app.show_chr,skill_data_tbl[rn][0],rn),1,bw+360-16+20,by+25,1,8,16);
+							drawString_sub(app,draw_str_tbl[rn],bw+60,by+25,8);
 
 							// The smaller font is used only for the component names and is set
 							// back afterwards, so later rows use the normal size.
-							setFont(0,KEY_DIR_4);
+							setFont(0,18);
 							if (japan) {
 								// The pair value keeps one component skill name index in each
 								// byte. For example, 0x0305 shows names 3 and 5 joined by a plus.
@@ -434,25 +434,25 @@ public partial class gameSystem {
 								string nm=string.Format("{0} + {1}",e_skill_name_tbl[(nl >> 8) & 255],e_skill_name_tbl[nl & 255]);
 								drawString_sub(app,nm,bw+200,by+65,9);
 							}
-							setFont(0,KEY_DIR_10);
+							setFont(0,24);
 						} else {
 							if (japan) {
-								drawString_sub(app,"未設定",bw+60,by+KEY_DIR_11,8);
+								drawString_sub(app,"未設定",bw+60,by+25,8);
 							} else {
-								drawString_sub(app,"Unused:",bw+60,by+KEY_DIR_11,8);
+								drawString_sub(app,"Unused:",bw+60,by+25,8);
 							}
 						}
 
 					// ロッドカスタム //
-					} else if ((draw_type==KEY_DIR_SC_UP) || (draw_type==KEY_DIR_SC_DN)) {
+					} else if ((draw_type==12) || (draw_type==13)) {
 						rn=(short)((_now_list&4095)-1);
-						draw_ptn_sub2(app,get_skill_icon(rn),bw+KEY_DIR_SC_DN,by+KEY_DIR_3,60,60,0,100,ck,0,0,0,0,0,0);
-						if (draw_type==KEY_DIR_SC_DN)
-							menu_bup_draw_sub(app,bw+209,by+8,(short)((_now_list>>KEY_DIR_SC_UP)&KEY_DIR_1),6,0,(ck==100)?0:1,0,-1,0,0,false,false);
-						drawString_sub(app,draw_str_tbl[rn],bw+60,by+KEY_DIR_11,8);
+						draw_ptn_sub2(app,get_skill_icon(rn),bw+13,by+17,60,60,0,100,ck,0,0,0,0,0,0);
+						if (draw_type==13)
+							menu_bup_draw_sub(app,bw+209,by+8,(short)((_now_list>>12)&15),6,0,(ck==100)?0:1,0,-1,0,0,false,false);
+						drawString_sub(app,draw_str_tbl[rn],bw+60,by+25,8);
 
 					// 携帯ショップ //
-					} else if ((draw_type==14) || (draw_type==KEY_DIR_1) || (draw_type==KEY_DIR_2)) {
+					} else if ((draw_type==14) || (draw_type==15) || (draw_type==16)) {
 						if (draw_type==14) {
 							tn=app.have_item_list[un];
 						} else {
@@ -467,9 +467,9 @@ public partial class gameSystem {
 							_now_list=app.scr_hensu[514+(_now_list-150)];
 							ext_ppui=app.scr_hensu[1694+(tn-150)];
 							if (japan) {
-								drawString_sub(app,"Ｅ",bw+60-KEY_DIR_16,by+10,8);
+								drawString_sub(app,"Ｅ",bw+60-30,by+10,8);
 							} else {
-								drawString_sub(app,"E",bw+60-KEY_DIR_16,by+10,8);
+								drawString_sub(app,"E",bw+60-30,by+10,8);
 							}
 						} else {
 							_now_list=(short)(app.scr_hensu[1700+tn]&255)+60;
@@ -477,26 +477,26 @@ public partial class gameSystem {
 						}
 						rn=get_item_icon(_now_list);
 						if (rn>=0) {
-							draw_ptn_sub2(app,rn,bw+KEY_DIR_SC_DN,by+KEY_DIR_17,60,60,0,100,ck,0,0,0,0,0,0);
+							draw_ptn_sub2(app,rn,bw+13,by+31,60,60,0,100,ck,0,0,0,0,0,0);
 						}
 						if (tn!=9999) {
 							wep_name_draw(app,tn,bw+60,by+10,0,8);
-							wep_option_draw(app,bw+58,by+KEY_DIR_24,ext_ppui,0);
+							wep_option_draw(app,bw+58,by+38,ext_ppui,0);
 							if (japan) {
-								drawString_sub(app,"ＡＴＫ",bw+189-KEY_DIR_2,by+72,8);
-								draw_kazu_str_sub(app,wep_str_tbl[_now_list-60],1,bw+366-80,by+72,1,8,KEY_DIR_2);
+								drawString_sub(app,"ＡＴＫ",bw+189-16,by+72,8);
+								draw_kazu_str_sub(app,wep_str_tbl[_now_list-60],1,bw+366-80,by+72,1,8,16);
 							} else {
-								drawString_sub(app,"ATK",bw+189-KEY_DIR_2,by+72,8);
-								draw_kazu_str_sub(app,wep_str_tbl[_now_list-60],1,bw+366-80,by+72,1,8,KEY_DIR_2);
+								drawString_sub(app,"ATK",bw+189-16,by+72,8);
+								draw_kazu_str_sub(app,wep_str_tbl[_now_list-60],1,bw+366-80,by+72,1,8,16);
 							}
 							pn=get_have_wep_atk(app,tn,2);
 							if (pn>0) {
 								if (japan) {
-									drawString_sub(app,"＋",bw+366-USER_KEY_BUTTON_MAX+4,by+72,8);
-									draw_kazu_str_sub(app,pn,1,bw+366,by+72,1,8,KEY_DIR_2);
+									drawString_sub(app,"＋",bw+366-64+4,by+72,8);
+									draw_kazu_str_sub(app,pn,1,bw+366,by+72,1,8,16);
 								} else {
-									drawString_sub(app,"+",bw+366-USER_KEY_BUTTON_MAX+4,by+72,8);
-									draw_kazu_str_sub(app,pn,1,bw+366,by+72,1,8,KEY_DIR_2);
+									drawString_sub(app,"+",bw+366-64+4,by+72,8);
+									draw_kazu_str_sub(app,pn,1,bw+366,by+72,1,8,16);
 								}
 							}
 							// The option badge uses pattern 350 on the cursor row and 349
@@ -506,25 +506,25 @@ public partial class gameSystem {
 							} else {
 								pn=349;
 							}
-							draw_ptn(app,pn,bw+KEY_DIR_27,by+76);
-							draw_kazu_str_sub(app,get_wep_param(app,ext_ppui,0),1,bw+58+61-4,by+KEY_DIR_24+5+KEY_DIR_15,1,8,KEY_DIR_2);
-							if (draw_type==KEY_DIR_1) {
+							draw_ptn(app,pn,bw+41,by+76);
+							draw_kazu_str_sub(app,get_wep_param(app,ext_ppui,0),1,bw+58+61-4,by+38+5+29,1,8,16);
+							if (draw_type==15) {
 								// A red dot on the cart mark shows that this entry already has a
 								// count set.
 								if (app.shop_buy_num_list[un]!=0) {
 									__setColor(app,0xff0700);
-									_fillRect(bw+390+6,by+KEY_DIR_23+6,KEY_DIR_2,KEY_DIR_2);
+									_fillRect(bw+390+6,by+37+6,16,16);
 								}
-								draw_ptn(app,238,bw+390,by+KEY_DIR_23);
+								draw_ptn(app,238,bw+390,by+37);
 							}
 						} else {
-							draw_kazu_str_sub(app,app.scr_flg[600+_now_list-300],1,bw+360,by+KEY_DIR_24,1,8,KEY_DIR_2);
-							drawString_sub(app,draw_str_tbl[_now_list],bw+60,by+KEY_DIR_24,8);
+							draw_kazu_str_sub(app,app.scr_flg[600+_now_list-300],1,bw+360,by+38,1,8,16);
+							drawString_sub(app,draw_str_tbl[_now_list],bw+60,by+38,8);
 						}
 					} else if (draw_type==6) {
 						rn=get_item_icon(_now_list);
 						if (rn>=0) {
-							draw_ptn_sub2(app,rn,bw+KEY_DIR_SC_DN,by+KEY_DIR_17,60,60,0,100,ck,0,0,0,0,0,0);
+							draw_ptn_sub2(app,rn,bw+13,by+31,60,60,0,100,ck,0,0,0,0,0,0);
 						}
 						// When selling weapons, the name is greyed through wep_name_draw's flag,
 						// because ck only covers the frame and icon.
@@ -534,67 +534,67 @@ public partial class gameSystem {
 								ext_ppui=1;
 							wep_name_draw(app,app.have_item_list[un],bw+60,by+10,ext_ppui,8);
 						} else {
-							drawString_sub(app,draw_str_tbl[un],bw+60,by+KEY_DIR_9,8);
+							drawString_sub(app,draw_str_tbl[un],bw+60,by+23,8);
 						}
 						// Bits 1 and 2 mark equipment, which shows ATK or DEF and an owned/stored
 						// pair. Other items show a count, or the set size for mode 8.
 						if ((item_dat_tbl[_now_list][0]&3)!=0) {
 							if ((app.shop_mode==1) && (app.shop_sell_type==0)) {
-								wep_option_draw(app,bw+58,by+KEY_DIR_24,(short)((app.scr_hensu[1700+app.have_item_list[un]]>>8)&255),0);
+								wep_option_draw(app,bw+58,by+38,(short)((app.scr_hensu[1700+app.have_item_list[un]]>>8)&255),0);
 								if (japan) {
-									drawString_sub(app,"ＡＴＫ",bw+189-KEY_DIR_2-126,by+72,8,KEY_DIR_6);
+									drawString_sub(app,"ＡＴＫ",bw+189-16-126,by+72,8,20);
 								} else {
-									drawString_sub(app,"ATK",bw+189-KEY_DIR_2-126,by+72,8,KEY_DIR_6);
+									drawString_sub(app,"ATK",bw+189-16-126,by+72,8,20);
 								}
-								draw_kazu_str_sub(app,wep_str_tbl[_now_list-60],1,bw+366-80-126,by+72,1,8,KEY_DIR_2);
+								draw_kazu_str_sub(app,wep_str_tbl[_now_list-60],1,bw+366-80-126,by+72,1,8,16);
 								pn=get_have_wep_atk(app,(int)app.have_item_list[un],2);
 								if (pn>0) {
 									if (japan) {
-										drawString_sub(app,"＋",bw+366-USER_KEY_BUTTON_MAX-121,by+72,8);
-										draw_kazu_str_sub(app,pn,1,bw+366-130,by+72,1,8,KEY_DIR_2);
+										drawString_sub(app,"＋",bw+366-64-121,by+72,8);
+										draw_kazu_str_sub(app,pn,1,bw+366-130,by+72,1,8,16);
 									} else {
-										drawString_sub(app,"+",bw+366-USER_KEY_BUTTON_MAX-121,by+72,8);
-										draw_kazu_str_sub(app,pn,1,bw+366-130,by+72,1,8,KEY_DIR_2);
+										drawString_sub(app,"+",bw+366-64-121,by+72,8);
+										draw_kazu_str_sub(app,pn,1,bw+366-130,by+72,1,8,16);
 									}
 								}
 								int pa=0;
 								int pb=0;
 								if (app.shop_price_list[un]>=0) {
-									draw_kazu_str_sub(app,app.shop_price_list[un],1,bw+372-pb,by+71,1,8,KEY_DIR_2);
+									draw_kazu_str_sub(app,app.shop_price_list[un],1,bw+372-pb,by+71,1,8,16);
 								} else {
-									minus_draw_str(app,bw+372-pb,by+71,5,1,8,KEY_DIR_2);
+									minus_draw_str(app,bw+372-pb,by+71,5,1,8,16);
 								}
 								__setColor(app,0xffba00);
 								if (japan) {
-									drawString_sub(app,"Ｇ",bw+372-pa+KEY_DIR_2+5,by+71,8);
+									drawString_sub(app,"Ｇ",bw+372-pa+16+5,by+71,8);
 								} else {
-									drawString_sub(app,"G",bw+372+KEY_DIR_2+5,by+71,8);
+									drawString_sub(app,"G",bw+372+16+5,by+71,8);
 								}
 								if (app.shop_buy_num_list[un]!=0) {
 									__setColor(app,0xff0700);
-									_fillRect(bw+390+6,by+KEY_DIR_23+6,KEY_DIR_2,KEY_DIR_2);
+									_fillRect(bw+390+6,by+37+6,16,16);
 								}
-								draw_ptn(app,238,bw+390,by+KEY_DIR_23);
+								draw_ptn(app,238,bw+390,by+37);
 							} else {
 								if ((item_dat_tbl[_now_list][0]&1)!=0) {
 									pn=0;
 									if (app.shop_mode==8)
-										pn=KEY_DIR_2;
+										pn=16;
 									if (japan) {
-										drawString_sub(app,"ＡＴＫ",bw+pn+270,by+60,8,KEY_DIR_6);
+										drawString_sub(app,"ＡＴＫ",bw+pn+270,by+60,8,20);
 									} else {
-										drawString_sub(app,"ATK",bw+pn+270,by+60,8,KEY_DIR_6);
+										drawString_sub(app,"ATK",bw+pn+270,by+60,8,20);
 									}
-									draw_kazu_str_sub(app,wep_str_tbl[_now_list-60],1,bw+pn+372,by+60,1,8,KEY_DIR_2);
+									draw_kazu_str_sub(app,wep_str_tbl[_now_list-60],1,bw+pn+372,by+60,1,8,16);
 									pn=get_have_wep_num(app,_now_list,0);
 									rn=get_have_wep_num(app,_now_list,1);
 								} else {
 									if (japan) {
-										drawString_sub(app,"ＤＥＦ",bw+270,by+60,8,KEY_DIR_6);
-										draw_kazu_str_sub(app,amr_def_tbl[_now_list-180],1,bw+372,by+60,1,8,KEY_DIR_2);
+										drawString_sub(app,"ＤＥＦ",bw+270,by+60,8,20);
+										draw_kazu_str_sub(app,amr_def_tbl[_now_list-180],1,bw+372,by+60,1,8,16);
 									} else {
-										drawString_sub(app,"DEF",bw+270,by+60,8,KEY_DIR_6);
-										draw_kazu_str_sub(app,amr_def_tbl[_now_list-180],1,bw+372,by+60,1,8,KEY_DIR_2);
+										drawString_sub(app,"DEF",bw+270,by+60,8,20);
+										draw_kazu_str_sub(app,amr_def_tbl[_now_list-180],1,bw+372,by+60,1,8,16);
 									}
 									pn=get_have_item_num(app,_now_list,0);
 									rn=get_have_item_num(app,_now_list,1);
@@ -604,39 +604,39 @@ public partial class gameSystem {
 										drawString_sub(app,"装備中",bw+60,by+60,8);
 										// pn minus rn is shown as the count equipped, and pn as
 										// the total.
-										draw_kazu_str_sub(app,pn-rn,1,bw+60+90,by+60,1,8,KEY_DIR_2);
+										draw_kazu_str_sub(app,pn-rn,1,bw+60+90,by+60,1,8,16);
 										drawString_sub(app,"総数",bw+178,by+60,8);
-										draw_kazu_str_sub(app,pn,1,bw+178+70,by+60,1,8,KEY_DIR_2);
+										draw_kazu_str_sub(app,pn,1,bw+178+70,by+60,1,8,16);
 									} else {
 										drawString_sub(app,"Equip",bw+60,by+60,8);
-										draw_kazu_str_sub(app,pn-rn,1,bw+60+90,by+60,1,8,KEY_DIR_2);
+										draw_kazu_str_sub(app,pn-rn,1,bw+60+90,by+60,1,8,16);
 										drawString_sub(app,"Total: ",bw+178,by+60,8);
-										draw_kazu_str_sub(app,pn,1,bw+178+70,by+60,1,8,KEY_DIR_2);
+										draw_kazu_str_sub(app,pn,1,bw+178+70,by+60,1,8,16);
 									}
 								} else {
 									if (japan) {
 										if ((item_dat_tbl[_now_list][0]&1)!=0) {
-											drawString_sub(app,"所持数",bw+84-KEY_DIR_9,by+60,8);
-											draw_kazu_str_sub(app,pn,1,bw+240,by+60,1,8,KEY_DIR_2);
-											drawString_sub(app,"／",bw+240-KEY_DIR_18-4-KEY_DIR_4,by+60,8);
-											draw_kazu_str_sub(app,rn,1,bw+240-KEY_DIR_SHARP-8-KEY_DIR_4,by+60,1,8,KEY_DIR_2);
+											drawString_sub(app,"所持数",bw+84-23,by+60,8);
+											draw_kazu_str_sub(app,pn,1,bw+240,by+60,1,8,16);
+											drawString_sub(app,"／",bw+240-32-4-18,by+60,8);
+											draw_kazu_str_sub(app,rn,1,bw+240-48-8-18,by+60,1,8,16);
 										} else {
 											drawString_sub(app,"所持数",bw+84,by+60,8);
-											draw_kazu_str_sub(app,pn,1,bw+240,by+60,1,8,KEY_DIR_2);
-											drawString_sub(app,"／",bw+240-KEY_DIR_18-4,by+60,8);
-											draw_kazu_str_sub(app,rn,1,bw+240-KEY_DIR_SHARP-8,by+60,1,8,KEY_DIR_2);
+											draw_kazu_str_sub(app,pn,1,bw+240,by+60,1,8,16);
+											drawString_sub(app,"／",bw+240-32-4,by+60,8);
+											draw_kazu_str_sub(app,rn,1,bw+240-48-8,by+60,1,8,16);
 										}
 									} else {
 										if ((item_dat_tbl[_now_list][0]&1)!=0) {
-											drawString_sub(app,"Stock: ",bw+84-KEY_DIR_9,by+60,8);
-											draw_kazu_str_sub(app,pn,1,bw+240,by+60,1,8,KEY_DIR_2);
-											drawString_sub(app,"/",bw+240-KEY_DIR_18-4-KEY_DIR_4,by+60,8);
-											draw_kazu_str_sub(app,rn,1,bw+240-KEY_DIR_SHARP-8-KEY_DIR_4,by+60,1,8,KEY_DIR_2);
+											drawString_sub(app,"Stock: ",bw+84-23,by+60,8);
+											draw_kazu_str_sub(app,pn,1,bw+240,by+60,1,8,16);
+											drawString_sub(app,"/",bw+240-32-4-18,by+60,8);
+											draw_kazu_str_sub(app,rn,1,bw+240-48-8-18,by+60,1,8,16);
 										} else {
 											drawString_sub(app,"Stock: ",bw+84,by+60,8);
-											draw_kazu_str_sub(app,pn,1,bw+240,by+60,1,8,KEY_DIR_2);
-											drawString_sub(app,"/",bw+240-KEY_DIR_18-4,by+60,8);
-											draw_kazu_str_sub(app,rn,1,bw+240-KEY_DIR_SHARP-8,by+60,1,8,KEY_DIR_2);
+											draw_kazu_str_sub(app,pn,1,bw+240,by+60,1,8,16);
+											drawString_sub(app,"/",bw+240-32-4,by+60,8);
+											draw_kazu_str_sub(app,rn,1,bw+240-48-8,by+60,1,8,16);
 										}
 									}
 								}
@@ -645,14 +645,14 @@ public partial class gameSystem {
 							if (japan) {
 								if ((app.shop_mode==8) && (item_dat_tbl[_now_list][0]&0x104)!=0) {
 									drawString_sub(app,"装備中",bw+84,by+60,8);
-									draw_kazu_str_sub(app,get_have_item_num(app,_now_list,0)-get_have_item_num(app,_now_list,1),1,bw+84+90,by+60,1,8,KEY_DIR_2);
-									drawString_sub(app,"総数",bw+84+90+KEY_DIR_26,by+60,8);
-									draw_kazu_str_sub(app,get_have_item_num(app,_now_list,0),1,bw+84+90+KEY_DIR_26+70,by+60,1,8,KEY_DIR_2);
+									draw_kazu_str_sub(app,get_have_item_num(app,_now_list,0)-get_have_item_num(app,_now_list,1),1,bw+84+90,by+60,1,8,16);
+									drawString_sub(app,"総数",bw+84+90+40,by+60,8);
+									draw_kazu_str_sub(app,get_have_item_num(app,_now_list,0),1,bw+84+90+40+70,by+60,1,8,16);
 								} else {
-									draw_kazu_str_sub(app,get_have_item_num(app,_now_list,0),1,bw+240,by+60,1,8,KEY_DIR_2);
+									draw_kazu_str_sub(app,get_have_item_num(app,_now_list,0),1,bw+240,by+60,1,8,16);
 									if ((item_dat_tbl[_now_list][0]&0x104)!=0) {
-										drawString_sub(app,"／",bw+240-KEY_DIR_18-4,by+60,8);
-										draw_kazu_str_sub(app,get_have_item_num(app,_now_list,1),1,bw+240-KEY_DIR_SHARP-8,by+60,1,8,KEY_DIR_2);
+										drawString_sub(app,"／",bw+240-32-4,by+60,8);
+										draw_kazu_str_sub(app,get_have_item_num(app,_now_list,1),1,bw+240-48-8,by+60,1,8,16);
 									} else if ((app.shop_mode==8) && (kakin_item_para[un,3]>1)) {
 										drawString_sub(app,kakin_item_para[un,3]+"個セット",bw+290,by+60,8);
 									}
@@ -661,14 +661,14 @@ public partial class gameSystem {
 							} else {
 								if ((app.shop_mode==8) && (item_dat_tbl[_now_list][0]&0x104)!=0) {
 									drawString_sub(app,"Equip",bw+84,by+60,8);
-									draw_kazu_str_sub(app,get_have_item_num(app,_now_list,0)-get_have_item_num(app,_now_list,1),1,bw+84+90,by+60,1,8,KEY_DIR_2);
-									drawString_sub(app,"Total: ",bw+84+90+KEY_DIR_26,by+60,8);
-									draw_kazu_str_sub(app,get_have_item_num(app,_now_list,0),1,bw+84+90+KEY_DIR_26+70,by+60,1,8,KEY_DIR_2);
+									draw_kazu_str_sub(app,get_have_item_num(app,_now_list,0)-get_have_item_num(app,_now_list,1),1,bw+84+90,by+60,1,8,16);
+									drawString_sub(app,"Total: ",bw+84+90+40,by+60,8);
+									draw_kazu_str_sub(app,get_have_item_num(app,_now_list,0),1,bw+84+90+40+70,by+60,1,8,16);
 								} else {
-									draw_kazu_str_sub(app,get_have_item_num(app,_now_list,0),1,bw+240,by+60,1,8,KEY_DIR_2);
+									draw_kazu_str_sub(app,get_have_item_num(app,_now_list,0),1,bw+240,by+60,1,8,16);
 									if ((item_dat_tbl[_now_list][0]&0x104)!=0) {
-										drawString_sub(app,"/",bw+240-KEY_DIR_18-4,by+60,8);
-										draw_kazu_str_sub(app,get_have_item_num(app,_now_list,1),1,bw+240-KEY_DIR_SHARP-8,by+60,1,8,KEY_DIR_2);
+										drawString_sub(app,"/",bw+240-32-4,by+60,8);
+										draw_kazu_str_sub(app,get_have_item_num(app,_now_list,1),1,bw+240-48-8,by+60,1,8,16);
 									} else if ((app.shop_mode==8) && (kakin_item_para[un,3]>1)) {
 										drawString_sub(app,kakin_item_para[un,3]+" Count-Set",bw+290,by+60,8);
 									}
@@ -681,31 +681,31 @@ public partial class gameSystem {
 						// shown as dashes. The currency mark depends on the shop mode.
 						if ((app.shop_mode!=1) || (app.shop_sell_type!=0)) {
 							if (app.shop_price_list[un]>=0) {
-								draw_kazu_str_sub(app,app.shop_price_list[un],1,bw+372,by+KEY_DIR_13,1,8,KEY_DIR_2);
+								draw_kazu_str_sub(app,app.shop_price_list[un],1,bw+372,by+27,1,8,16);
 							} else {
-								minus_draw_str(app,bw+372,by+KEY_DIR_13,5,1,8,KEY_DIR_2);
+								minus_draw_str(app,bw+372,by+27,5,1,8,16);
 							}
 							if (japan) {
 								if (app.shop_mode==8) {
 									__setColor(app,0xffba00);
-									drawString_sub(app,"Ｐ",bw+372+KEY_DIR_2+5,by+KEY_DIR_13,8);
+									drawString_sub(app,"Ｐ",bw+372+16+5,by+27,8);
 								} else if (app.shop_mode==4) {
 									__setColor(app,0xffba00);
-									drawString_sub(app,"枚",bw+372+KEY_DIR_2+7,by+KEY_DIR_13,8);
+									drawString_sub(app,"枚",bw+372+16+7,by+27,8);
 								} else {
 									__setColor(app,0xffba00);
-									drawString_sub(app,"Ｇ",bw+372+KEY_DIR_2+5,by+KEY_DIR_13,8);
+									drawString_sub(app,"Ｇ",bw+372+16+5,by+27,8);
 								}
 							} else {
 								if (app.shop_mode==8) {
 									__setColor(app,0xffba00);
-									drawString_sub(app,"P",bw+372+KEY_DIR_2+5,by+KEY_DIR_13,8);
+									drawString_sub(app,"P",bw+372+16+5,by+27,8);
 								} else if (app.shop_mode==4) {
 									__setColor(app,0xffba00);
-									drawString_sub(app," ",bw+372+KEY_DIR_2+7,by+KEY_DIR_13,8);
+									drawString_sub(app," ",bw+372+16+7,by+27,8);
 								} else {
 									__setColor(app,0xffba00);
-									drawString_sub(app,"G",bw+372+KEY_DIR_2+5,by+KEY_DIR_13,8);
+									drawString_sub(app,"G",bw+372+16+5,by+27,8);
 								}
 							}
 						}

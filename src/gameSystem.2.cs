@@ -13,10 +13,10 @@ public partial class gameSystem {
 
     private void char_disp_sub(gameSystem.GameLib app) {
         // Characters are walked from the highest index down. Each is drawn only if it uses image
-        // 79, or it is the player while scr_flg[KEY_DIR_23] is 2, and it is alive and near the
+        // 79, or it is the player while scr_flg[37] is 2, and it is alive and near the
         // visible area.
         for (int j = app.eveChrCnt - 1; j >= 0; j--) {
-            if (app.gchr_image_num[j] == 79 || (j == app.plyIdx && app.scr_flg[KEY_DIR_23] == 2)) {
+            if (app.gchr_image_num[j] == 79 || (j == app.plyIdx && app.scr_flg[37] == 2)) {
                 if (gchr_chk_life(app, j) && chk_scr_area(app, j, (int)app.gchr_x[j], (int)app.gchr_y[j], 0)) {
                     gchr_disp(app, j);
                 }
@@ -42,7 +42,7 @@ public partial class gameSystem {
         ply_next_pos_init(app);
         // The scroll flag is set last, after the new position and the next-position state are both
         // in place.
-        app.scr_flg[KEY_DIR_14] = KEY_DIR_2;
+        app.scr_flg[28] = 16;
     }
 
     private void worp_pos_para_set(gameSystem.GameLib app) {
@@ -132,9 +132,9 @@ public partial class gameSystem {
         if ((flg & 1) != 0) {
             image_ptn_set_name_png(app, "set", 52, this.sys00_ptn, 0, 6, 120);
             image_ptn_set_name_png(app, "set", 44, this.sys01_ptn, 387, 5, 120);
-            image_ptn_set_name_png(app, "set", 45, this.sys02_ptn, 419, KEY_DIR_4, 120);
+            image_ptn_set_name_png(app, "set", 45, this.sys02_ptn, 419, 18, 120);
             image_ptn_set_name_png(app, "set", 38, null, -1, 9, 120);
-            image_ptn_set_name_png(app, "set1", 39, null, -1, KEY_DIR_11, 120);
+            image_ptn_set_name_png(app, "set1", 39, null, -1, 25, 120);
         }
         if ((flg & 128) != 0) {
             // These are tile counts rounded up for 60-px cells. For example, width 960 gives
@@ -167,7 +167,7 @@ public partial class gameSystem {
                 app.image_ptn[i] = this.chr_ptn_idx_tbl[i][0];
                 i++;
             }
-            app.image_ptn[1] = KEY_DIR_ANA_ALL4;
+            app.image_ptn[1] = 53;
         }
         if ((flg & 32) != 0) {
             if (app.scr_hensu[299] == 1) {
@@ -175,9 +175,9 @@ public partial class gameSystem {
             } else {
                 image_ptn_set_name_png(app, "set1", 11, null, -1, 21, 120);
             }
-            image_ptn_set_name_png(app, "set1", KEY_DIR_MOVE, this.kumo01_ptn, 421, 24, 120);
+            image_ptn_set_name_png(app, "set1", 49, this.kumo01_ptn, 421, 24, 120);
             if (app.map_op_del_flg) {
-                image_ptn_set_name_png(app, "set1", KEY_DIR_25, null, -1, KEY_DIR_11, 120);
+                image_ptn_set_name_png(app, "set1", 39, null, -1, 25, 120);
                 menu_bup_img_reset(app);
                 app_image_load();
             }
@@ -186,12 +186,12 @@ public partial class gameSystem {
             image_ptn_set_name_png(app, "set1", 11, null, -1, 19, 120);
             // scr_hensu[299] must be at least 4 here, because it is used minus 4 as a row index.
             if (this.top_obj_make_area_tbl[app.scr_hensu[299] - 4][0] == 2) {
-                image_ptn_set_name_png(app, "set1", KEY_DIR_MOVE, this.kumo02_ptn, 424, 26, 120);
+                image_ptn_set_name_png(app, "set1", 49, this.kumo02_ptn, 424, 26, 120);
             } else {
-                image_ptn_set_name_png(app, "set1", KEY_DIR_MOVE, this.kumo00_ptn, 421, 23, 120);
+                image_ptn_set_name_png(app, "set1", 49, this.kumo00_ptn, 421, 23, 120);
             }
             if (app.map_op_del_flg) {
-                image_ptn_set_name_png(app, "set1", KEY_DIR_25, null, -1, KEY_DIR_11, 120);
+                image_ptn_set_name_png(app, "set1", 39, null, -1, 25, 120);
                 menu_bup_img_reset(app);
                 app_image_load();
             }
@@ -204,10 +204,10 @@ public partial class gameSystem {
         int c1 = 0;
         int c2 = 0;
         // Mode bits pick the background alpha a (percent). 1048576 blinks it, switching between
-        // one and two times KEY_DIR_ANA_ALL every two sysTim ticks. 16384 takes it from
+        // one and two times 50 every two sysTim ticks. 16384 takes it from
         // icade_col_par_get instead. 32768 then overrides either one with a fixed 30.
         if ((mode & 1048576) != 0) {
-            a = KEY_DIR_ANA_ALL + ((app.sysTim / 2) & 1) * KEY_DIR_ANA_ALL;
+            a = 50 + ((app.sysTim / 2) & 1) * 50;
         } else if ((mode & 16384) != 0) {
             a = icade_col_par_get(0);
         }
@@ -217,10 +217,10 @@ public partial class gameSystem {
         // Bit 1 or bit 128 selects the full framed window. Bit 128 swaps the gradient fill for a
         // stretched pattern, and col_num 11 draws no fill at all, only the frame.
         if ((mode & 129) != 0) {
-            // When both 16384 and 32768 are set, the 30 from above is replaced by KEY_DIR_ANA_ALL
+            // When both 16384 and 32768 are set, the 30 from above is replaced by 50
             // scaled by the icade percentage.
             if ((49152 & mode) == 49152) {
-                a = (KEY_DIR_ANA_ALL * icade_col_par_get(0)) / 100;
+                a = (50 * icade_col_par_get(0)) / 100;
             }
             if ((128 & mode) == 0) {
                 c1 = win_col_tbl[col_num][col_ofs];
@@ -246,18 +246,18 @@ public partial class gameSystem {
             }
             // Edge strips are stretched to the span between the corner pieces. Corners sit at the
             // four outer points and edges start 4 px in.
-            int wks2 = ((wh - 8) * 65535) / KEY_DIR_8;
-            int hts2 = ((ht - 8) * 65535) / KEY_DIR_8;
+            int wks2 = ((wh - 8) * 65535) / 22;
+            int hts2 = ((ht - 8) * 65535) / 22;
             int sa2 = (wks2 * 100 + 58982) / 65535;
             int sb2 = (hts2 * 100 + 58982) / 65535;
             draw_ptn_sub2(app, 228, x + 4, y, sa2, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 234, x + 4, (y + ht) - KEY_DIR_8, sa2, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
+            draw_ptn_sub2(app, 234, x + 4, (y + ht) - 22, sa2, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
             draw_ptn_sub2(app, 230, x, y + 4, 100, sb2, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 232, (x + wh) - KEY_DIR_8, y + 4, 100, sb2, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
+            draw_ptn_sub2(app, 232, (x + wh) - 22, y + 4, 100, sb2, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
             draw_ptn_sub2(app, 227, x, y, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 239, (x + wh) - KEY_DIR_8, y, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 240, (x + wh) - KEY_DIR_8, (y + ht) - KEY_DIR_8, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 241, x, (y + ht) - KEY_DIR_8, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
+            draw_ptn_sub2(app, 239, (x + wh) - 22, y, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
+            draw_ptn_sub2(app, 240, (x + wh) - 22, (y + ht) - 22, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
+            draw_ptn_sub2(app, 241, x, (y + ht) - 22, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
         } else if ((mode & 4) != 0) {
             c1 = win_col_tbl[col_num][col_ofs + 2];
             c2 = win_col_tbl[col_num][col_ofs + 3];
@@ -291,18 +291,18 @@ public partial class gameSystem {
                 }
                 draw_ptn_sub2(app, this.win_col_ptn_tbl[col_num], x + 4, y + 4, sa4, sb3, 0, 100, ((a * rgb_alpha) / 100), 0, 0, 0, 0, 0, 0);
             }
-            int wks6 = ((wh - 8) * 65535) / KEY_DIR_8;
-            int hts5 = ((ht - 8) * 65535) / KEY_DIR_8;
+            int wks6 = ((wh - 8) * 65535) / 22;
+            int hts5 = ((ht - 8) * 65535) / 22;
             int sa6 = (wks6 * 100 + 58982) / 65535;
             int sb5 = (hts5 * 100 + 58982) / 65535;
             draw_ptn_sub2(app, 228, x + 4, y, sa6, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 234, x + 4, (y + ht) - KEY_DIR_8, sa6, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
+            draw_ptn_sub2(app, 234, x + 4, (y + ht) - 22, sa6, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
             draw_ptn_sub2(app, 230, x, y + 4, 100, sb5, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 232, (x + wh) - KEY_DIR_8, y + 4, 100, sb5, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
+            draw_ptn_sub2(app, 232, (x + wh) - 22, y + 4, 100, sb5, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
             draw_ptn_sub2(app, 227, x, y, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 229, x + wh - KEY_DIR_8, y, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 235, x + wh - KEY_DIR_8, (y + ht) - KEY_DIR_8, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 233, x, (y + ht) - KEY_DIR_8, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
+            draw_ptn_sub2(app, 229, x + wh - 22, y, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
+            draw_ptn_sub2(app, 235, x + wh - 22, (y + ht) - 22, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
+            draw_ptn_sub2(app, 233, x, (y + ht) - 22, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
         } else if ((mode & 16) != 0) {
             if (col_num != 11) {
                 int wks7 = ((wh - 8) * 65535) / 10;
@@ -311,33 +311,33 @@ public partial class gameSystem {
                 int sb6 = (hts6 * 100 + 58982) / 65535;
                 draw_ptn_sub2(app, this.win_col_ptn_tbl[col_num], x + 4, y + 4, sa7, sb6, 0, 100, ((a * rgb_alpha) / 100), 0, 0, 0, 0, 0, 0);
             }
-            int wks8 = ((wh - 8) * 65535) / KEY_DIR_8;
-            int hts7 = ((ht - 8) * 65535) / KEY_DIR_8;
+            int wks8 = ((wh - 8) * 65535) / 22;
+            int hts7 = ((ht - 8) * 65535) / 22;
             int sa8 = (wks8 * 100 + 58982) / 65535;
             int sb7 = (hts7 * 100 + 58982) / 65535;
             draw_ptn_sub2(app, 228, x + 4, y, sa8, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 234, x + 4, (y + ht) - KEY_DIR_8, sa8, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
+            draw_ptn_sub2(app, 234, x + 4, (y + ht) - 22, sa8, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
             draw_ptn_sub2(app, 230, x, y + 4, 100, sb7, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 232, (x + wh) - KEY_DIR_8, y + 4, 100, sb7, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
+            draw_ptn_sub2(app, 232, (x + wh) - 22, y + 4, 100, sb7, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
             draw_ptn_sub2(app, 236, x, y, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 229, x + wh - KEY_DIR_8, y, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 235, x + wh - KEY_DIR_8, (y + ht) - KEY_DIR_8, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 233, x, (y + ht) - KEY_DIR_8, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
+            draw_ptn_sub2(app, 229, x + wh - 22, y, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
+            draw_ptn_sub2(app, 235, x + wh - 22, (y + ht) - 22, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
+            draw_ptn_sub2(app, 233, x, (y + ht) - 22, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
         } else if ((mode & 32) != 0) {
             fillRectGradationRGB(x, y, wh, ht, 3539071, 0, 80, 80, 0);
-            int wks9 = ((wh - 8) * 65535) / KEY_DIR_8;
-            int hts8 = ((ht - 8) * 65535) / KEY_DIR_8;
+            int wks9 = ((wh - 8) * 65535) / 22;
+            int hts8 = ((ht - 8) * 65535) / 22;
             int sa9 = (wks9 * 100 + 58982) / 65535;
             int sb8 = (hts8 * 100 + 58982) / 65535;
             draw_ptn_sub2(app, 228, x + 4, y, sa9, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 234, x + 4, (y + ht) - KEY_DIR_8, sa9, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+            draw_ptn_sub2(app, 234, x + 4, (y + ht) - 22, sa9, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
             draw_ptn_sub2(app, 230, x, y + 4, 100, sb8, 0, 100, 100, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 232, (x + wh) - KEY_DIR_8, y + 4, 100, sb8, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+            draw_ptn_sub2(app, 232, (x + wh) - 22, y + 4, 100, sb8, 0, 100, 100, 0, 0, 0, 0, 0, 0);
             draw_ptn_sub2(app, 236, x, y, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 229, (x + wh) - KEY_DIR_8, y, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 235, (x + wh) - KEY_DIR_8, (y + ht) - KEY_DIR_8, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
-            draw_ptn_sub2(app, 233, x, (y + ht) - KEY_DIR_8, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
-        } else if ((mode & SYS_KEY_BUTTON_ON) != 0) {
+            draw_ptn_sub2(app, 229, (x + wh) - 22, y, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+            draw_ptn_sub2(app, 235, (x + wh) - 22, (y + ht) - 22, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+            draw_ptn_sub2(app, 233, x, (y + ht) - 22, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+        } else if ((mode & 256) != 0) {
             // The arithmetic is done in long because (wh-62)*65535 overflows int once wh reaches
             // roughly 32,830 px. The 62 removes the two 31-px corners.
             int wks10 = (int)(((wh - 62) * 65535L) / 4L);
@@ -358,8 +358,8 @@ public partial class gameSystem {
             draw_ptn_sub2(app, 336, (x + wh) - 35, y, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
             draw_ptn_sub2(app, 338, (x + wh) - 35, (y + ht) - 35, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
             draw_ptn_sub2(app, 337, x, (y + ht) - 35, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
-        } else if ((mode & SYS_KEY_BUTTON_OFF) != 0) {
-        } else if ((mode & USER_KEY_BUTTON_MAX) != 0) {
+        } else if ((mode & 512) != 0) {
+        } else if ((mode & 64) != 0) {
             // Either blink or icade-alpha mode tints this fill by a. The other case uses a fixed
             // colour.
             if ((1064960 & mode) != 0) {
@@ -464,12 +464,12 @@ public partial class gameSystem {
         __setColor(app, 16777215);
         setShadowColor(app, 0);
         for (i = 0; i < str_tbl.Length; i++) {
-            drawString_sub(app, str_tbl[i], 480, y + KEY_DIR_8 + (i * KEY_DIR_18), 9);
+            drawString_sub(app, str_tbl[i], 480, y + 22 + (i * 32), 9);
         }
         for (i = 0; i < sel_max; i++) {
             __setColor(app, 16777215);
             int col_num = 0;
-            col_chg_flg = KEY_DIR_2;
+            col_chg_flg = 16;
             int title_alpha = 100;
             // The highlight is shown only when sys_save[31] is non-zero.
             if (i == sel && app.sys_save[31] != 0) {
@@ -563,14 +563,14 @@ public partial class gameSystem {
                 }
             }
         }
-        if (app.btl_pha == KEY_DIR_3) {
+        if (app.btl_pha == 17) {
             str_canvas_flush();
         }
         // Effects flagged with bit 128 are skipped in this pass.
         if (app.efe_draw_flg != 0 && (app.efe_draw_flg & 128) == 0) {
             efe_draw(app);
         }
-        if (app.gamPha != KEY_DIR_20 && app.rireki_disp_flg == 0) {
+        if (app.gamPha != 34 && app.rireki_disp_flg == 0) {
             cock_waku_draw(app, 0);
         }
         map_name_ctrl(app);

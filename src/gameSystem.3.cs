@@ -39,7 +39,7 @@ public partial class gameSystem {
         for (int i = 0; i < 3; i++) {
             app.bupNum[i] = 0;
             app.bupOldNum[i] = app.bupImg[i] = 0;
-            app.bupChr[i] = KEY_DIR_16;
+            app.bupChr[i] = 30;
             app.face_type[i] = 0;
             app.mouth_type[i] = 0;
             app.tere_type[i] = 0;
@@ -100,28 +100,28 @@ public partial class gameSystem {
                             image_delete(app, 4 + num6);
                         image_delete(app, 4 + pos);
                         if (1 >= num)
-                            image_ptn_set_name_png(app, "set1", 4 + pos, bup00_ptn, 733, 0, KEY_ALL_WORK_IDX);
+                            image_ptn_set_name_png(app, "set1", 4 + pos, bup00_ptn, 733, 0, 120);
                         else if (2 >= num)
-                            image_ptn_set_name_png(app, "set1", 4 + pos, bup01_ptn, 780, 1, KEY_ALL_WORK_IDX);
+                            image_ptn_set_name_png(app, "set1", 4 + pos, bup01_ptn, 780, 1, 120);
                         else if (3 >= num)
-                            image_ptn_set_name_png(app, "set1", 4 + pos, bup02_ptn, 827, 2, KEY_ALL_WORK_IDX);
+                            image_ptn_set_name_png(app, "set1", 4 + pos, bup02_ptn, 827, 2, 120);
                         else if (4 >= num)
-                            image_ptn_set_name_png(app, "set1", 4 + pos, bup03_ptn, 874, 3, KEY_ALL_WORK_IDX);
+                            image_ptn_set_name_png(app, "set1", 4 + pos, bup03_ptn, 874, 3, 120);
                         else if (5 >= num)
-                            image_ptn_set_name_png(app, "set1", 4 + pos, bup04_ptn, 921, 4, KEY_ALL_WORK_IDX);
+                            image_ptn_set_name_png(app, "set1", 4 + pos, bup04_ptn, 921, 4, 120);
                         else if (6 >= num)
-                            image_ptn_set_name_png(app, "set1", 4 + pos, bup05_ptn, 968, 5, KEY_ALL_WORK_IDX);
+                            image_ptn_set_name_png(app, "set1", 4 + pos, bup05_ptn, 968, 5, 120);
                         else if (7 >= num)
-                            image_ptn_set_name_png(app, "set1", 4 + pos, bup06_ptn, 1015, 6, KEY_ALL_WORK_IDX);
+                            image_ptn_set_name_png(app, "set1", 4 + pos, bup06_ptn, 1015, 6, 120);
                         else if (8 >= num)
-                            image_ptn_set_name_png(app, "set1", 4 + pos, bup07_ptn, 1062, 7, KEY_ALL_WORK_IDX);
+                            image_ptn_set_name_png(app, "set1", 4 + pos, bup07_ptn, 1062, 7, 120);
                         else if (9 >= num)
-                            image_ptn_set_name_png(app, "set1", 4 + pos, bup08_ptn, 1109, 8, KEY_ALL_WORK_IDX);
+                            image_ptn_set_name_png(app, "set1", 4 + pos, bup08_ptn, 1109, 8, 120);
                         else if (10 >= num)
-                            image_ptn_set_name_png(app, "set1", 4 + pos, bup09_ptn, 1156, 9, KEY_ALL_WORK_IDX);
+                            image_ptn_set_name_png(app, "set1", 4 + pos, bup09_ptn, 1156, 9, 120);
                     }
                 } else if (11 <= num)
-                    image_ptn_set_name_png(app, "set1", 4, null, -1, KEY_DIR_14 + num - 11, KEY_ALL_WORK_IDX);
+                    image_ptn_set_name_png(app, "set1", 4, null, -1, 28 + num - 11, 120);
                 app.bupImg[pos] = (sbyte)num;
                 app.bupCnt[pos] = 0;
             }
@@ -138,7 +138,7 @@ public partial class gameSystem {
                 app.bupPosX[pos] = (short)(480 - Iget_image_width(4) / 2);
                 app.bupPosY[pos] = 0;
             }
-            app.cptDrw |= SYS_KEY_BUTTON_OFF;
+            app.cptDrw |= 512;
         } else if (3 == pos) {
             for (int i = 0; i < 3; i++)
                 bup_clr(app, i);
@@ -148,7 +148,7 @@ public partial class gameSystem {
 
     private void bup_clr(GameLib app, int pos) {
         app.bupNum[pos] = 0;
-        app.bupChr[pos] = KEY_DIR_16;
+        app.bupChr[pos] = 30;
         app.bupOldNum[pos] = 0;
         app.bupImg[pos] = 0;
         // Clearing the active slot leaves no active slot (-1).

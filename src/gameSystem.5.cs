@@ -172,7 +172,7 @@ public partial class gameSystem
 
 			if (app.ply_act_num > 0)
 			{
-				if (app.ply_act_flg == 7 || app.ply_act_flg == 6 || (app.scr_hensu[3500] & KEY_DIR_SC_UP) != 0)
+				if (app.ply_act_flg == 7 || app.ply_act_flg == 6 || (app.scr_hensu[3500] & 12) != 0)
 				{
 					gctrl_gchr_disp(app, app.ply_act_num);
 				}
@@ -190,8 +190,8 @@ public partial class gameSystem
 				// Attribute 1 alternates between two consecutive patterns on odd and even counts.
 				if (app.brk_hit_atr[b] == 1) php += app.brk_hit_cnt[b] & 1;
 
-				obx = app.brk_chr_x[b] + KEY_DIR_16 - app.scr_x;
-				oby = app.brk_chr_y[b] + KEY_DIR_16 - app.scr_y;
+				obx = app.brk_chr_x[b] + 30 - app.scr_x;
+				oby = app.brk_chr_y[b] + 30 - app.scr_y;
 				// Pattern 396 uses centring entry 5 instead of the per-hit attribute entry.
 				if (php == 396)// 回復
 				{
@@ -203,9 +203,9 @@ public partial class gameSystem
 					obx -= dam_cen_tbl[app.brk_hit_atr[b]][0];
 					oby -= dam_cen_tbl[app.brk_hit_atr[b]][1];
 				}
-				draw_chr(app, KEY_DIR_19, obx, oby, php, oby);
+				draw_chr(app, 33, obx, oby, php, oby);
 
-				if (app.scr_flg[KEY_DIR_22] == 0 || app.scr_flg[1653] != 0)
+				if (app.scr_flg[36] == 0 || app.scr_flg[1653] != 0)
 				{
 					// Damage counters only run down while no menu or magic selection is open, so
 					// effects pause under them.
@@ -220,15 +220,15 @@ public partial class gameSystem
 			for (b = 0; b < 8; b++)
 			{
 				if (app.itemDspCnt[b] == 0) continue;
-				// Items in their last KEY_DIR_26 frames blink by skipping odd counts.
-				if (app.itemDspCnt[b] <= KEY_DIR_26 && ((app.itemDspCnt[b]) & 1) != 0) continue;
+				// Items in their last 40 frames blink by skipping odd counts.
+				if (app.itemDspCnt[b] <= 40 && ((app.itemDspCnt[b]) & 1) != 0) continue;
 
 				php = app.itemDspEfe[b];
 				// 画像(共通）
-				draw_chr(app, KEY_DIR_19,
-					app.itemDspPosX[b] / KEY_DIR_2 - app.scr_x,
-					app.itemDspPosY[b] / KEY_DIR_2 - app.scr_y,
-					php, app.itemDspPosY[b] / KEY_DIR_2 - app.scr_y);
+				draw_chr(app, 33,
+					app.itemDspPosX[b] / 16 - app.scr_x,
+					app.itemDspPosY[b] / 16 - app.scr_y,
+					php, app.itemDspPosY[b] / 16 - app.scr_y);
 
 			}
 		}
@@ -262,7 +262,7 @@ public partial class gameSystem
 		up = app.gchr_stat_idx[num];
 		vec = up & 65535;
 		// Bit 2 of this monster status suppresses the shadow.
-		if ((monster_status_get(app, vec, KEY_DIR_SC_DN) & 2) != 0) mode = 0;
+		if ((monster_status_get(app, vec, 13) & 2) != 0) mode = 0;
 		return mode;
 	}
 
@@ -274,7 +274,7 @@ public partial class gameSystem
 		{
 			// The first two characters may bypass the area test when that flag is set, as do the
 			// acting object and characters flagged 8192.
-			if ((num < 2 && app.scr_flg[KEY_DIR_1] != 0) ||
+			if ((num < 2 && app.scr_flg[15] != 0) ||
 				(app.ply_act_num == num || (app.gchr_flg[num] & 8192) != 0))
 				return true;
 			num1 = app.gchr_atr_size_x[num];
@@ -333,7 +333,7 @@ public partial class gameSystem
 		if (num < 2 && app.scr_hensu[269 + num] < 0) return;
 
 		// With this flag set the character blinks, drawing only on odd system ticks.
-		if ((app.gchr_flg[num] & SYS_KEY_BUTTON_ON) != 0 && (app.sysTim & 1) == 0) return;
+		if ((app.gchr_flg[num] & 256) != 0 && (app.sysTim & 1) == 0) return;
 
 		app.chr_disp_off_x = app.chr_disp_off_y = 0;
 
@@ -380,16 +380,16 @@ public partial class gameSystem
 			if (chk_ply_spc(app, app.plyIdx, 0) != 0) scr_pri_auto_flg = 1;
 		}
 
-		if ((app.gchr_flg[num] & KEY_DIR_18) == 0)
+		if ((app.gchr_flg[num] & 32) == 0)
 		{
 			if (app.gchr_image_num[num] != 0 && chk_scr_area(app, num, app.gchr_x[num], app.gchr_y[num], 60, 0))
 			{
 				x = app.gchr_x[num] - app.scr_x;
 				y = app.gchr_y[num] - app.scr_y;
-				y -= app.gchr_z[num] / KEY_DIR_18;
+				y -= app.gchr_z[num] / 32;
 				if (app.gchr_add_pru_cnt[num] != 0) x += app.gchr_add_pru[num];// 追加補正
 				if (gchr_shadow_disp(app, num, app.gchr_x[num], app.gchr_y[num]) > 0) shaSiz = 1;
-				if (app.gchr_image_num[num] >= gameSystem.KEY_DIR_MAX)// PCキャラクター
+				if (app.gchr_image_num[num] >= 64)// PCキャラクター
 				{
 					shadow_flg = app.image_ptn[app.gchr_image_num[num]];
 					// Without bit 15 the value indexes the pattern table by facing, four frames
@@ -465,17 +465,17 @@ public partial class gameSystem
 					{
 						int ply_draw_flg = 0;
 						// プレイキャラ
-						if (num < 2 && app.scr_flg[KEY_DIR_23] != 0)
+						if (num < 2 && app.scr_flg[37] != 0)
 						{
 							if (num == app.plyIdx || (app.scr_hensu[3500] & 2) == 0)
 							{
 								if (num == app.plyIdx)
 								{
 									var ee = 106;
-									shadow_flg = chr_ptn_tbl[gameSystem.KEY_DIR_27][
+									shadow_flg = chr_ptn_tbl[41][
 										ptrn * 4 + app.gchr_ptn_cnt[num] / 2 / 3];
 									var ff = chr_ptn_idx_tbl[ee][1];
-									draw_chr_sub(app, ff, x - gameSystem.KEY_DIR_16, y - gameSystem.KEY_DIR_16, shadow_flg, y + spos, 100, dms);
+									draw_chr_sub(app, ff, x - 30, y - 30, shadow_flg, y + spos, 100, dms);
 								}
 								shaSiz = 0;
 								if (app.gchr_dmg[num] >= 0)
@@ -490,17 +490,17 @@ public partial class gameSystem
 						if (ply_draw_flg == 0)
 						{
 							// リアルモードキャラ表示
-							if (app.scr_flg[KEY_DIR_23] != 0 && ch > 0 && ch == num && ply_npc_act_chk(app) != 0) shaSiz = 0;
+							if (app.scr_flg[37] != 0 && ch > 0 && ch == num && ply_npc_act_chk(app) != 0) shaSiz = 0;
 							else
 							{
 								if (app.gchr_move_type[num] == 0)
 								{
-									app.image_ptn[1] = (short)(gameSystem.KEY_DIR_18 + num);// 通常
-									up = gameSystem.KEY_DIR_SC_UP;
+									app.image_ptn[1] = (short)(32 + num);// 通常
+									up = 12;
 									if (num == 1) up = 4;
 									if ((app.scr_hensu[3500] & up) != 0)
 									{
-										app.image_ptn[1] = (short)(gameSystem.KEY_DIR_20 + num);
+										app.image_ptn[1] = (short)(34 + num);
 										if (num == app.ply_act_num)
 										{ // 歩行アクターは本人同一ポインタ
 											// The walking actor shares the player's frame counter
@@ -511,7 +511,7 @@ public partial class gameSystem
 									}
 									else if ((app.ply_fmov_muki[num] & 4) != 0)
 									{
-										app.image_ptn[1] = (short)(gameSystem.KEY_DIR_22 + num);
+										app.image_ptn[1] = (short)(36 + num);
 										ptrn = app.ply_fmov_muki[num] & 3;
 									}
 									if (num == app.chr_eve_num || num == app.chr_eve_num_sub)
@@ -563,7 +563,7 @@ public partial class gameSystem
 							if (scr_auto_flg != 0)
 							{
 								pat = app.image_ptn[app.gchr_image_num[num]];
-								if (num >= 2 && app.gchr_image_num[num] < gameSystem.KEY_DIR_MAX)
+								if (num >= 2 && app.gchr_image_num[num] < 64)
 								{
 									if (app.gchr_spc[num] == 9 && ply_npc_chk(app) != 0 && (app.ply_npc_muki & 4) != 0) pat = 1;
 								}
@@ -582,15 +582,15 @@ public partial class gameSystem
 											kcL = key_vect_get(kcL);
 											if (kcL != -1)
 											{
-												if ((app.scr_hensu[3500] & gameSystem.KEY_DIR_SC_UP) != 0) kcL &= 3;
+												if ((app.scr_hensu[3500] & 12) != 0) kcL &= 3;
 												else if ((kcL & 4) != 0)
 												{ // アナログ最大値
-													app.image_ptn[1] = (short)(gameSystem.KEY_DIR_22 + num);
+													app.image_ptn[1] = (short)(36 + num);
 													kcL &= 3;
 												}
-												else app.image_ptn[1] = (short)(gameSystem.KEY_DIR_18 + num);
+												else app.image_ptn[1] = (short)(32 + num);
 												pat = app.image_ptn[app.gchr_image_num[num]];
-												ptrn = kcL & gameSystem.KEY_DIR_1;
+												ptrn = kcL & 15;
 												app.gchr_muki[num] = (sbyte)ptrn;
 											}
 										}
@@ -603,18 +603,18 @@ public partial class gameSystem
 
 								int ptn_scl;
 								ptn_scl = 100;
-								if (scr_pri_auto_flg != 0) ptn_scl = gameSystem.KEY_DIR_ANA_ALL;
+								if (scr_pri_auto_flg != 0) ptn_scl = 50;
 								// While this counter runs, the alpha drops to 75 percent on
 								// alternating pairs of ticks.
 								if (app.gchr_mtk_cnt[num] > 0 && (app.sysTim >> 1 & 1) != 0) ptn_scl = ptn_scl * 75 / 100;
 
 								int kj = -1;
 								if (num == app.plyIdx) kj = gchr_ptn_ctrl_idx_get(app, num);
-								if (kj != -1) gchr_ptn_ctrl_draw(app, kj, x + gameSystem.KEY_DIR_16, y + 59, y + spos, 100, dms);
+								if (kj != -1) gchr_ptn_ctrl_draw(app, kj, x + 30, y + 59, y + spos, 100, dms);
 								else
 								{
 									var kh = chr_ptn_idx_tbl[app.gchr_image_num[num]][1];
-									if ((app.gchr_flg2[num] & KEY_DIR_18) != 0)
+									if ((app.gchr_flg2[num] & 32) != 0)
 									{
 										draw_chr_sub(app, kh, x, y, pat, y + spos, app.gchr_alpha[num], dms);
 									}

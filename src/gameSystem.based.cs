@@ -21,7 +21,7 @@ public partial class gameSystem {
     private int get_skill_icon(int skill_no) {
         int i;
         int ret = -1;
-        int[,] tbl = new int[,]{{147, 0, 10}, {148, 10, KEY_DIR_6}, {149, KEY_DIR_6, KEY_DIR_16}, {152, KEY_DIR_16, 154}, {151, 154, 214}, {151, 214, 214}};
+        int[,] tbl = new int[,]{{147, 0, 10}, {148, 10, 20}, {149, 20, 30}, {152, 30, 154}, {151, 154, 214}, {151, 214, 214}};
         for (i = 0; i < tbl.GetLength(0); i++) {
             if (skill_no >= tbl[i, 1] && skill_no < tbl[i, 2]) {
                 ret = tbl[i, 0];
@@ -38,7 +38,7 @@ public partial class gameSystem {
     private int get_skill_icon2(int skill_no) {
         int i;
         int ret = -1;
-        int[,] tbl = new int[,]{{147, 0, 10}, {148, 10, KEY_DIR_6}, {149, KEY_DIR_6, KEY_DIR_16}, {152, KEY_DIR_16, 60}, {153, 60, 90}, {154, 90, KEY_ALL_WORK_IDX}, {155, KEY_ALL_WORK_IDX, 150}, {152, 150, 151}, {153, 151, 152}, {154, 152, 153}, {155, 153, 154}, {151, 154, 214}, {152, 214, 214}};
+        int[,] tbl = new int[,]{{147, 0, 10}, {148, 10, 20}, {149, 20, 30}, {152, 30, 60}, {153, 60, 90}, {154, 90, 120}, {155, 120, 150}, {152, 150, 151}, {153, 151, 152}, {154, 152, 153}, {155, 153, 154}, {151, 154, 214}, {152, 214, 214}};
         for (i = 0; i < tbl.GetLength(0); i++) {
             if (skill_no >= tbl[i, 1] && skill_no < tbl[i, 2]) {
                 ret = tbl[i, 0];
@@ -88,14 +88,14 @@ public partial class gameSystem {
         // shows as equipped. Slot 0 never shows the equipped label here.
         if (i_idx == app.scr_hensu[soubi_idx_tbl[mode] + chr] && mode != 0 && mode != 2 || mode == 2 && (i_idx == app.scr_hensu[soubi_idx_tbl[mode] + chr] || i_idx == app.scr_hensu[soubi_idx_tbl[mode + 1] + chr])) {
             if (japan) {
-                drawString_sub(app, "装備中", x + 150, y + KEY_DIR_18, 9);
+                drawString_sub(app, "装備中", x + 150, y + 32, 9);
             } else {
-                drawString_sub(app, "Equip", x + 150, y + KEY_DIR_18, 9);
+                drawString_sub(app, "Equip", x + 150, y + 32, 9);
             }
         } else if ((item_dat_tbl[i_idx][3] & 1 << chr) == 0) {
             draw_ptn(app, 200, x + 115, y + 10);
         } else {
-            setFont(0, KEY_DIR_4);
+            setFont(0, 18);
             int set = 0;
             dt2c = set;
             dt2d = set;
@@ -117,11 +117,11 @@ public partial class gameSystem {
                 prm = app.scr_hensu[1694 + chr];
                 if (i_idx != 9999 && i_idx2 != -1) {
                     // Builds a packed weapon id from the stock entry. The high byte is shifted by
-                    // KEY_DIR_2 and ORed with the low byte plus 60. The +60 binds before the OR,
+                    // 16 and ORed with the low byte plus 60. The +60 binds before the OR,
                     // so low byte 5 gives 65 in the low part. The same packing is used in
                     // saikyou_soubi_set.
                     i_idx = (short)(app.scr_hensu[1700 + i_idx2] & 255);
-                    i_idx = ((short)(app.scr_hensu[1700 + i_idx2] >> 8 & 255) & 255) << KEY_DIR_2 | (i_idx & 255) + 60;
+                    i_idx = ((short)(app.scr_hensu[1700 + i_idx2] >> 8 & 255) & 255) << 16 | (i_idx & 255) + 60;
                 }
             }
             // Trial equip. The last three arguments are passed differently from the item_equip
@@ -147,19 +147,19 @@ public partial class gameSystem {
                     // 0xFF0000 (red) marks a drop. 0x00FFFF (cyan) marks a gain or no change.
                     __setColor(app, 16711680);
                     if (japan) {
-                        drawString_sub(app, "－", x + 101 + 108 - disp_keta * KEY_DIR_SC_UP, y + 3, 8);
+                        drawString_sub(app, "－", x + 101 + 108 - disp_keta * 12, y + 3, 8);
                     } else {
-                        drawString_sub(app, "-", x + 101 + 108 - disp_keta * KEY_DIR_SC_UP, y + 3, 8);
+                        drawString_sub(app, "-", x + 101 + 108 - disp_keta * 12, y + 3, 8);
                     }
                 } else {
                     __setColor(app, 65535);
                     if (japan) {
-                        drawString_sub(app, "＋", x + 101 + 108 - disp_keta * KEY_DIR_SC_UP, y + 3, 8);
+                        drawString_sub(app, "＋", x + 101 + 108 - disp_keta * 12, y + 3, 8);
                     } else {
-                        drawString_sub(app, "+", x + 101 + 108 - disp_keta * KEY_DIR_SC_UP, y + 3, 8);
+                        drawString_sub(app, "+", x + 101 + 108 - disp_keta * 12, y + 3, 8);
                     }
                 }
-                draw_kazu_str_sub(app, diff, 1, x + 101 + 108, y + 3, 1, 8, KEY_DIR_SC_UP);
+                draw_kazu_str_sub(app, diff, 1, x + 101 + 108, y + 3, 1, 8, 12);
                 if (japan) {
                     // Item indexes of 240 and up are labelled with STR/VIT instead of ATK/DEF.
                     if (val < 240) {
@@ -172,7 +172,7 @@ public partial class gameSystem {
                 } else {
                     drawString_sub(app, "STR", x + 101, y + 3, 8, 14);
                 }
-                // cu counts the rows drawn so far. Each later stat moves down by KEY_DIR_6 for
+                // cu counts the rows drawn so far. Each later stat moves down by 20 for
                 // every row already shown, so unchanged stats leave no gap.
                 cu++;
             }
@@ -193,29 +193,29 @@ public partial class gameSystem {
                 if (dt3b < dt1) {
                     __setColor(app, 16711680);
                     if (japan) {
-                        drawString_sub(app, "－", x + 101 + 108 - disp_keta * KEY_DIR_SC_UP, y + 3 + cu * KEY_DIR_6, 8);
+                        drawString_sub(app, "－", x + 101 + 108 - disp_keta * 12, y + 3 + cu * 20, 8);
                     } else {
-                        drawString_sub(app, "-", x + 101 + 108 - disp_keta * KEY_DIR_SC_UP, y + 3 + cu * KEY_DIR_6, 8);
+                        drawString_sub(app, "-", x + 101 + 108 - disp_keta * 12, y + 3 + cu * 20, 8);
                     }
                 } else {
                     __setColor(app, 65535);
                     if (japan) {
-                        drawString_sub(app, "＋", x + 101 + 108 - disp_keta * KEY_DIR_SC_UP, y + 3 + cu * KEY_DIR_6, 8);
+                        drawString_sub(app, "＋", x + 101 + 108 - disp_keta * 12, y + 3 + cu * 20, 8);
                     } else {
-                        drawString_sub(app, "+", x + 101 + 108 - disp_keta * KEY_DIR_SC_UP, y + 3 + cu * KEY_DIR_6, 8);
+                        drawString_sub(app, "+", x + 101 + 108 - disp_keta * 12, y + 3 + cu * 20, 8);
                     }
                 }
-                draw_kazu_str_sub(app, diff, 1, x + 101 + 108, y + 3 + cu * KEY_DIR_6, 1, 8, KEY_DIR_SC_UP);
+                draw_kazu_str_sub(app, diff, 1, x + 101 + 108, y + 3 + cu * 20, 1, 8, 12);
                 if (japan) {
                     if (val < 240) {
-                        drawString_sub(app, "ＤＥＦ", x + 101, y + 3 + cu * KEY_DIR_6, 8, 14);
+                        drawString_sub(app, "ＤＥＦ", x + 101, y + 3 + cu * 20, 8, 14);
                     } else {
-                        drawString_sub(app, "ＶＩＴ", x + 101, y + 3 + cu * KEY_DIR_6, 8, 14);
+                        drawString_sub(app, "ＶＩＴ", x + 101, y + 3 + cu * 20, 8, 14);
                     }
                 } else if (val < 240) {
-                    drawString_sub(app, "DEF", x + 101, y + 3 + cu * KEY_DIR_6, 8, 14);
+                    drawString_sub(app, "DEF", x + 101, y + 3 + cu * 20, 8, 14);
                 } else {
-                    drawString_sub(app, "VIT", x + 101, y + 3 + cu * KEY_DIR_6, 8, 14);
+                    drawString_sub(app, "VIT", x + 101, y + 3 + cu * 20, 8, 14);
                 }
                 cu++;
             }
@@ -233,23 +233,23 @@ public partial class gameSystem {
                 if (dt4 < dt2c) {
                     __setColor(app, 16711680);
                     if (japan) {
-                        drawString_sub(app, "－", x + 101 + 108 - disp_keta * KEY_DIR_SC_UP, y + 3 + cu * KEY_DIR_6, 8);
+                        drawString_sub(app, "－", x + 101 + 108 - disp_keta * 12, y + 3 + cu * 20, 8);
                     } else {
-                        drawString_sub(app, "-", x + 101 + 108 - disp_keta * KEY_DIR_SC_UP, y + 3 + cu * KEY_DIR_6, 8);
+                        drawString_sub(app, "-", x + 101 + 108 - disp_keta * 12, y + 3 + cu * 20, 8);
                     }
                 } else {
                     __setColor(app, 65535);
                     if (japan) {
-                        drawString_sub(app, "＋", x + 101 + 108 - disp_keta * KEY_DIR_SC_UP, y + 3 + cu * KEY_DIR_6, 8);
+                        drawString_sub(app, "＋", x + 101 + 108 - disp_keta * 12, y + 3 + cu * 20, 8);
                     } else {
-                        drawString_sub(app, "+", x + 101 + 108 - disp_keta * KEY_DIR_SC_UP, y + 3 + cu * KEY_DIR_6, 8);
+                        drawString_sub(app, "+", x + 101 + 108 - disp_keta * 12, y + 3 + cu * 20, 8);
                     }
                 }
-                draw_kazu_str_sub(app, diff, 1, x + 101 + 108, y + 3 + cu * KEY_DIR_6, 1, 8, KEY_DIR_SC_UP);
+                draw_kazu_str_sub(app, diff, 1, x + 101 + 108, y + 3 + cu * 20, 1, 8, 12);
                 if (japan) {
-                    drawString_sub(app, "ＳＰＤ", x + 101, y + 3 + cu * KEY_DIR_6, 8, 14);
+                    drawString_sub(app, "ＳＰＤ", x + 101, y + 3 + cu * 20, 8, 14);
                 } else {
-                    drawString_sub(app, "SPD", x + 101, y + 3 + cu * KEY_DIR_6, 8, 14);
+                    drawString_sub(app, "SPD", x + 101, y + 3 + cu * 20, 8, 14);
                 }
                 cu++;
             }
@@ -267,32 +267,32 @@ public partial class gameSystem {
                 if (dt4b < dt2d) {
                     __setColor(app, 16711680);
                     if (japan) {
-                        drawString_sub(app, "－", x + 101 + 108 - disp_keta * KEY_DIR_SC_UP, y + 3 + cu * KEY_DIR_6, 8);
+                        drawString_sub(app, "－", x + 101 + 108 - disp_keta * 12, y + 3 + cu * 20, 8);
                     } else {
-                        drawString_sub(app, "-", x + 101 + 108 - disp_keta * KEY_DIR_SC_UP, y + 3 + cu * KEY_DIR_6, 8);
+                        drawString_sub(app, "-", x + 101 + 108 - disp_keta * 12, y + 3 + cu * 20, 8);
                     }
                 } else {
                     __setColor(app, 65535);
                     if (japan) {
-                        drawString_sub(app, "＋", x + 101 + 108 - disp_keta * KEY_DIR_SC_UP, y + 3 + cu * KEY_DIR_6, 8);
+                        drawString_sub(app, "＋", x + 101 + 108 - disp_keta * 12, y + 3 + cu * 20, 8);
                     } else {
-                        drawString_sub(app, "+", x + 101 + 108 - disp_keta * KEY_DIR_SC_UP, y + 3 + cu * KEY_DIR_6, 8);
+                        drawString_sub(app, "+", x + 101 + 108 - disp_keta * 12, y + 3 + cu * 20, 8);
                     }
                 }
-                draw_kazu_str_sub(app, diff, 1, x + 101 + 108, y + 3 + cu * KEY_DIR_6, 1, 8, KEY_DIR_SC_UP);
+                draw_kazu_str_sub(app, diff, 1, x + 101 + 108, y + 3 + cu * 20, 1, 8, 12);
                 if (japan) {
-                    drawString_sub(app, "ＩＮＴ", x + 101, y + 3 + cu * KEY_DIR_6, 8, 14);
+                    drawString_sub(app, "ＩＮＴ", x + 101, y + 3 + cu * 20, 8, 14);
                 } else {
-                    drawString_sub(app, "INT", x + 101, y + 3 + cu * KEY_DIR_6, 8, 14);
+                    drawString_sub(app, "INT", x + 101, y + 3 + cu * 20, 8, 14);
                 }
             }
-            setFont(0, KEY_DIR_10);
+            setFont(0, 24);
             // Restores the previously worn item. For slot 0, the byte saved at 1694 is packed back
             // into the high part. A negative saved value means nothing was worn, so the slot is
             // cleared with 9999.
             if (dt2 >= 0) {
                 if (mode == 0 && prm > 0) {
-                    dt2 = (prm & 255) << KEY_DIR_2 | dt2 & 65535;
+                    dt2 = (prm & 255) << 16 | dt2 & 65535;
                 }
                 item_soubi_sub(app, mode, dt2, chr, -1, 1, 1);
             } else {
@@ -341,7 +341,7 @@ public partial class gameSystem {
                         // The weapon list holds stock indexes. It is turned into the packed id
                         // form before equipping, the same way as in soubi_para_draw.
                         k = (short)(app.scr_hensu[1700 + app.have_item_list[j]] & 255);
-                        k = ((short)(app.scr_hensu[1700 + app.have_item_list[j]] >> 8 & 255) & 255) << KEY_DIR_2 | (k & 255) + 60;
+                        k = ((short)(app.scr_hensu[1700 + app.have_item_list[j]] >> 8 & 255) & 255) << 16 | (k & 255) + 60;
                     }
                     item_soubi(app, soubi_type_tbl2[i], k, chr, -1, 0);
                 }
@@ -353,21 +353,21 @@ public partial class gameSystem {
         int keta = 0;
         int max;
         int[] plus_y = new int[2];
-        int[] menu_tbl = new int[]{1, -1, -1, 3, -1, -1, 0, KEY_DIR_19, -1, -1, -1, KEY_DIR_11};
+        int[] menu_tbl = new int[]{1, -1, -1, 3, -1, -1, 0, 33, -1, -1, -1, 25};
         cm = dt1 = 0;
         sys_prm = 0;
         // While any bit of 532496 is set, the menu grid and selection window are skipped.
         if ((flg & 532496) == 0) {
             if (app.show_chr_sel == 0) {
-                plus_y[0] = KEY_DIR_SC_UP;
+                plus_y[0] = 12;
                 plus_y[1] = 736;
                 sys_prm = 0;
                 // A positive menu_act_time pushes the top and bottom bars off screen, so the menu
                 // slides in from there.
                 if (app.menu_act_time > 0) {
-                    plus_y[0] -= app.menu_move_time[0] + KEY_DIR_6;
-                    plus_y[1] += app.menu_move_time[0] + KEY_DIR_6;
-                    sys_prm += 90 + screen_ofy + KEY_DIR_6;
+                    plus_y[0] -= app.menu_move_time[0] + 20;
+                    plus_y[1] += app.menu_move_time[0] + 20;
+                    sys_prm += 90 + screen_ofy + 20;
                 }
                 if (app.menu_act_time != 0) {
                     i = 0;
@@ -397,14 +397,14 @@ public partial class gameSystem {
                     }
                     if (app.menu_move_time[6] != 0) {
                         // The vertical panel slide uses the same easing as the bars. Its stride is
-                        // 90 + screen_ofy, and its cap is KEY_DIR_16 + screen_ofy /
+                        // 90 + screen_ofy, and its cap is 30 + screen_ofy /
                         // MENU_OPEN_TIME.
                         dt1 = (90 + screen_ofy) * app.menu_move_time[6] - app.menu_move_time[5];
                         dt2 = dt1 * 85 / 100;
-                        if (dt2 > KEY_DIR_16 + screen_ofy / MENU_OPEN_TIME) {
-                            dt2 = KEY_DIR_16 + screen_ofy / MENU_OPEN_TIME;
-                        } else if (dt2 < -(KEY_DIR_16 + screen_ofy / MENU_OPEN_TIME)) {
-                            dt2 = -(KEY_DIR_16 + screen_ofy / MENU_OPEN_TIME);
+                        if (dt2 > 30 + screen_ofy / MENU_OPEN_TIME) {
+                            dt2 = 30 + screen_ofy / MENU_OPEN_TIME;
+                        } else if (dt2 < -(30 + screen_ofy / MENU_OPEN_TIME)) {
+                            dt2 = -(30 + screen_ofy / MENU_OPEN_TIME);
                         }
                         app.menu_move_time[5] += dt2;
                         if (app.menu_move_time[6] < 0 && dt1 > -10 || app.menu_move_time[6] > 0 && dt1 < 10) {
@@ -419,7 +419,7 @@ public partial class gameSystem {
                 int x, y, w, h, row, col, blend, work_col, dp, gyou, mov_x, mov_y, ofs_y, s, sys_work_idx;
                 int menu_id = getSelMnu(app.selMnu);
                 col = 3;
-                row = KEY_DIR_14;
+                row = 28;
                 x = 150;
                 y = 78;
                 w = 660;
@@ -441,7 +441,7 @@ public partial class gameSystem {
                 if (app.menu_act_time == 0 && menu_id != -1) {
                     string[] window_str_tbl = japan ? menu_setumei_tbl : e_menu_setumei_tbl;
                     mov_y = 82;
-                    gyou = KEY_DIR_12;
+                    gyou = 26;
                     __setColor(app, 16777215);
                     setHutiColor(app, 0);
                     max = col;
@@ -454,12 +454,12 @@ public partial class gameSystem {
                 y = 176;
                 w = 480;
                 h = 352;
-                mov_x = KEY_DIR_27;
-                ofs_y = KEY_DIR_2;
+                mov_x = 41;
+                ofs_y = 16;
                 s = 110;
                 gyou = 84;
                 window_draw(app, x, y, w, h, 128, 3, 100);
-                max = KEY_DIR_2;
+                max = 16;
                 j = 0;
                 for (; j < max; j++) {
                     work_col = getSelMnu(j);
@@ -491,7 +491,7 @@ public partial class gameSystem {
                     }
                 }
             } else {
-                window_draw(app, 0, 0, 960, 640, KEY_DIR_18, 11, 100);
+                window_draw(app, 0, 0, 960, 640, 32, 11, 100);
                 if (japan) {
                     // menu_tbl maps selMnu to a text row. Entries of -1 would index out of range,
                     // so this branch relies on selMnu being 0, 3, 6, 7 or 11.
@@ -500,8 +500,8 @@ public partial class gameSystem {
                     sel_window_draw_sub(app, 8, 205, e_menu_sel_str_tbl[menu_tbl[app.selMnu]], e_menu_sel_ans_str_tbl[menu_tbl[app.selMnu]], null, app.player_max, app.show_chr, app.dialogFlg == 0 ? 14 : -1, 0);
                 }
             }
-        } else if ((flg & KEY_DIR_2) != 0) {
-            window_draw(app, 0, 0, 960, 640, KEY_DIR_18, 11, 100);
+        } else if ((flg & 16) != 0) {
+            window_draw(app, 0, 0, 960, 640, 32, 11, 100);
         }
         dt2 = dt1 = -1;
         if (app.show_chr_sel != 0) {
@@ -509,23 +509,23 @@ public partial class gameSystem {
             if (app.selMnu == 3) {
                 dt2 = dt1;
                 // The highlight on the character selected for save/options is dropped unless that
-                // sub-screen is active and sys_save[KEY_DIR_17] is set.
-                if (app.selSys != 2 || app.sys_save[KEY_DIR_17] == 0) {
+                // sub-screen is active and sys_save[31] is set.
+                if (app.selSys != 2 || app.sys_save[31] == 0) {
                     dt1 = -1;
                 }
             } else if (app.selMnu == 11) {
                 dt2 = dt1;
-                if (app.selOptSta == 0 || app.sys_save[KEY_DIR_17] == 0) {
+                if (app.selOptSta == 0 || app.sys_save[31] == 0) {
                     dt1 = -1;
                 }
             }
         }
         if (mode == 0 && app.sub_cock_draw_cancel_flg == 0) {
-            if ((flg & KEY_DIR_2) == 0 && app.show_chr_sel == 0 || app.selMnu == 10) {
+            if ((flg & 16) == 0 && app.show_chr_sel == 0 || app.selMnu == 10) {
                 draw_ptn_sub(app, 243, 960 + screen_ofx - get_ptn_width(app, 243) * 180 / 100, 8, 180, 200, 0);
                 time_gold_draw(app, 840 + screen_ofx, 14);
             }
-            if ((flg & KEY_DIR_2) == 0) {
+            if ((flg & 16) == 0) {
                 party_stat_draw(app, dt1, dt2, 0, 0, sys_prm, false);
             } else {
                 if ((app.mnuFlg & 8320) != 0 && app.dialogFlg == 0) {
@@ -798,7 +798,7 @@ public partial class gameSystem {
                         flip = 1;
                     }
                 } else {
-                    if ((app.gchr_flg[cidx] & SYS_KEY_BUTTON_MOVE_END) != 0) {
+                    if ((app.gchr_flg[cidx] & 1024) != 0) {
                         app.mov_yuka_x[midx] = 0;
                         app.mov_yuka_y[midx] = 0;
                         // -1089 is ~1088. It clears the same bits that are set further down when a
