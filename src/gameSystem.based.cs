@@ -68,7 +68,6 @@ public partial class gameSystem {
     /// </summary>
     private void soubi_para_draw(gameSystem.GameLib app, int chr, int i_idx, int x, int y, int mode) {
         int val, chr_add;
-        int keta;
         int prm = 0;
         int i_idx2 = -1;
         int dt1, dt2, dt1b, dt2b, dt4, dt2c, dt3b, dt4b, disp_keta, dt2d, diff;
@@ -96,11 +95,6 @@ public partial class gameSystem {
             draw_ptn(app, 200, x + 115, y + 10);
         } else {
             setFont(0, 18);
-            int set = 0;
-            dt2c = set;
-            dt2d = set;
-            dt1 = set;
-            dt1b = set;
             // Baseline values, read before the trial equip. dt1 adds the four defence sources,
             // plus an armour table bonus when the value at 522 is 180 or more. dt2c and dt2d are
             // the speed and intelligence sums.
@@ -132,10 +126,6 @@ public partial class gameSystem {
             // The ATK row always shows when this slot is 514, even when the change is zero.
             // Otherwise it shows only when the value changes. Row 522 works the same way for DEF.
             if (dt2b - dt1b != 0 || soubi_idx_tbl[mode] == 514) {
-                keta = 3;
-                if ((dt2b - dt1b) / 1000 != 0) {
-                    keta = 4;
-                }
                 // The size of the change is drawn without a sign. The sign is drawn separately,
                 // right-aligned against the digit count, so the number lines up at x + 209.
                 diff = dt2b - dt1b;
@@ -181,10 +171,6 @@ public partial class gameSystem {
                 dt3b += amr_def_tbl[app.scr_hensu[522 + chr] - 180];
             }
             if (dt3b - dt1 != 0 || soubi_idx_tbl[mode] == 522) {
-                keta = 3;
-                if ((dt3b - dt1) / 1000 != 0) {
-                    keta = 4;
-                }
                 diff = dt3b - dt1;
                 if (diff < 0) {
                     diff *= -1;
@@ -221,10 +207,6 @@ public partial class gameSystem {
             }
             dt4 = app.scr_hensu[506 + chr] + app.scr_hensu[578 + chr] + app.scr_hensu[952 + chr];
             if (dt4 - dt2c != 0) {
-                keta = 3;
-                if ((dt4 - dt2c) / 1000 != 0) {
-                    keta = 4;
-                }
                 diff = dt4 - dt2c;
                 if (diff < 0) {
                     diff *= -1;
@@ -255,10 +237,6 @@ public partial class gameSystem {
             }
             dt4b = app.scr_hensu[498 + chr] + app.scr_hensu[586 + chr] + app.scr_hensu[960 + chr];
             if (dt4b - dt2d != 0) {
-                keta = 3;
-                if ((dt4b - dt2d) / 1000 != 0) {
-                    keta = 4;
-                }
                 diff = dt4b - dt2d;
                 if (diff < 0) {
                     diff *= -1;
