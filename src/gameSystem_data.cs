@@ -65,7 +65,7 @@ public partial class gameSystem {
 		sys02_ptn = ptn_tbl_make( 2 ,64 ,64 );
 		kumo00_ptn = kumo01_ptn = kumo02_ptn = ptn_tbl_make( 3 ,64 ,64 );
 		// A window's colours: the pair of its fill, then the pair of its band (mode 4), which
-		// gameSystem.11's table leaves out: the band takes the fill's pair.
+		// gameSystem_dram_draw's table leaves out: the band takes the fill's pair.
 		for( int i=0; i<win_col_tbl.Length; i++ ){
 			win_col_tbl[i] = new int[] { win_col_tbl[i][0] ,win_col_tbl[i][1] ,win_col_tbl[i][0] ,win_col_tbl[i][1] };
 		}

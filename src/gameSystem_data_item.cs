@@ -7,9 +7,9 @@ public partial class gameSystem {
 	// in the menu, 128 in battle), [1] kind (weapons and armour of one kind swap), [2] use kind
 	// (1 heal HP, 2 heal MP, 3 damage, 4 escape, 27 revive, 33-36 STR/VIT/INT/SPD up), [3] who
 	// may equip it (bit per character), [4]-[7] what it adds to STR, VIT, INT, SPD when worn.
-	// item_dat_tbl is declared in gameSystem.4.cs (and 13.cs, based.cs).
+	// item_dat_tbl is declared in gameSystem_status_list.cs.
 	private short[] wep_str_tbl;		// ATK of weapons 60-179, by item-60
-	// amr_def_tbl (based.cs): DEF of armour 180-239, by item-180.
+	// amr_def_tbl (gameSystem_soubi_menu_yuka.cs): DEF of armour 180-239, by item-180.
 	private int[] skl_next_exp_tbl;		// EXP to the next level of skill group (skill-30)/3
 	private int[,] kakin_item_para;		// premium shop rows: item, price, -, set size, stock group
 	// Skills 0-213 (skill_data_tbl): [0] cost (MP; BP when [1]&7), [1] skill kind (1-4 for

@@ -1,6 +1,6 @@
-// The drum-roll lists of gameSystem.11: a wheel of entries per drag_id that turns a row at a
-// time with up and down, wraps round, turns a clicked row to its select row and picks it, and
-// turns with a drag that starts on it.
+// The drum-roll lists of gameSystem_dram_draw: a wheel of entries per drag_id that turns a row
+// at a time with up and down, wraps round, turns a clicked row to its select row and picks it,
+// and turns with a drag that starts on it.
 public partial class gameSystem {
 	private const int DRAM_STEP = 3;	// frames a turn of one row takes
 	// Per wheel: the entry at its top row, the shift of the turn under way (pixels), where it is

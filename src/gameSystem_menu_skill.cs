@@ -376,9 +376,9 @@ public partial class gameSystem {
 	}
 
 	// The field sprite of character chr, as its row of chr_ptn_tbl: character 0 has the player's
-	// row at a map's start (KEY_DIR_ANA_ALL4, gameSystem.2's image_ptn[1]), the others follow it.
+	// row at a map's start (53, gameSystem_window's image_ptn[1]), the others follow it.
 	private short get_ply_ptn( GameLib app ,int chr ){
-		return (short)(KEY_DIR_ANA_ALL4 + chr);
+		return (short)(53 + chr);
 	}
 
 	// The pattern of character code-2 walking, facing down, at frame (0-23, a step every 6).
