@@ -379,7 +379,7 @@ public partial class gameSystem {
             data_idx_save(app, app.sys_save, 0, 0, 256);
             vib_time_set(app, 99);
             txt_spd_chg(app);
-            app.scr_flg[140] = app.sys_save[KEY_DIR_11];
+            app.scr_flg[140] = app.sys_save[25];
             app.chrMakChk = true;
             sel_ctrl_sub_init(app, 2, app.selMnu, 16, 4, 1);
             app.sub_cock_draw_cancel_flg = 0;

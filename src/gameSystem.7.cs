@@ -92,7 +92,7 @@ public partial class gameSystem
                     a = get_sc_key_idx(app.joyTrg & 0x7c000);
                     if (app.selGrp != a)
                     {
-                        snd_req_sub(app, KEY_DIR_7, 1);
+                        snd_req_sub(app, 21, 1);
                         app.selGrp = a;
                         app.itemIdx = 0;
                         app.itemIdxSta = 0;
@@ -130,7 +130,7 @@ public partial class gameSystem
                     a = get_sc_key_idx(app.joyTrg & 0x7f80000) - 5 + app.itemIdxSta;
                     if (app.itemIdx != a)
                     {
-                        snd_req_sub(app, KEY_DIR_7, 1);
+                        snd_req_sub(app, 21, 1);
                         app.itemIdx = a;
                     }
                     else
@@ -194,18 +194,18 @@ public partial class gameSystem
                                 {
                                     if ((app.joyTrg & _KEY_DIR_SELECT) != 0)
                                     {
-                                        snd_req_sub(app, KEY_DIR_8, 1);
+                                        snd_req_sub(app, 22, 1);
                                         app.selSys = 1;
                                         app.itemIdx = app.itemIdxSta;
                                     }
                                     else if ((app.joyTrg & 1) != 0)
                                     {
-                                        snd_req_sub(app, KEY_DIR_7, 1);
+                                        snd_req_sub(app, 21, 1);
                                         app.selSys = 2;
                                     }
                                     else if ((app.joyTrg & 8) != 0)
                                     {	// 左　アイテムへ移行
-                                        snd_req_sub(app, KEY_DIR_7, 1);
+                                        snd_req_sub(app, 21, 1);
                                         app.selSys = 1;
                                         app.itemIdx = app.itemIdxSta;
                                     }
@@ -216,13 +216,13 @@ public partial class gameSystem
                                     {
                                         if ((app.joyTrg & _KEY_DIR_SELECT) != 0)
                                         {
-                                            snd_req_sub(app, KEY_DIR_8, 1);
+                                            snd_req_sub(app, 22, 1);
                                             app.selSys = 1;
                                             app.itemIdx = app.itemIdxSta;
                                         }
                                         else if ((app.joyTrg & 1) != 0)
                                         {
-                                            snd_req_sub(app, KEY_DIR_7, 1);
+                                            snd_req_sub(app, 21, 1);
                                             app.selSys = 1;
                                             // Right-key entry in battle lands on the last row of
                                             // the page. Rows come in pairs, so itemIdxSta + 6 is
@@ -238,7 +238,7 @@ public partial class gameSystem
                                         }
                                         else if ((app.joyTrg & 8) != 0)
                                         {
-                                            snd_req_sub(app, KEY_DIR_7, 1);
+                                            snd_req_sub(app, 21, 1);
                                             app.selSys = 1;
                                             app.itemIdx = app.itemIdxSta;
                                         }
@@ -249,7 +249,7 @@ public partial class gameSystem
                             {
                                 if ((!app.battle_flg) && ((app.joyTrg & (1 | 8)) != 0))
                                 {
-                                    snd_req_sub(app, KEY_DIR_7, 1);
+                                    snd_req_sub(app, 21, 1);
                                     app.selSys = 2;
                                 }
                             }
@@ -270,7 +270,7 @@ public partial class gameSystem
                                 if (1 < app.selMax)
                                 {
                                     app.selSys = 0;
-                                    snd_req_sub(app, KEY_DIR_8, 1);
+                                    snd_req_sub(app, 22, 1);
                                 }
                                 else
                                 {
@@ -285,7 +285,7 @@ public partial class gameSystem
                                         {
                                             app.itemIdx-= 2;
                                         }
-                                        snd_req_sub(app, KEY_DIR_8, 1);
+                                        snd_req_sub(app, 22, 1);
                                     }
                                 }
 
@@ -330,7 +330,7 @@ public partial class gameSystem
                                 // No move sound plays when the cursor stays on the character row.
                                 if (app.selSys != 2)
                                 {
-                                    snd_req_sub(app, KEY_DIR_7, 1);
+                                    snd_req_sub(app, 21, 1);
                                 }
                             }
                             else if ((app.joyTrg & 8) != 0)
@@ -349,7 +349,7 @@ public partial class gameSystem
                                 }
                                 if (app.selSys != 2)
                                 {
-                                    snd_req_sub(app, KEY_DIR_7, 1);
+                                    snd_req_sub(app, 21, 1);
                                 }
                             }
                             // When the shown character changes, every cursor, the group table, the
@@ -358,7 +358,7 @@ public partial class gameSystem
                             // survives.
                             if (opt_no != app.show_chr)
                             {
-                                snd_req_sub(app, KEY_DIR_7, 1);
+                                snd_req_sub(app, 21, 1);
                                 chr_no = (int)app.scr_hensu[(int)(269 + app.show_chr)];
                                 app.selPos = 0; app.selGrp = 0; app.itemIdx = 0; app.itemIdxSta = 0;
                                 app.selSubMnu = 0; app.sftKeyChg2 = 0;
@@ -414,7 +414,7 @@ public partial class gameSystem
                             // sound.
                             if (rt - 1 != app.itemIdxSta / 8)
                             {
-                                snd_req_sub(app, KEY_DIR_8, 1);
+                                snd_req_sub(app, 22, 1);
                                 menu_flick_set(app, rt - 1, app.itemIdxSta, 8, 0);
                             }
                             else
@@ -455,7 +455,7 @@ public partial class gameSystem
                                     {
                                         if (skill_use_chk(app, (short)app.scr_hensu[(int)(269 + app.show_chr)], (short)app.have_item_list[app.itemIdx], (short)app.scr_hensu[(int)(27 + 383 + (int)app.scr_hensu[(int)(269 + app.show_chr)])], 0) == 0)
                                         {
-                                            snd_req_sub(app, KEY_DIR_8, 1);
+                                            snd_req_sub(app, 22, 1);
 
                                             // Skills with effect 117 in slot 8 or 9 and field 7
                                             // equal to 0 take the warp path. That path is allowed
@@ -559,10 +559,10 @@ public partial class gameSystem
                                         {
                                             skl_no = (short)((skl_no & 4095) - 1);
                                         }
-                                        // A skill with effect KEY_DIR_8 is refused unless every
+                                        // A skill with effect 22 is refused unless every
                                         // battle party member is alive. Effect 117 works only when
                                         // escape is possible.
-                                        if (!((skill_data_tbl[skl_no][8] == KEY_DIR_8) && (living_chr_get(app, 0) != app.btl_ply_max)))
+                                        if (!((skill_data_tbl[skl_no][8] == 22) && (living_chr_get(app, 0) != app.btl_ply_max)))
                                         {
                                             if (!((skill_data_tbl[skl_no][8] == 117) && (!app.btl_esc_flg)))
                                             {
@@ -578,7 +578,7 @@ public partial class gameSystem
                                                 // in its low byte.
                                                 if ((app.skillIdxSta < 214) && (app.skillIdxSta >= 154))
                                                 {
-                                                    narabi_tmp = (app.have_item_list[app.itemIdx] >> KEY_DIR_SC_UP) & KEY_DIR_1;
+                                                    narabi_tmp = (app.have_item_list[app.itemIdx] >> 12) & 15;
                                                     //上位8bit取得
                                                     dra_zoku_tmp = (app.scr_hensu[3074 + chr_no * 6 + app.itemIdx] >> 8) & 255;
                                                     dra_zoku_kind_tmp = app.scr_hensu[3074 + chr_no * 6 + app.itemIdx] & 255;
@@ -601,7 +601,7 @@ public partial class gameSystem
                                                     (chr_zoku_chk(app, (short)chr_no, dra_zoku_tmp) != 0) &&
                                                     (chr_zoku_chk(app, (short)narabi_tmp, dra_zoku_kind_tmp) != 0)))
                                                 {
-                                                    snd_req_sub(app, KEY_DIR_8, 1);
+                                                    snd_req_sub(app, 22, 1);
                                                     app.btl_chr_flg[app.btl_act_que_tbl[0]] |= 4;
                                                     app.btl_chr_skill[app.btl_act_que_tbl[0]] = (short)app.skillIdxSta;
                                                     // This reads the brave word of the acting character,
@@ -614,7 +614,7 @@ public partial class gameSystem
                                                     app.tag_set_flg = false;
                                                     if (app.selBtl == 2)
                                                     {
-                                                        app.brave_target_idx[app.btl_act_que_tbl[0]] = (short)btl_narabi_idx_get(app, (short)((app.have_item_list[app.itemIdx] >> KEY_DIR_SC_UP) & KEY_DIR_1));
+                                                        app.brave_target_idx[app.btl_act_que_tbl[0]] = (short)btl_narabi_idx_get(app, (short)((app.have_item_list[app.itemIdx] >> 12) & 15));
                                                     }
                                                     // Types 10 and 11 save the list position and go to
                                                     // phase 6 to pick a target. Every other type goes
@@ -660,7 +660,7 @@ public partial class gameSystem
                                 {
                                     if ((app.joyCnt & 1) != 0)
                                     {
-                                        snd_req_sub(app, KEY_DIR_7, 1);
+                                        snd_req_sub(app, 21, 1);
                                         app.selSys = 0;
                                         if (app.selMax <= 1)
                                         {
@@ -669,7 +669,7 @@ public partial class gameSystem
                                     }
                                     else if ((app.joyCnt & 8) != 0)
                                     {
-                                        snd_req_sub(app, KEY_DIR_7, 1);
+                                        snd_req_sub(app, 21, 1);
                                         if (app.have_item_list_max > 0)
                                         {
                                             app.selSys = 2;
@@ -710,12 +710,12 @@ public partial class gameSystem
                                                 }
                                                 if (opt_no != app.itemIdx)
                                                 {
-                                                    snd_req_sub(app, KEY_DIR_7, 1);
+                                                    snd_req_sub(app, 21, 1);
                                                 }
                                             }
                                             else
                                             {
-                                                snd_req_sub(app, KEY_DIR_7, 1);
+                                                snd_req_sub(app, 21, 1);
                                                 app.selSys = 0;
                                             }
                                         }
@@ -732,7 +732,7 @@ public partial class gameSystem
                                             }
                                             if (opt_no != app.itemIdx)
                                             {
-                                                snd_req_sub(app, KEY_DIR_7, 1);
+                                                snd_req_sub(app, 21, 1);
                                             }
                                         }
                                         else if ((app.joyCnt & 8) != 0)
@@ -740,7 +740,7 @@ public partial class gameSystem
                                             app.itemIdx = app.itemIdxSta + app.itemIdx % 2;
                                             if (opt_no != app.itemIdx)
                                             {
-                                                snd_req_sub(app, KEY_DIR_7, 1);
+                                                snd_req_sub(app, 21, 1);
                                             }
                                         }
                                     }
@@ -820,7 +820,7 @@ public partial class gameSystem
         {
             app.selSys = 0;
             app.sftKeyChg2 = 0; app.show_chr_sel = 0;
-            sel_ctrl_sub_init(app, 2, app.selMnu, KEY_DIR_2, 4, 1);
+            sel_ctrl_sub_init(app, 2, app.selMnu, 16, 4, 1);
             if (japan) { app.menu_title = "MENU"; } else { app.menu_title = "Menu"; }
             kill_menu();
             _setBupPartyDraw(false);
@@ -898,7 +898,7 @@ public partial class gameSystem
 
         if (((app.joyTrg & _KEY_DIR_SELECT) != 0) || (player_chg_flg != 0))
         {
-            snd_req_sub(app, KEY_DIR_8, 1);
+            snd_req_sub(app, 22, 1);
             if (app.selCurPos < 0)
             {
                 app.selCurPos = app.selPos;
@@ -932,7 +932,7 @@ public partial class gameSystem
             a = app.selPos - 1;
             if ((app.selCurPos < 0) && (a < 0))
             {
-                snd_req_sub(app, KEY_DIR_7, 1);
+                snd_req_sub(app, 21, 1);
                 app.selOptSta = 0;
                 app.selOpt = 1;
             }
@@ -949,7 +949,7 @@ public partial class gameSystem
                 }
                 if (app.player_max > 1)
                 {
-                    snd_req_sub(app, KEY_DIR_7, 1);
+                    snd_req_sub(app, 21, 1);
                 }
             }
         }
@@ -960,7 +960,7 @@ public partial class gameSystem
             a = app.selPos + 1;
             if (a >= app.player_max)
             {
-                snd_req_sub(app, KEY_DIR_7, 1);
+                snd_req_sub(app, 21, 1);
                 app.selOptSta = 0;
                 app.selOpt = 1;
             }
@@ -977,7 +977,7 @@ public partial class gameSystem
                 }
                 if (app.player_max > 1)
                 {
-                    snd_req_sub(app, KEY_DIR_7, 1);
+                    snd_req_sub(app, 21, 1);
                 }
             }
         }
@@ -999,7 +999,7 @@ public partial class gameSystem
                     app.selSubPos = 1;
                 }
             }
-            snd_req_sub(app, KEY_DIR_7, 1);
+            snd_req_sub(app, 21, 1);
         }
     }
     /*	ならびパーティの描画 */
@@ -1203,7 +1203,7 @@ public partial class gameSystem
                 app.sub_cock_draw_cancel_flg = 0;
                 int tmp = retSelMnu(1);
                 if (tmp != -1) app.selMnu = tmp;
-                sel_ctrl_sub_init(app, 2, app.selMnu, KEY_DIR_2, 4, 1);
+                sel_ctrl_sub_init(app, 2, app.selMnu, 16, 4, 1);
                 kill_menu();
             }
         }
@@ -1222,7 +1222,7 @@ public partial class gameSystem
         app.selEqu = 0;
         app.genCnt = 0;
 
-        app.selMnu = KEY_DIR_3;
+        app.selMnu = 17;
 
         menu_narabi_init(app);
 

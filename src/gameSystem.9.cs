@@ -33,10 +33,10 @@ public partial class gameSystem
 			if(app.selOpt == 1) {
 				fillRectRGB(0, 0, 960, 640, 0x7f000000, 0, 1);
                 if (japan) {
-                    sel_window_draw(app, 8, 205, menu_sel_str_tbl[KEY_DIR_12], menu_sel_ans_str_tbl[KEY_DIR_12], 2, app.selAsk, 14, 0);
+                    sel_window_draw(app, 8, 205, menu_sel_str_tbl[26], menu_sel_ans_str_tbl[26], 2, app.selAsk, 14, 0);
                 }
                 else {
-                    sel_window_draw(app, 8, 205, e_menu_sel_str_tbl[KEY_DIR_12], e_menu_sel_ans_str_tbl[KEY_DIR_12], 2, app.selAsk, 14, 0);
+                    sel_window_draw(app, 8, 205, e_menu_sel_str_tbl[26], e_menu_sel_ans_str_tbl[26], 2, app.selAsk, 14, 0);
                 }
 			}
 		}
@@ -52,7 +52,7 @@ public partial class gameSystem
                 drawString_sub(app, u, 188, 179, 8);
 
                 if (app.skill_gousei[1] != 0) {
-                    u = string.Format("協力者{0}", get_chr_name(app, (short)((app.skill_gousei[1] >> KEY_DIR_SC_UP) & KEY_DIR_1)));
+                    u = string.Format("協力者{0}", get_chr_name(app, (short)((app.skill_gousei[1] >> 12) & 15)));
                 }
                 else {
                     u = "協力者";
@@ -68,7 +68,7 @@ public partial class gameSystem
                 drawString_sub(app, u, 188, 179, 8);
 
                 if (app.skill_gousei[1] != 0) {
-                    u = string.Format("Collaborator {0}", get_chr_name(app, (short)((app.skill_gousei[1] >> KEY_DIR_SC_UP) & KEY_DIR_1)));
+                    u = string.Format("Collaborator {0}", get_chr_name(app, (short)((app.skill_gousei[1] >> 12) & 15)));
                 }
                 else {
                     u = "Collaborator";
@@ -86,52 +86,52 @@ public partial class gameSystem
 				a = (short)((app.skill_gousei[0] & 0xfff) - 1);
 				b = (short)((app.skill_gousei[1] & 0xfff) - 1);
 
-				// Indices below KEY_DIR_16 are magic and use magic_gousei_tbl directly; the rest
-				// are skills, rebased by KEY_DIR_16 into skill_gousei_tbl. Both slots are assumed
+				// Indices below 30 are magic and use magic_gousei_tbl directly; the rest
+				// are skills, rebased by 30 into skill_gousei_tbl. Both slots are assumed
 				// to be of the same kind, since b is rebased by the same test on a.
-				if(a < KEY_DIR_16) {
+				if(a < 30) {
 					i = magic_gousei_tbl[a, b];
 				}
 				else {
-					i = skill_gousei_tbl[a - KEY_DIR_16, b - KEY_DIR_16];
+					i = skill_gousei_tbl[a - 30, b - 30];
 				}
 				// i is the combined skill's index and is used for its icon, name, cost and two
 				// description lines.
 				draw_ptn_sub2(app, get_skill_icon(i), 302, 417, 60, 60, 0, 100, 100, 0, 0, 0, 0, 0, 0);
                 if (japan) {
-                    if (a < KEY_DIR_16) {
-                        drawString_sub(app, "ＭＰ", 569, 425, 8, KEY_DIR_6);
+                    if (a < 30) {
+                        drawString_sub(app, "ＭＰ", 569, 425, 8, 20);
                     }
                     else {
-                        drawString_sub(app, "ＢＰ", 569, 425, 8, KEY_DIR_6);
+                        drawString_sub(app, "ＢＰ", 569, 425, 8, 20);
                     }
                     // The cost is computed for the initiator (show_chr), not for the collaborator.
-                    draw_kazu_str_sub(app, ace_shouhi_sp_get(app, app.show_chr, skill_data_tbl[i][0], i), 1, 645, 425, 1, 8, KEY_DIR_2);
+                    draw_kazu_str_sub(app, ace_shouhi_sp_get(app, app.show_chr, skill_data_tbl[i][0], i), 1, 645, 425, 1, 8, 16);
                     drawString_sub(app, skill_name_tbl[i], 349, 425, 8);
                 }
                 else {
-                    if (a < KEY_DIR_16) {
-                        drawString_sub(app, "MP", 569, 425, 8, KEY_DIR_6);
+                    if (a < 30) {
+                        drawString_sub(app, "MP", 569, 425, 8, 20);
                     }
                     else {
-                        drawString_sub(app, "BP", 569, 425, 8, KEY_DIR_6);
+                        drawString_sub(app, "BP", 569, 425, 8, 20);
                     }
-                    draw_kazu_str_sub(app, ace_shouhi_sp_get(app, app.show_chr, skill_data_tbl[i][0], i), 1, 645, 425, 1, 8, KEY_DIR_2);
+                    draw_kazu_str_sub(app, ace_shouhi_sp_get(app, app.show_chr, skill_data_tbl[i][0], i), 1, 645, 425, 1, 8, 16);
                     drawString_sub(app, e_skill_name_tbl[i], 349, 425, 8);
                 }
 				for(f=0; f<2; f++) {
                     if (japan) {
                         // Each skill has two description lines, stored at i*2 and i*2+1, drawn
-                        // KEY_DIR_16 apart.
-                        drawString_sub(app, skill_setumei_tbl[i * 2 + f], 480, KEY_DIR_2 + f * KEY_DIR_16, 9);
+                        // 30 apart.
+                        drawString_sub(app, skill_setumei_tbl[i * 2 + f], 480, 16 + f * 30, 9);
                     }
                     else {
-                        drawString_sub(app, e_skill_setumei_tbl[i * 2 + f], 480, KEY_DIR_2 + f * KEY_DIR_16, 9);
+                        drawString_sub(app, e_skill_setumei_tbl[i * 2 + f], 480, 16 + f * 30, 9);
                     }
 				}
 				// The "A + B" recipe line is drawn in a different font size, and the size is
 				// restored afterwards so later text is unaffected.
-				setFont(0, KEY_DIR_4);
+				setFont(0, 18);
                 if (japan) {
                     u = string.Format("{0}＋{1}", skill_name_tbl[a], skill_name_tbl[b]);
                     drawString_sub(app, u, 480, 466, 9);
@@ -140,7 +140,7 @@ public partial class gameSystem
                     u = string.Format("{0} + {1}", e_skill_name_tbl[a], e_skill_name_tbl[b]);
                     drawString_sub(app, u, 480, 466, 9);
                 }
-				setFont(0, KEY_DIR_10);
+				setFont(0, 24);
 			}
 
 			// Three cursor targets: 0 is the initiator slot, 1 is the collaborator slot and 2 is
@@ -152,9 +152,9 @@ public partial class gameSystem
 				f = 0;
 				__setColor(app, 0xffffff);
 				if(a == app.selAsk) {
-					// The highlight is only shown when sys_save[KEY_DIR_17] is set; flag 0x4000 in
+					// The highlight is only shown when sys_save[31] is set; flag 0x4000 in
 					// h together with f = 4 marks the highlighted cursor.
-					if(app.sys_save[KEY_DIR_17] != 0) {
+					if(app.sys_save[31] != 0) {
 						h |= 0x4000;
 						f = 4;
 						__setColor(app, 0xffff00);
@@ -165,34 +165,34 @@ public partial class gameSystem
 					window_draw(app, 66 + a * 445, 251, 383, 76, 4, 1, 100);
 					if(app.skill_gousei[a] != 0) {
 						i = (short)((app.skill_gousei[a] & 0xfff) - 1);
-						draw_ptn_sub2(app, get_skill_icon(i), g + KEY_DIR_SC_DN, 268, 60, 60, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+						draw_ptn_sub2(app, get_skill_icon(i), g + 13, 268, 60, 60, 0, 100, 100, 0, 0, 0, 0, 0, 0);
                         if (japan) {
-                            if (i < KEY_DIR_16) {
-                                drawString_sub(app, "ＭＰ", g + 291 - KEY_DIR_2, 276, 8, KEY_DIR_6);
+                            if (i < 30) {
+                                drawString_sub(app, "ＭＰ", g + 291 - 16, 276, 8, 20);
                             }
                             else {
-                                drawString_sub(app, "ＢＰ", g + 291 - KEY_DIR_2, 276, 8, KEY_DIR_6);
+                                drawString_sub(app, "ＢＰ", g + 291 - 16, 276, 8, 20);
                             }
-                            draw_kazu_str_sub(app, ace_shouhi_sp_get(app, app.show_chr, skill_data_tbl[i][0], i), 1, g + 360 - KEY_DIR_2 + 8, 276, 1, 8, KEY_DIR_2);
+                            draw_kazu_str_sub(app, ace_shouhi_sp_get(app, app.show_chr, skill_data_tbl[i][0], i), 1, g + 360 - 16 + 8, 276, 1, 8, 16);
                             drawString_sub(app, skill_name_tbl[i], g + 60 - 8, 276, 8);
                         }
                         else {
-                            if (i < KEY_DIR_16) {
-                                drawString_sub(app, "MP", g + 291 - KEY_DIR_2, 276, 8, KEY_DIR_6);
+                            if (i < 30) {
+                                drawString_sub(app, "MP", g + 291 - 16, 276, 8, 20);
                             }
                             else {
-                                drawString_sub(app, "BP", g + 291 - KEY_DIR_2, 276, 8, KEY_DIR_6);
+                                drawString_sub(app, "BP", g + 291 - 16, 276, 8, 20);
                             }
-                            draw_kazu_str_sub(app, ace_shouhi_sp_get(app, app.show_chr, skill_data_tbl[i][0], i), 1, g + 360 - KEY_DIR_2 + 8, 276, 1, 8, KEY_DIR_2);
+                            draw_kazu_str_sub(app, ace_shouhi_sp_get(app, app.show_chr, skill_data_tbl[i][0], i), 1, g + 360 - 16 + 8, 276, 1, 8, 16);
                             drawString_sub(app, e_skill_name_tbl[i], g + 60 - 8, 276, 8);
                         }
 					}
 				}
 				else {
-					// Confirm is drawn greyed out, with the KEY_DIR_ANA_ALL parameter and a grey
+					// Confirm is drawn greyed out, at alpha 50 and in a grey
 					// colour, until both slots are filled.
 					if(app.skill_gousei[0] == 0 || app.skill_gousei[1] == 0) {
-						b = KEY_DIR_ANA_ALL;
+						b = 50;
 						__setColor(app, 0x949494);
 					}
 					// While a dialog (selOpt > 0) is open, the highlight bit is cleared so the
@@ -218,10 +218,10 @@ public partial class gameSystem
 			if(app.selOpt == 1) {
 				fillRectRGB(0, 0, 960, 640, 0x7f000000, 0, 1);
                 if (japan) {
-                    sel_window_draw(app, 8, 205, menu_sel_str_tbl[KEY_DIR_14], menu_sel_ans_str_tbl[KEY_DIR_14], 2, app.selUse, 14, 0);
+                    sel_window_draw(app, 8, 205, menu_sel_str_tbl[28], menu_sel_ans_str_tbl[28], 2, app.selUse, 14, 0);
                 }
                 else {
-                    sel_window_draw(app, 8, 205, e_menu_sel_str_tbl[KEY_DIR_14], e_menu_sel_ans_str_tbl[KEY_DIR_14], 2, app.selUse, 14, 0);
+                    sel_window_draw(app, 8, 205, e_menu_sel_str_tbl[28], e_menu_sel_ans_str_tbl[28], 2, app.selUse, 14, 0);
                 }
 			}
 			else if(app.selOpt == 2) {
@@ -243,18 +243,18 @@ public partial class gameSystem
 			}
 		}
 		else {
-			window_draw(app, 236, 569, 488, KEY_DIR_29, 4, 1, 100);
+			window_draw(app, 236, 569, 488, 43, 4, 1, 100);
 			if(app.selAsk == 0) {
 				for(a=0; a<app.use_zoku_max; a++) {
 					bool w = false;
 					b = 100;
 					// The element icons are centred around x = 448 and spaced 95 pixels apart; the
-					// start shifts left by KEY_DIR_ASTER for each extra icon.
-					g = 448 - (app.use_zoku_max - 1) * KEY_DIR_ASTER;
+					// start shifts left by 47 for each extra icon.
+					g = 448 - (app.use_zoku_max - 1) * 47;
 					h = 479;
 					if(a == app.selUse) {
 						if(app.selEqu == 0) {
-							if(app.sys_save[KEY_DIR_17] != 0) {
+							if(app.sys_save[31] != 0) {
 								if(app.dialogFlg == 0) {
 									b = icade_col_par_get(0);
 								}
@@ -265,7 +265,7 @@ public partial class gameSystem
 							}
 						}
 						if(app.selEqu == 1) {
-							window_draw(app, g + a * 95 - 6, h - 6, 80, 80, SYS_KEY_BUTTON_ON, 11, 100);
+							window_draw(app, g + a * 95 - 6, h - 6, 80, 80, 256, 11, 100);
 						}
 					}
 
@@ -318,28 +318,28 @@ public partial class gameSystem
 	                a = 0;
 					for (; a < 2; a++) {
 	                    if (japan) {
-	                        drawString_sub(app, skill_setumei_tbl[(short)((app.have_item_list[app.itemIdx] & 0xfff) - 1) * 2 + a], 480, KEY_DIR_2 + a * KEY_DIR_16, 9);
+	                        drawString_sub(app, skill_setumei_tbl[(short)((app.have_item_list[app.itemIdx] & 0xfff) - 1) * 2 + a], 480, 16 + a * 30, 9);
 	                    }
 	                    else {
-	                        drawString_sub(app, e_skill_setumei_tbl[(short)((app.have_item_list[app.itemIdx] & 0xfff) - 1) * 2 + a], 480, KEY_DIR_2 + a * KEY_DIR_16, 9);
+	                        drawString_sub(app, e_skill_setumei_tbl[(short)((app.have_item_list[app.itemIdx] & 0xfff) - 1) * 2 + a], 480, 16 + a * 30, 9);
 	                    }
 					}
 				}
 			}
 
-			i = KEY_DIR_SC_UP;
+			i = 12;
 			if(app.selAsk != 0) {
-				i = KEY_DIR_SC_DN;
+				i = 13;
 			}
 
 			if(app.menu_flick_jump_idx >= 0) {
 				// Page count is a ceiling division, for example 17 items at 8 per page gives 3
 				// pages. During a flick jump, the page follows the jump target instead of the
 				// scroll start.
-				page_window_draw(app, 480, 104, KEY_DIR_14, KEY_DIR_22, (app.have_item_list_max + ashi_maki_flg - 1) / ashi_maki_flg, app.menu_flick_jump_idx / ashi_maki_flg, 0, 960, 0);
+				page_window_draw(app, 480, 104, 28, 36, (app.have_item_list_max + ashi_maki_flg - 1) / ashi_maki_flg, app.menu_flick_jump_idx / ashi_maki_flg, 0, 960, 0);
 			}
 			else {
-				page_window_draw(app, 480, 104, KEY_DIR_14, KEY_DIR_22, (app.have_item_list_max + ashi_maki_flg - 1) / ashi_maki_flg, app.itemIdxSta / ashi_maki_flg, app.menu_pos_add_x, 960, 0);
+				page_window_draw(app, 480, 104, 28, 36, (app.have_item_list_max + ashi_maki_flg - 1) / ashi_maki_flg, app.itemIdxSta / ashi_maki_flg, app.menu_pos_add_x, 960, 0);
 			}
 			drag_area_set(0, -screen_ofx, -screen_ofy, screen_width, screen_height, 0, 0, 0, 0, 0, 0, 0, 0);
 	        if (japan) {
@@ -353,10 +353,10 @@ public partial class gameSystem
 			// They bob by up to 3 pixels, changing every 4 ticks.
 			if(app.have_item_list_max > ashi_maki_flg && app.selEqu != 0) {
 				draw_ptn_sub2(app, 328, 10 - (app.sysTim / 4) % 4, 250, 100, 100, 0, 70, 100, 0, 0, 0, 0, 0, 0);
-				sys_key_req(KEY_DIR_SC_UP, 10, 245, KEY_DIR_ANA_ALL, KEY_DIR_ANA_ALL, 1, 2);
+				sys_key_req(KEY_DIR_SC_UP, 10, 245, 50, 50, 1, 2);
 
 				draw_ptn_sub2(app, 329, 900 + (app.sysTim / 4) % 4, 250, 100, 100, 0, 70, 100, 0, 0, 0, 0, 0, 0);
-				sys_key_req(KEY_DIR_SC_DN, 895, 245, KEY_DIR_ANA_ALL, KEY_DIR_ANA_ALL, 1, 2);
+				sys_key_req(KEY_DIR_SC_DN, 895, 245, 50, 50, 1, 2);
 			}
 		}
 
@@ -372,10 +372,10 @@ public partial class gameSystem
     {
         int a, b, f, g;
         int[] h_idx_tbl = new[] {
-            KEY_DIR_16,
+            30,
             60,
             90,
-            KEY_ALL_WORK_IDX,
+            120,
             150
         };
         // Back from the character list, or back from the initiator list with focus on its skill
@@ -396,7 +396,7 @@ public partial class gameSystem
                     app.selPos = 0;
                     app.selUse = 0;
                     app.show_chr_sel = 0;
-                    sel_ctrl_sub_init(app, 2, app.selMnu, KEY_DIR_2, 4, 1);
+                    sel_ctrl_sub_init(app, 2, app.selMnu, 16, 4, 1);
                     app.sub_cock_draw_cancel_flg = 0;
                     if (japan) {
                         app.menu_title = "MENU";
@@ -423,7 +423,7 @@ public partial class gameSystem
                         // Leaving the collaborator list rebuilds the initiator list, reselecting
                         // the element tab and the row of the skill already picked.
                         f = (short)((app.skill_gousei[0] & 0xfff) - 1);
-                        if (f < KEY_DIR_16) {
+                        if (f < 30) {
                             if (chr_zoku_chk(app, app.scr_hensu[app.show_chr + 269], f) != 0) {
                                 app.selUse = 0;
                                 a = skill_zoku_get(f);
@@ -447,7 +447,7 @@ public partial class gameSystem
                                     // List entries are repacked into the same owner/index+1 format
                                     // used by skill_gousei, so a chosen row can be stored
                                     // directly.
-                                    app.have_item_list[a] = (short)((app.scr_hensu[app.show_chr + 269] & KEY_DIR_1) << KEY_DIR_SC_UP | ((app.have_item_list[a] & 0xfff) + 1));
+                                    app.have_item_list[a] = (short)((app.scr_hensu[app.show_chr + 269] & 15) << 12 | ((app.have_item_list[a] & 0xfff) + 1));
                                     a++;
                                 }
                             }
@@ -455,7 +455,7 @@ public partial class gameSystem
                                 app.selUse = 0;
                                 use_skill_list_set(app, 1 << app.use_zoku_tbl[app.selUse], app.scr_hensu[app.show_chr + 269], 1);
                                 for (a = 0; a < app.have_item_list_max; a++) {
-                                    app.have_item_list[a] = (short)((app.scr_hensu[app.show_chr + 269] & KEY_DIR_1) << KEY_DIR_SC_UP | ((app.have_item_list[a] & 0xfff) + 1));
+                                    app.have_item_list[a] = (short)((app.scr_hensu[app.show_chr + 269] & 15) << 12 | ((app.have_item_list[a] & 0xfff) + 1));
                                 }
                             }
 
@@ -466,7 +466,7 @@ public partial class gameSystem
                             // range from h_idx_tbl, from entry n up to entry n+1. The learned
                             // state is read as bit index+1 of the character's bit block at 602.
                             for (a = h_idx_tbl[app.scr_hensu[app.show_chr + 269]]; a < h_idx_tbl[app.scr_hensu[app.show_chr + 269] + 1]; a++) {
-                                if (sint_bit_get(app, app.scr_hensu, app.scr_hensu[app.show_chr + 269] * KEY_DIR_1 + 602, KEY_DIR_1, a + 1) != 0) {
+                                if (sint_bit_get(app, app.scr_hensu, app.scr_hensu[app.show_chr + 269] * 15 + 602, 15, a + 1) != 0) {
                                     short[] h_item_list = app.have_item_list;
                                     short have_item_list_max = app.have_item_list_max;
 
@@ -478,7 +478,7 @@ public partial class gameSystem
                                     app.have_item_list_max++;
                                     h_item_list_s[have_item_list_max_s] =
 
-                                    h_item_list[have_item_list_max] = (short)((app.scr_hensu[app.show_chr + 269] & KEY_DIR_1) << KEY_DIR_SC_UP | ((a & 0xfff) + 1));
+                                    h_item_list[have_item_list_max] = (short)((app.scr_hensu[app.show_chr + 269] & 15) << 12 | ((a & 0xfff) + 1));
                                     if (((app.skill_gousei[0] & 0xfff) - 1) == a) {
                                         app.itemIdx = app.have_item_list_max - 1;
                                         app.itemIdxSta = app.itemIdx / g * g;
@@ -501,11 +501,11 @@ public partial class gameSystem
                     // member's learned skill whose combination entry is not -1 is listed.
                     f = (short)((app.skill_gousei[0] & 0xfff) - 1);
                     int c;
-                    if (f < KEY_DIR_16) {
+                    if (f < 30) {
                         for (a = 0; a < app.player_max; a++) {
                             if (a != app.show_chr) {
                                 for (b = 0; b < magic_gousei_tbl.GetLength(1); b++) {
-                                    if (magic_gousei_tbl[f, b] != (short)-1 && sint_bit_get(app, app.scr_hensu, app.scr_hensu[a + 269] * KEY_DIR_1 + 602, KEY_DIR_1, b + 1) != 0) {
+                                    if (magic_gousei_tbl[f, b] != (short)-1 && sint_bit_get(app, app.scr_hensu, app.scr_hensu[a + 269] * 15 + 602, 15, b + 1) != 0) {
                                         short[] h_item_list2 = app.have_item_list;
                                         short have_item_list_max2 = app.have_item_list_max;
 
@@ -514,10 +514,10 @@ public partial class gameSystem
                                         app.have_item_list_max++;
                                         h_item_list_s2[have_item_list_max_s2] =
 
-                                        h_item_list2[have_item_list_max2] = (short)((app.scr_hensu[a + 269] & KEY_DIR_1) << KEY_DIR_SC_UP | ((b & 0xfff) + 1));
+                                        h_item_list2[have_item_list_max2] = (short)((app.scr_hensu[a + 269] & 15) << 12 | ((b & 0xfff) + 1));
                                         // If the previous collaborator pick is still present, the
                                         // cursor is placed on it.
-                                        if ((short)((app.skill_gousei[1] >> KEY_DIR_SC_UP) & KEY_DIR_1) == app.scr_hensu[a + 269] && ((short)(app.skill_gousei[1] & 0xfff) - 1) == b) {
+                                        if ((short)((app.skill_gousei[1] >> 12) & 15) == app.scr_hensu[a + 269] && ((short)(app.skill_gousei[1] & 0xfff) - 1) == b) {
                                             app.itemIdx = app.have_item_list_max - 1;
                                         }
                                     }
@@ -526,14 +526,14 @@ public partial class gameSystem
                         }
                     }
                     else {
-                        // Skill-type combinations index skill_gousei_tbl rebased by KEY_DIR_16,
+                        // Skill-type combinations index skill_gousei_tbl rebased by 30,
                         // while learned bits and stored indices use the full index c + b.
-                        f = (short)(f - KEY_DIR_16);
+                        f = (short)(f - 30);
                         for (a = 0; a < app.player_max; a++) {
                             if (a != app.show_chr) {
-                                c = KEY_DIR_16;
+                                c = 30;
                                 for (b = 0; b < skill_gousei_tbl.GetLength(1); b++) {
-                                    if (skill_gousei_tbl[f, b] != -1 && sint_bit_get(app, app.scr_hensu, app.scr_hensu[a + 269] * KEY_DIR_1 + 602, KEY_DIR_1, c + b + 1) != 0) {
+                                    if (skill_gousei_tbl[f, b] != -1 && sint_bit_get(app, app.scr_hensu, app.scr_hensu[a + 269] * 15 + 602, 15, c + b + 1) != 0) {
                                         short[] h_item_list3 = app.have_item_list;
                                         short have_item_list_max3 = app.have_item_list_max;
 
@@ -542,8 +542,8 @@ public partial class gameSystem
                                         app.have_item_list_max++;
                                         h_item_list_s3[have_item_list_max_s3] =
 
-                                        h_item_list3[have_item_list_max3] = (short)((app.scr_hensu[a + 269] & KEY_DIR_1) << KEY_DIR_SC_UP | ((b + c & 0xfff) + 1));
-                                        if ((short)((app.skill_gousei[1] >> KEY_DIR_SC_UP) & KEY_DIR_1) == app.scr_hensu[a + 269] && ((short)(app.skill_gousei[1] & 0xfff) - 1) == KEY_DIR_16 + b) {
+                                        h_item_list3[have_item_list_max3] = (short)((app.scr_hensu[a + 269] & 15) << 12 | ((b + c & 0xfff) + 1));
+                                        if ((short)((app.skill_gousei[1] >> 12) & 15) == app.scr_hensu[a + 269] && ((short)(app.skill_gousei[1] & 0xfff) - 1) == 30 + b) {
                                             app.itemIdx = app.have_item_list_max - 1;
                                         }
                                     }

@@ -15,7 +15,7 @@ void	menu_memo_draw( GameLib app )
 		__setColor( app, (int)color_w );
 
 		h = 0;
-		i = KEY_DIR_2;
+		i = 16;
 		b = 100;
 		if( 0 == app.selOptSta ) {
 			if( a == app.selOpt ) {
@@ -23,10 +23,10 @@ void	menu_memo_draw( GameLib app )
 			}
 		} else {
 			if( a != app.selOpt ) {
-				b = KEY_DIR_ANA_ALL;
+				b = 50;
 			}
 		}
-		if( a == app.selOpt && 0 != app.sys_save[KEY_DIR_17] && 0 == app.selOptSta ) {
+		if( a == app.selOpt && 0 != app.sys_save[31] && 0 == app.selOptSta ) {
 			h |= 4;
 			i |= 16384;
 			__setColor( app, (int)color_y );
@@ -34,13 +34,13 @@ void	menu_memo_draw( GameLib app )
 
 		window_draw( app, x, y, sel_btn_pos_tbl[page, 1], 70, i, h, b );
 		if (japan) {
-			drawString_sub( app, menu_sel_ans_str_tbl[KEY_DIR_15][a], x+sel_btn_pos_tbl[page, 1]/2, y+KEY_DIR_10, FNT_SIZ_MC | ANCHOR_HCENTER );
+			drawString_sub( app, menu_sel_ans_str_tbl[29][a], x+sel_btn_pos_tbl[page, 1]/2, y+24, FNT_SIZ_MC | ANCHOR_HCENTER );
 		}
 		else {
-			drawString_sub( app, e_menu_sel_ans_str_tbl[KEY_DIR_15][a], x+sel_btn_pos_tbl[page, 1]/2, y+KEY_DIR_10, FNT_SIZ_MC | ANCHOR_HCENTER );
+			drawString_sub( app, e_menu_sel_ans_str_tbl[29][a], x+sel_btn_pos_tbl[page, 1]/2, y+24, FNT_SIZ_MC | ANCHOR_HCENTER );
 		}
 
-		if( a == app.selSys ) window_draw( app, x-6, y-6, sel_btn_pos_tbl[page, 1]+KEY_DIR_SC_UP, 82, SYS_KEY_BUTTON_ON, 11, 100 );
+		if( a == app.selSys ) window_draw( app, x-6, y-6, sel_btn_pos_tbl[page, 1]+12, 82, 256, 11, 100 );
 		sys_key_req( KEY_DIR_1+a, x, y, sel_btn_pos_tbl[page, 1], 70, 1, 2 );
 	}
 
@@ -56,7 +56,7 @@ void	menu_memo_ret( GameLib app )
 		app.selOptSta = 0;
 		return;
 	}
-	sel_ctrl_sub_init( app, 2, app.selMnu, KEY_DIR_2, 4, 1 );
+	sel_ctrl_sub_init( app, 2, app.selMnu, 16, 4, 1 );
 	app.sub_cock_draw_cancel_flg = 0;
 	app.genCnt = 0;
 
@@ -161,9 +161,9 @@ void	menu_quest_ctrl( GameLib app )
 		if (app.show_quest == 0) {
 			// Main quests use pages of ten entries, so the page count rounds up and the current
 			// page is itemIdxSta/10. Subquests use one page per entry.
-			p = page_window_touch_ctrl(app, 480, 94, KEY_DIR_14, KEY_DIR_22, (app.have_item_list_max + 10 - 1) / 10, app.itemIdxSta / 10);
+			p = page_window_touch_ctrl(app, 480, 94, 28, 36, (app.have_item_list_max + 10 - 1) / 10, app.itemIdxSta / 10);
 		} else {
-			p = page_window_touch_ctrl(app, 480, 94, KEY_DIR_14, KEY_DIR_22, app.have_item_list_max, app.itemIdxSta);
+			p = page_window_touch_ctrl(app, 480, 94, 28, 36, app.have_item_list_max, app.itemIdxSta);
 		}
 		if( p > 0 ) {
 			if (app.show_quest == 0) {
@@ -171,7 +171,7 @@ void	menu_quest_ctrl( GameLib app )
 				// first entry differs from the current one; tapping the current page just resets
 				// the touch state.
 				if ((p - 1) * 10 != app.itemIdxSta) {
-					snd_req_sub(app, (short)KEY_DIR_8, 1);
+					snd_req_sub(app, 22, 1);
 					menu_flick_set(app, (p - 1) * 10, app.itemIdxSta, 1, 0);
 				} else {
 					page_window_touch_init(app);
@@ -180,7 +180,7 @@ void	menu_quest_ctrl( GameLib app )
 			}
 			else {
 				if (p - 1 != app.itemIdxSta) {
-					snd_req_sub(app, (short)KEY_DIR_8, 1);
+					snd_req_sub(app, 22, 1);
 					menu_flick_set(app, (p - 1), app.itemIdxSta, 1, 0);
 				}
 				else {
@@ -212,7 +212,7 @@ void	menu_quest_ctrl( GameLib app )
 			 || (show_quest == 1/*サブクエスト*/ && (app.genCnt >= 2 || (app.genCnt == 1 && 1 != app.scr_flg[400+app.have_item_list[app.itemIdx]])))) {
 				y = get_quest_no_end_num(app, 0, app.itemIdx, 1);
 				if( y >= 0 ) {
-					snd_req_sub(app, (short)KEY_DIR_8, 1);
+					snd_req_sub(app, 22, 1);
 					// The target index is worked out here, but itemIdx and itemIdxSta are restored
 					// below. The actual move happens later through menu_flick_jump_idx once the
 					// slide animation finishes.
@@ -239,14 +239,14 @@ void	menu_quest_ctrl( GameLib app )
 			}
 		}
 		else if( 0 != (app.joyCnt & 9L) ) {
-			snd_req_sub(app, (short)KEY_DIR_7, 1);
+			snd_req_sub(app, 21, 1);
 			app.selOptSta = 0;
 			app.selOpt = app.selSys;
 			sel_ctrl_sub_init( app, 1, app.selOpt, 2, 1, 1 );
 		}
 		else if( app.have_item_list_max > 1 ) {
 			if( 0 != (app.joyCnt & 128L) || 0 != (app.joyTrg & _KEY_DIR_SC_UP) ) {
-				snd_req_sub(app, (short)KEY_DIR_7, 1);
+				snd_req_sub(app, 21, 1);
 				// Pressing up on the first entry wraps to the last entry with a flick, and
 				// pressing down on the last entry wraps to the first.
 				if( app.itemIdx > 0 ) {
@@ -258,7 +258,7 @@ void	menu_quest_ctrl( GameLib app )
 				}
 			}
 			else if( 0 != (app.joyCnt & 64L) || 0 != (app.joyTrg & _KEY_DIR_SC_DN) ) {
-				snd_req_sub(app, (short)KEY_DIR_7, 1);
+				snd_req_sub(app, 21, 1);
 				if( app.itemIdx < app.have_item_list_max-1 ) {
 					app.menu_pos_add_x = 0;
 					app.menu_pos_spd_x = -1;
@@ -295,7 +295,7 @@ void	menu_quest_draw( GameLib app )
 
 	int ilp_max = 1;
 
-	x = KEY_DIR_10;
+	x = 24;
 	y = 130;
 	w = 916;
 	h = 410;
@@ -310,7 +310,7 @@ void	menu_quest_draw( GameLib app )
 		if( app.menu_flick_jump_idx >= 0 ) {
 			// Main quests are paged in groups of ten: 23 entries give (23+9)/10 = 3 pages, and
 			// index 14 is on page 14/10 = 1.
-			page_window_draw(app, 960/2, 94, KEY_DIR_14, KEY_DIR_22, (app.have_item_list_max + 10 - 1) / 10, app.menu_flick_jump_idx / 10, 0, 960, ah);
+			page_window_draw(app, 960/2, 94, 28, 36, (app.have_item_list_max + 10 - 1) / 10, app.menu_flick_jump_idx / 10, 0, 960, ah);
 		}
 		else {
 			p = 0;
@@ -332,29 +332,29 @@ void	menu_quest_draw( GameLib app )
 					ah = -1;
 				}
 			}
-			page_window_draw(app, 960 / 2, 94, KEY_DIR_14, KEY_DIR_22, (app.have_item_list_max + 10 - 1) / 10, app.itemIdxSta / 10, p, 960, ah);
+			page_window_draw(app, 960 / 2, 94, 28, 36, (app.have_item_list_max + 10 - 1) / 10, app.itemIdxSta / 10, p, 960, ah);
 		}
 
 		__setColor(app, color_w);
 
-		draw_kazu_str_sub( app, app.itemIdxSta+1, 1, 776, 94, 1, FNT_SIZ_MC, KEY_DIR_6 );
+		draw_kazu_str_sub( app, app.itemIdxSta+1, 1, 776, 94, 1, FNT_SIZ_MC, 20 );
 		if( japan ) {
 			drawString_sub( app, "／", 800, 94, FNT_SIZ_MC );
 		}
 		else {
 			drawString_sub( app, "/", 800, 94, FNT_SIZ_MC );
 		}
-		draw_kazu_str_sub( app, app.have_item_list_max, 1, 864, 94, 1, FNT_SIZ_MC, KEY_DIR_6 );
+		draw_kazu_str_sub( app, app.have_item_list_max, 1, 864, 94, 1, FNT_SIZ_MC, 20 );
 	}
 	else {
 		if( app.menu_flick_jump_idx >= 0 ) {
-			page_window_draw(app, 960 / 2, 94, KEY_DIR_14, KEY_DIR_22, app.have_item_list_max, app.menu_flick_jump_idx, 0, 960, ah);
+			page_window_draw(app, 960 / 2, 94, 28, 36, app.have_item_list_max, app.menu_flick_jump_idx, 0, 960, ah);
 		}
 		else {
 			if( 0 == app.selOptSta && 0 == app.menu_pos_add_x ) {
 				ah = -1;
 			}
-			page_window_draw(app, 960/2, 94, KEY_DIR_14, KEY_DIR_22, app.have_item_list_max, app.itemIdxSta, app.menu_pos_add_x, 960, ah);
+			page_window_draw(app, 960/2, 94, 28, 36, app.have_item_list_max, app.itemIdxSta, app.menu_pos_add_x, 960, ah);
 		}
 	}
 
@@ -405,26 +405,26 @@ void	menu_quest_draw( GameLib app )
 				if (app.show_quest == 0) {
 					r = System.Array.IndexOf(quest_narabi_tbl, (short)a);
 					z = string.Format("メインクエスト{0}", get_str_large_num(app, r+1, 2));
-					drawString_sub(app, z, w + 456, y + KEY_DIR_4, FNT_SIZ_MC | ANCHOR_HCENTER);
+					drawString_sub(app, z, w + 456, y + 18, FNT_SIZ_MC | ANCHOR_HCENTER);
 				}
 				else {
 					r = System.Array.IndexOf(quest_narabi_tbl, (short)a);
 					// Subquest numbering is the position in quest_narabi_tbl minus 96, so the
 					// entry at position 96 is shown as 1.
 					z = string.Format("クエスト{0}", get_str_large_num(app, r + 1 - 96, 2));
-					drawString_sub(app, z, w + 456, y + KEY_DIR_4, FNT_SIZ_MC | ANCHOR_HCENTER);
+					drawString_sub(app, z, w + 456, y + 18, FNT_SIZ_MC | ANCHOR_HCENTER);
 				}
 			}
 			else {
 				if (app.show_quest == 0) {
 					r = System.Array.IndexOf(quest_narabi_tbl, (short)a);
 					z = string.Format("Main Quest {0}", get_str_large_num(app, r + 1, 2));
-					drawString_sub(app, z, w + 456, y + KEY_DIR_4, FNT_SIZ_MC | ANCHOR_HCENTER);
+					drawString_sub(app, z, w + 456, y + 18, FNT_SIZ_MC | ANCHOR_HCENTER);
 				}
 				else {
 					r = System.Array.IndexOf(quest_narabi_tbl, (short)a);
 					z = string.Format("Subquest {0}", get_str_large_num(app, r + 1 - 96, 2));
-					drawString_sub(app, z, w + 456, y + KEY_DIR_4, FNT_SIZ_MC | ANCHOR_HCENTER);
+					drawString_sub(app, z, w + 456, y + 18, FNT_SIZ_MC | ANCHOR_HCENTER);
 				}
 			}
 
@@ -435,10 +435,10 @@ void	menu_quest_draw( GameLib app )
 
 			__setColor(app, color_w);
 			if (japan) {
-				drawString_sub(app, get_pname_chg(app, quest_name_tbl[a]), w + 456, y + KEY_DIR_4 + KEY_DIR_16 + KEY_DIR_1, FNT_SIZ_MC | ANCHOR_HCENTER);
+				drawString_sub(app, get_pname_chg(app, quest_name_tbl[a]), w + 456, y + 18 + 30 + 15, FNT_SIZ_MC | ANCHOR_HCENTER);
 			}
 			else {
-				drawString_sub(app, get_pname_chg(app, e_quest_name_tbl[a]), w + 456, y + KEY_DIR_4 + KEY_DIR_16 + KEY_DIR_1, FNT_SIZ_MC | ANCHOR_HCENTER);
+				drawString_sub(app, get_pname_chg(app, e_quest_name_tbl[a]), w + 456, y + 18 + 30 + 15, FNT_SIZ_MC | ANCHOR_HCENTER);
 			}
 
 			if (show_quest == 1) {
@@ -446,10 +446,10 @@ void	menu_quest_draw( GameLib app )
 					__setColor(app, color_r);
 					setShadowColor(app, @color_k);
 					if (japan) {
-						drawString_sub(app, "解決済み", w + KEY_DIR_24 + KEY_DIR_SHARP, y + KEY_DIR_SC_DN, FNT_SIZ_MC | ANCHOR_HCENTER);
+						drawString_sub(app, "解決済み", w + 38 + 48, y + 13, FNT_SIZ_MC | ANCHOR_HCENTER);
 					}
 					else {
-						drawString_sub(app, "Resolved", w + KEY_DIR_24 + KEY_DIR_SHARP, y + KEY_DIR_SC_DN, FNT_SIZ_MC | ANCHOR_HCENTER);
+						drawString_sub(app, "Resolved", w + 38 + 48, y + 13, FNT_SIZ_MC | ANCHOR_HCENTER);
 					}
 					__setColor(app, color_w);
 				}
@@ -457,10 +457,10 @@ void	menu_quest_draw( GameLib app )
 					__setColor(app, color_g);
 					setShadowColor(app, @color_k);
 					if (japan) {
-						drawString_sub(app, "再受付可能", w + KEY_DIR_24 + KEY_DIR_SHARP, y + KEY_DIR_SC_DN, FNT_SIZ_MC | ANCHOR_HCENTER);
+						drawString_sub(app, "再受付可能", w + 38 + 48, y + 13, FNT_SIZ_MC | ANCHOR_HCENTER);
 					}
 					else {
-						drawString_sub(app, "Available", w + KEY_DIR_24 + KEY_DIR_SHARP, y + KEY_DIR_SC_DN, FNT_SIZ_MC | ANCHOR_HCENTER);
+						drawString_sub(app, "Available", w + 38 + 48, y + 13, FNT_SIZ_MC | ANCHOR_HCENTER);
 					}
 					__setColor(app, color_w);
 				}
@@ -473,19 +473,19 @@ void	menu_quest_draw( GameLib app )
 				if (japan) {
 					i = quest_setumei_tbl[a].Length;
 					for (t = 0; t < i; t++) {
-						drawString_sub(app, get_quest_setumei_chg(app, quest_setumei_tbl[a][t]), x1, y + 79 + KEY_DIR_16 + t * KEY_DIR_16, xw);
+						drawString_sub(app, get_quest_setumei_chg(app, quest_setumei_tbl[a][t]), x1, y + 79 + 30 + t * 30, xw);
 					}
 				}
 				else {
 					i = e_quest_setumei_tbl[a].Length;
 					for (t = 0; t < i; t++) {
-						drawString_sub(app, get_quest_setumei_chg(app, e_quest_setumei_tbl[a][t]), x1, y + 79 + KEY_DIR_16 + t * KEY_DIR_16, xw);
+						drawString_sub(app, get_quest_setumei_chg(app, e_quest_setumei_tbl[a][t]), x1, y + 79 + 30 + t * 30, xw);
 					}
 				}
 
 			}
 			else {
-				int	qYoffset = KEY_DIR_2;
+				int	qYoffset = 16;
 				// Subquest text entries are read by position: 0 is the client, 1 the location, 2–4
 				// the description lines, and 5–6 the reward. Each block is drawn only if the array
 				// is long enough for it.
@@ -509,23 +509,23 @@ void	menu_quest_draw( GameLib app )
 					int	drawX = w + 456 - szLen1 / 2;
 					int	drawX2 = w + 456 - szLen2 / 2;
 					if (japan) {
-						drawString_sub(app, "■依頼主", drawX, y + 79 + KEY_DIR_16, FNT_SIZ_MC);
+						drawString_sub(app, "■依頼主", drawX, y + 79 + 30, FNT_SIZ_MC);
 						__setColor(app, 0x00FFFF);
 
 						drawString_sub(app, "■場所", drawX2, y + 79 + 60, FNT_SIZ_MC);
 						__setColor(app, 0xFFFFFF);
 
-						drawString_sub(app, "：" + quest_setumei_tbl[a][0], drawX + get_str_width("■依頼主"), y + 79 + KEY_DIR_16, FNT_SIZ_MC);
+						drawString_sub(app, "：" + quest_setumei_tbl[a][0], drawX + get_str_width("■依頼主"), y + 79 + 30, FNT_SIZ_MC);
 						drawString_sub(app, "：" + quest_setumei_tbl[a][1], drawX2  + get_str_width("■場所"), y + 79 + 60, FNT_SIZ_MC);
 					}
 					else {
-						drawString_sub(app, "■Client", drawX, y + 79 + KEY_DIR_16, FNT_SIZ_MC);
+						drawString_sub(app, "■Client", drawX, y + 79 + 30, FNT_SIZ_MC);
 						__setColor(app, 0x00FFFF);
 
 						drawString_sub(app, "■Location", drawX2, y + 79 + 60, FNT_SIZ_MC);
 						__setColor(app, 0xFFFFFF);
 
-						drawString_sub(app, "：" + e_quest_setumei_tbl[a][0], drawX + get_str_width("■Client"), y + 79 + KEY_DIR_16, FNT_SIZ_MC);
+						drawString_sub(app, "：" + e_quest_setumei_tbl[a][0], drawX + get_str_width("■Client"), y + 79 + 30, FNT_SIZ_MC);
 						drawString_sub(app, "：" + e_quest_setumei_tbl[a][1], drawX2 + get_str_width("■Location") , y + 79 + 60, FNT_SIZ_MC);
 					}
 				}
@@ -535,21 +535,21 @@ void	menu_quest_draw( GameLib app )
 					int x1 = w + 456, xw = FNT_SIZ_MC | ANCHOR_HCENTER;
 					for (t = 0; t < 3; t++) {
 						if (japan) {
-							drawString_sub(app, get_quest_setumei_chg(app, quest_setumei_tbl[a][t + 2]), x1, y + 79 + KEY_DIR_16 * (3 + t)+qYoffset, xw);
+							drawString_sub(app, get_quest_setumei_chg(app, quest_setumei_tbl[a][t + 2]), x1, y + 79 + 30 * (3 + t)+qYoffset, xw);
 						}
 						else {
-							drawString_sub(app, get_quest_setumei_chg(app, e_quest_setumei_tbl[a][t + 2]), x1, y + 79 + KEY_DIR_16 * (3 + t) + qYoffset, xw);
+							drawString_sub(app, get_quest_setumei_chg(app, e_quest_setumei_tbl[a][t + 2]), x1, y + 79 + 30 * (3 + t) + qYoffset, xw);
 						}
 					}
 				}
-				qYoffset += KEY_DIR_2;
+				qYoffset += 16;
 
 				__setColor(app, 0xFFB000);
 				if (japan) {
-					drawString_sub(app, "報酬", w + 456, y + 288 - 60 + KEY_DIR_16 + qYoffset, FNT_SIZ_MC | ANCHOR_HCENTER);
+					drawString_sub(app, "報酬", w + 456, y + 288 - 60 + 30 + qYoffset, FNT_SIZ_MC | ANCHOR_HCENTER);
 				}
 				else {
-					drawString_sub(app, "Prize: ", w + 456, y + 288 - 60 + KEY_DIR_16 + qYoffset, FNT_SIZ_MC | ANCHOR_HCENTER);
+					drawString_sub(app, "Prize: ", w + 456, y + 288 - 60 + 30 + qYoffset, FNT_SIZ_MC | ANCHOR_HCENTER);
 				}
 
 				if ((japan && quest_setumei_tbl[a].Length >= 7) ||
@@ -557,10 +557,10 @@ void	menu_quest_draw( GameLib app )
 					__setColor(app, color_w);
 					for (t = 0; t < 2; t++) {
 						if (japan) {
-							drawString_sub(app, get_quest_setumei_chg(app, quest_setumei_tbl[a][5 + t]), w + 456, y + 288 + KEY_DIR_16 * t + qYoffset, FNT_SIZ_MC | ANCHOR_HCENTER);
+							drawString_sub(app, get_quest_setumei_chg(app, quest_setumei_tbl[a][5 + t]), w + 456, y + 288 + 30 * t + qYoffset, FNT_SIZ_MC | ANCHOR_HCENTER);
 						}
 						else {
-							drawString_sub(app, get_quest_setumei_chg(app, e_quest_setumei_tbl[a][5 + t]), w + 456, y + 288 + KEY_DIR_16 * t + qYoffset, FNT_SIZ_MC | ANCHOR_HCENTER);
+							drawString_sub(app, get_quest_setumei_chg(app, e_quest_setumei_tbl[a][5 + t]), w + 456, y + 288 + 30 * t + qYoffset, FNT_SIZ_MC | ANCHOR_HCENTER);
 						}
 					}
 				}
@@ -605,9 +605,9 @@ void	menu_quest_draw( GameLib app )
 			__setColor( app, color_w );
 			setShadowColor(app, @color_k);
 
-			p = KEY_DIR_2;
+			p = 16;
 			q = 0;
-			if( 0 != app.sys_save[KEY_DIR_17] && 0 != app.selOptSta ) {
+			if( 0 != app.sys_save[31] && 0 != app.selOptSta ) {
 				p |= 16384;
 				q = 4;
 				__setColor( app, color_y );
@@ -616,27 +616,27 @@ void	menu_quest_draw( GameLib app )
 				if( 0 == show_quest ) {
 					if( app.itemIdx != app.have_item_list_max-1 ) {
 						if( get_quest_no_end_num(app, 0, app.itemIdx, 1) >= 0 ) {
-							window_draw( app, 640, KEY_DIR_1, 300, 60, p, q, 100 );
+							window_draw( app, 640, 15, 300, 60, p, q, 100 );
 							if( japan ) {
-								drawString_sub( app, "進行中検索", 790, KEY_DIR_19, FNT_SIZ_MC | ANCHOR_HCENTER );
+								drawString_sub( app, "進行中検索", 790, 33, FNT_SIZ_MC | ANCHOR_HCENTER );
 							}
 							else {
-								drawString_sub( app, "Current", 790, KEY_DIR_19, FNT_SIZ_MC | ANCHOR_HCENTER );
+								drawString_sub( app, "Current", 790, 33, FNT_SIZ_MC | ANCHOR_HCENTER );
 							}
-							sys_key_req( 14, 640, KEY_DIR_1, 300, 60, 1, 2 );
+							sys_key_req( 14, 640, 15, 300, 60, 1, 2 );
 						}
 					}
 				}
 				else if( 1 == show_quest ) {
 					if( app.genCnt >= 2 || (1 == app.genCnt && 1 != app.scr_flg[400+a]) ) {
-						window_draw( app, 640, KEY_DIR_1, 300, 60, p, q, 100 );
+						window_draw( app, 640, 15, 300, 60, p, q, 100 );
 						if( japan ) {
-							drawString_sub( app, "進行中のサブクエスト", 790, KEY_DIR_19, FNT_SIZ_MC | ANCHOR_HCENTER );
+							drawString_sub( app, "進行中のサブクエスト", 790, 33, FNT_SIZ_MC | ANCHOR_HCENTER );
 						}
 						else {
-							drawString_sub( app, "Current Subquests", 790, KEY_DIR_19, FNT_SIZ_MC | ANCHOR_HCENTER );
+							drawString_sub( app, "Current Subquests", 790, 33, FNT_SIZ_MC | ANCHOR_HCENTER );
 						}
-						sys_key_req( 14, 640, KEY_DIR_1, 300, 60, 1, 2 );
+						sys_key_req( 14, 640, 15, 300, 60, 1, 2 );
 					}
 				}
 			}
@@ -648,19 +648,19 @@ void	menu_quest_draw( GameLib app )
 			// ページめくりボタン
 			if( 0 != app.selOptSta ) {
 				draw_ptn_sub2( app, 328, 10 - ((app.sysTim/4)%4),		250, 100, 100, 0, 70, 100, 0, 0, 0, 0, 0, 0 );
-				sys_key_req( KEY_DIR_SC_UP, 10,				245, KEY_DIR_ANA_ALL, KEY_DIR_ANA_ALL, 1, 2 );
+				sys_key_req( KEY_DIR_SC_UP, 10,				245, 50, 50, 1, 2 );
 				draw_ptn_sub2( app, 329, 900 + ((app.sysTim / 4) % 4),	250, 100, 100, 0, 70, 100, 0, 0, 0, 0, 0, 0 );
-				sys_key_req( KEY_DIR_SC_DN, 895,				245, KEY_DIR_ANA_ALL, KEY_DIR_ANA_ALL, 1, 2 );
+				sys_key_req( KEY_DIR_SC_DN, 895,				245, 50, 50, 1, 2 );
 			}
 		}
 	}
 	else {
 		__setColor( app, color_w );
 		if( japan ) {
-			drawStringCenter( "受注しているクエストがありません。", 960/2, y+79+KEY_ALL_WORK_IDX );
+			drawStringCenter( "受注しているクエストがありません。", 960/2, y+79+120 );
 		}
 		else {
-			drawStringCenter( "No subquests available.", 480, y + 79 + KEY_ALL_WORK_IDX );
+			drawStringCenter( "No subquests available.", 480, y + 79 + 120 );
 		}
 	}
 }
@@ -723,10 +723,10 @@ void menu_rireki_ctrl(gameSystem.GameLib app)
     // The record screen always has two pages, so the index runs from 0 to 1.
     n = menu_flick_chk(app, app.selGrp, 1);
     if (0 == n) {
-        n = page_window_touch_ctrl(app, 960 / 2, KEY_DIR_29, KEY_DIR_14, KEY_DIR_22, 2, app.selGrp);
+        n = page_window_touch_ctrl(app, 960 / 2, 43, 28, 36, 2, app.selGrp);
         if (n > 0) {
             if (n - 1 != app.selGrp) {
-                snd_req_sub(app, (short)KEY_DIR_8, 1);
+                snd_req_sub(app, 22, 1);
                 menu_flick_set(app, n - 1, app.selGrp, 1, 0);
             } else {
                 page_window_touch_init(app);
@@ -740,7 +740,7 @@ void menu_rireki_ctrl(gameSystem.GameLib app)
 
     if (0 == n) {
         if (0 != (app.joyCnt & 128L) || 0 != (app.joyTrg & _KEY_DIR_SC_UP)) {
-            snd_req_sub(app, (short)KEY_DIR_7, 1);
+            snd_req_sub(app, 21, 1);
             if (app.selGrp > 0) {
                 app.menu_pos_add_x = 0;
                 app.menu_pos_spd_x = 1;
@@ -748,7 +748,7 @@ void menu_rireki_ctrl(gameSystem.GameLib app)
                 menu_flick_set(app, 2 - 1, app.selGrp, 1, 1);
             }
         } else if (0 != (app.joyCnt & 64L) || 0 != (app.joyTrg & _KEY_DIR_SC_DN)) {
-            snd_req_sub(app, (short)KEY_DIR_7, 1);
+            snd_req_sub(app, 21, 1);
             if (app.selGrp < 2 - 1) {
                 app.menu_pos_add_x = 0;
                 app.menu_pos_spd_x = -1;
@@ -796,9 +796,9 @@ void menu_rireki_draw(gameSystem.GameLib app)
     int s_max = rireki_str_tbl.Length;
 
     if (app.menu_flick_jump_idx >= 0) {
-        page_window_draw(app, 960 / 2, KEY_DIR_29, KEY_DIR_14, KEY_DIR_22, 2, app.menu_flick_jump_idx, 0, 960, 0);
+        page_window_draw(app, 960 / 2, 43, 28, 36, 2, app.menu_flick_jump_idx, 0, 960, 0);
     } else {
-        page_window_draw(app, 960 / 2, KEY_DIR_29, KEY_DIR_14, KEY_DIR_22, 2, app.selGrp, app.menu_pos_add_x, 960, 0);
+        page_window_draw(app, 960 / 2, 43, 28, 36, 2, app.selGrp, app.menu_pos_add_x, 960, 0);
     }
 
     window_draw(app, 6, 84, 948, 460, 4, 1, 100);
@@ -841,10 +841,10 @@ void menu_rireki_draw(gameSystem.GameLib app)
         __setColor(app, (int)color_w);
         for (n = 0; n < lp[1]; n++) {
             if (japan) {
-                _drawString(rireki_str_tbl[lp[0] + n], nx + 156, y + 110 + n * KEY_DIR_24);
+                _drawString(rireki_str_tbl[lp[0] + n], nx + 156, y + 110 + n * 38);
             }
             else {
-                _drawString(e_rireki_str_tbl[lp[0] + n], nx + 156, y + 110 + n * KEY_DIR_24);
+                _drawString(e_rireki_str_tbl[lp[0] + n], nx + 156, y + 110 + n * 38);
             }
 
             if (rt[lp[0] + n][1] == 0) {
@@ -858,17 +858,17 @@ void menu_rireki_draw(gameSystem.GameLib app)
             // This row is shown as the collected count over genCnt, the sum of the positive
             // entries in map_item_max_tbl.
             if (rt[lp[0] + n][0] == 1105) {
-                draw_kazu_str_sub(app, k, 1, nx + 787 - USER_KEY_BUTTON_MAX - 8, y + 113 + n * KEY_DIR_24, 1, FNT_SIZ_MC, KEY_DIR_2);
+                draw_kazu_str_sub(app, k, 1, nx + 787 - 64 - 8, y + 113 + n * 38, 1, FNT_SIZ_MC, 16);
                 if (japan) {
-                    drawString_sub(app, "／", nx + 787 - KEY_DIR_SHARP - 4, y + 113 + n * KEY_DIR_24, FNT_SIZ_MC);
-                    draw_kazu_str_sub(app, app.genCnt, 1, nx + 787, y + 113 + n * KEY_DIR_24, 1, FNT_SIZ_MC, KEY_DIR_2);
+                    drawString_sub(app, "／", nx + 787 - 48 - 4, y + 113 + n * 38, FNT_SIZ_MC);
+                    draw_kazu_str_sub(app, app.genCnt, 1, nx + 787, y + 113 + n * 38, 1, FNT_SIZ_MC, 16);
                 } else {
-                    drawString_sub(app, "/", nx + 787 - KEY_DIR_SHARP - 4, y + 113 + n * KEY_DIR_24, FNT_SIZ_MC);
-                    draw_kazu_str_sub(app, app.genCnt, 1, nx + 787, y + 113 + n * KEY_DIR_24, 1, FNT_SIZ_MC, KEY_DIR_2);
+                    drawString_sub(app, "/", nx + 787 - 48 - 4, y + 113 + n * 38, FNT_SIZ_MC);
+                    draw_kazu_str_sub(app, app.genCnt, 1, nx + 787, y + 113 + n * 38, 1, FNT_SIZ_MC, 16);
                 }
             }
             else {
-                draw_kazu_str_sub(app, k, 1, nx + 787, y + 113 + n * KEY_DIR_24, 1, FNT_SIZ_MC, KEY_DIR_2);
+                draw_kazu_str_sub(app, k, 1, nx + 787, y + 113 + n * 38, 1, FNT_SIZ_MC, 16);
             }
         }
     }
@@ -879,14 +879,14 @@ void menu_rireki_draw(gameSystem.GameLib app)
     }
 
     draw_ptn_sub2(app, 328, 10 - ((app.sysTim / 4) % 4),       250, 100, 100, 0, 70, 100, 0, 0, 0, 0, 0, 0);
-    sys_key_req(KEY_DIR_SC_UP, 10,             245, KEY_DIR_ANA_ALL, KEY_DIR_ANA_ALL, 1, 2);
+    sys_key_req(KEY_DIR_SC_UP, 10,             245, 50, 50, 1, 2);
     draw_ptn_sub2(app, 329, 900 + ((app.sysTim / 4) % 4),      250, 100, 100, 0, 70, 100, 0, 0, 0, 0, 0, 0);
-    sys_key_req(KEY_DIR_SC_DN, 895,             245, KEY_DIR_ANA_ALL, KEY_DIR_ANA_ALL, 1, 2);
+    sys_key_req(KEY_DIR_SC_DN, 895,             245, 50, 50, 1, 2);
 }
 
 void menu_rireki_ret(gameSystem.GameLib app)
 {
-    sel_ctrl_sub_init(app, 2, app.selMnu, KEY_DIR_2, 4, 1);
+    sel_ctrl_sub_init(app, 2, app.selMnu, 16, 4, 1);
     app.sub_cock_draw_cancel_flg = 0;
 
     if (japan) {
