@@ -1,5 +1,5 @@
 // The options screen's tables and input (menu_option_draw/ret and the pad-position screen are in
-// gameSystem.6.cs), the volume gauge and the settings they apply, and the help screen.
+// gameSystem_menu_setting.cs), the volume gauge and the settings they apply, and the help screen.
 public partial class gameSystem {
 	// sys_save slots of the settings only these screens keep: text speed and vibration.
 	private const int SYS_SAV_TXT_SPD = 29;
