@@ -467,18 +467,7 @@ public partial class gameSystem
                             // state is read as bit index+1 of the character's bit block at 602.
                             for (a = h_idx_tbl[app.scr_hensu[app.show_chr + 269]]; a < h_idx_tbl[app.scr_hensu[app.show_chr + 269] + 1]; a++) {
                                 if (sint_bit_get(app, app.scr_hensu, app.scr_hensu[app.show_chr + 269] * 15 + 602, 15, a + 1) != 0) {
-                                    short[] h_item_list = app.have_item_list;
-                                    short have_item_list_max = app.have_item_list_max;
-
-                                    short[] h_item_list_s = app.have_item_list;
-                                    short have_item_list_max_s = app.have_item_list_max;
-                                    // Both local pairs refer to the same array and the same old
-                                    // count, so each row is written once at the old end before the
-                                    // count grows.
-                                    app.have_item_list_max++;
-                                    h_item_list_s[have_item_list_max_s] =
-
-                                    h_item_list[have_item_list_max] = (short)((app.scr_hensu[app.show_chr + 269] & 15) << 12 | ((a & 0xfff) + 1));
+                                    app.have_item_list[app.have_item_list_max++] = (short)((app.scr_hensu[app.show_chr + 269] & 15) << 12 | ((a & 0xfff) + 1));
                                     if (((app.skill_gousei[0] & 0xfff) - 1) == a) {
                                         app.itemIdx = app.have_item_list_max - 1;
                                         app.itemIdxSta = app.itemIdx / g * g;
@@ -506,15 +495,7 @@ public partial class gameSystem
                             if (a != app.show_chr) {
                                 for (b = 0; b < magic_gousei_tbl.GetLength(1); b++) {
                                     if (magic_gousei_tbl[f, b] != (short)-1 && sint_bit_get(app, app.scr_hensu, app.scr_hensu[a + 269] * 15 + 602, 15, b + 1) != 0) {
-                                        short[] h_item_list2 = app.have_item_list;
-                                        short have_item_list_max2 = app.have_item_list_max;
-
-                                        short[] h_item_list_s2 = app.have_item_list;
-                                        short have_item_list_max_s2 = app.have_item_list_max;
-                                        app.have_item_list_max++;
-                                        h_item_list_s2[have_item_list_max_s2] =
-
-                                        h_item_list2[have_item_list_max2] = (short)((app.scr_hensu[a + 269] & 15) << 12 | ((b & 0xfff) + 1));
+                                        app.have_item_list[app.have_item_list_max++] = (short)((app.scr_hensu[a + 269] & 15) << 12 | ((b & 0xfff) + 1));
                                         // If the previous collaborator pick is still present, the
                                         // cursor is placed on it.
                                         if ((short)((app.skill_gousei[1] >> 12) & 15) == app.scr_hensu[a + 269] && ((short)(app.skill_gousei[1] & 0xfff) - 1) == b) {
@@ -534,15 +515,7 @@ public partial class gameSystem
                                 c = 30;
                                 for (b = 0; b < skill_gousei_tbl.GetLength(1); b++) {
                                     if (skill_gousei_tbl[f, b] != -1 && sint_bit_get(app, app.scr_hensu, app.scr_hensu[a + 269] * 15 + 602, 15, c + b + 1) != 0) {
-                                        short[] h_item_list3 = app.have_item_list;
-                                        short have_item_list_max3 = app.have_item_list_max;
-
-                                        short[] h_item_list_s3 = app.have_item_list;
-                                        short have_item_list_max_s3 = app.have_item_list_max;
-                                        app.have_item_list_max++;
-                                        h_item_list_s3[have_item_list_max_s3] =
-
-                                        h_item_list3[have_item_list_max3] = (short)((app.scr_hensu[a + 269] & 15) << 12 | ((b + c & 0xfff) + 1));
+                                        app.have_item_list[app.have_item_list_max++] = (short)((app.scr_hensu[a + 269] & 15) << 12 | ((b + c & 0xfff) + 1));
                                         if ((short)((app.skill_gousei[1] >> 12) & 15) == app.scr_hensu[a + 269] && ((short)(app.skill_gousei[1] & 0xfff) - 1) == 30 + b) {
                                             app.itemIdx = app.have_item_list_max - 1;
                                         }
