@@ -747,7 +747,7 @@ public partial class gameSystem
 			this.btl_msg_log_ctrl(app);
 			if (app.moji_time != 0)
 			{
-				this.setFont(0, gameSystem.KEY_DIR_10);
+				this.setFont(0, 24);
 				if ((app.btl_moji_flg & 512) != 0)
 				{
 					if (app.btl_com_dat == 3)

@@ -335,11 +335,11 @@ public partial class gameSystem
 		// Each channel is scaled by rgb percent. For example, a channel of 0x80 at 50 becomes
 		// 0x40. Each result is masked to 8 bits, so percentages above 100 wrap instead of
 		// saturating, and alpha is forced to fully opaque.
-		int	cr	= (((col >> KEY_DIR_2) & 0xff) * rgb / 100);
+		int	cr	= (((col >> 16) & 0xff) * rgb / 100);
 		int	cg	= (((col >> 8) & 0xff) * rgb / 100);
 		int	cb	= ((col & 0xff) * rgb / 100);
 
-		return (cb & 0xff) | ((cg & 0xff) << 8) | ((cr & 0xff) << KEY_DIR_2) | unchecked((int)0xff000000);
+		return (cb & 0xff) | ((cg & 0xff) << 8) | ((cr & 0xff) << 16) | unchecked((int)0xff000000);
 	}
 
 	//--------------------------------------------------
@@ -385,7 +385,7 @@ public partial class gameSystem
 				wkPos = new Pos2Int(-this.screen_ofx, -this.screen_ofy) ;
 				wkSca = new Pos2Int(screen_width, screen_height) ;
 				wkAlp = 0 ;
-				wkAlp2 = KEY_DIR_ANA_ALL;
+				wkAlp2 = 50;
 				wkRGB = 0 ;
 				// The backdrop covers the whole screen from the negative screen offset and fades
 				// in the same way as the icon.
@@ -415,7 +415,7 @@ public partial class gameSystem
 				if (isGameSaveNow_ScrSub)
 				{
 					GameLib app = gameLibWork ;
-					app.sys_menu_pha = KEY_DIR_13 ;
+					app.sys_menu_pha = 27 ;
 					save_item_make(app) ;
 				}
 				isCheckErrorNotifySaveNow_ScrSub = false ;
@@ -513,14 +513,14 @@ public partial class gameSystem
 			//------------------------------
 			//  基本情報
 			int savFont = this.setFont (0, 999) ;		// フォント
-			this.setFont (0, KEY_DIR_10);				// フォント
+			this.setFont (0, 24);				// フォント
 			s2 = screen_width ;
 			s3 = 108 ;
 			s0 = -this.screen_ofx ;
 			// This centres the 108 px band vertically in a 640 px high screen, so the band starts
 			// at 266.
 			s1 = (640-s3) / 2 ;
-			this.window_draw3 (app, s0, s1, s2, s3, KEY_DIR_18) ;
+			this.window_draw3 (app, s0, s1, s2, s3, 32) ;
 			this.__setColor (app, 0xffffff) ;
 			this.setHutiColor (app, 0) ;
 			if (this.isGameSaveNow_ScrSub)
@@ -546,7 +546,7 @@ public partial class gameSystem
 
 	public int fix_div(int x, int y)
 	{
-		return (int)(x *_KEY_DIR_SC_UP / y);
+		return (int)((long)x * BFIXED / y);
 	}
 	
 	public int fix_mul(int x, int y)
@@ -589,10 +589,10 @@ public partial class gameSystem
 		// loop counts down.
 		for( i=3 ; i>0 ; i-- )
 		{
-			int	tmp	= this.fix_mul( i << KEY_DIR_SC_UP, i << KEY_DIR_SC_UP ) ;
+			int	tmp	= this.fix_mul( i << 12, i << 12 ) ;
 			int	tmx = this.fix_mul( tmp, x ) ;
 			tmx = this.fix_mul( tmx, x ) ;
-			tmp = (int)( this.fix_mul( fixpi <<1, i << KEY_DIR_SC_UP ) + fixpi + y ) ;
+			tmp = (int)( this.fix_mul( fixpi <<1, i << 12 ) + fixpi + y ) ;
 			y = this.fix_div( tmx, tmp ) ;
 		}
 
@@ -638,7 +638,7 @@ public partial class gameSystem
 		int r, ang;
 
 		int FIXMAX = 100 ;
-		int fix_deg = search_fixpi * FIXMAX / 128 / KEY_DIR_2 ;
+		int fix_deg = search_fixpi * FIXMAX / 128 / 16 ;
 		// Both deltas are scaled by 10 to keep more precision in the fixed-point slope.
 		ang = _atan2((y2-y1)*10,(x2-x1)*10) ;
 		// Negative angles are wrapped by adding a full turn, so the result falls in 0 to 4095.
@@ -685,7 +685,7 @@ public partial class gameSystem
 	 ***************************************************************************/
 	private void btl_chr_work_init()
 	{
-		for(int pos = 0 ; pos < KEY_DIR_SC_UP ; pos ++){		/* キャラクタ情報リセット */
+		for(int pos = 0 ; pos < 12 ; pos ++){		/* キャラクタ情報リセット */
 			gameLibWork.btl_chr_pos[pos]    = 0 ;
 			gameLibWork.btl_chr_down_x[pos] = 0;
 			gameLibWork.btl_chr_down_y[pos] = 0;
@@ -706,7 +706,7 @@ public partial class gameSystem
 	private int pos_x_get(int idx, int x)
 	{
 		if(idx < gameLibWork.btl_ply_max &&gameLibWork.btl_chr_pos[idx] == 2)
-			x += KEY_DIR_29;//座標位置
+			x += 43;//座標位置
 		return x;
 	}
 
@@ -835,7 +835,7 @@ public partial class gameSystem
 	private void spr_rotate(int rt, int cx, int cy, int[] pos)
 	{
 		// The angle is normalised to 0 to 359 and then negated, so it turns the opposite way from
-		// spr_rotate2. Sine and cosine are scaled by _KEY_DIR_2.
+		// spr_rotate2. Sine and cosine are scaled by 65536.
 		for(; rt >= 360 ; rt -= 360 ){}
 		for(; rt < 0    ; rt += 360 ){}
 		rt = -rt ;
@@ -843,8 +843,8 @@ public partial class gameSystem
 		int cos = this.cos_get(rt) ;
 		int ox = pos[0] -cx ;
 		int oy = pos[1] -cy ;
-		pos[0] = (int)(ox * cos / _KEY_DIR_2 - oy * sin / _KEY_DIR_2 + cx);
-		pos[1] = (int)(ox * sin / _KEY_DIR_2 + oy * cos / _KEY_DIR_2 + cy);
+		pos[0] = (int)(ox * cos / 65536L - oy * sin / 65536L + cx);
+		pos[1] = (int)(ox * sin / 65536L + oy * cos / 65536L + cy);
 	}
 
 	/**************************************************************************
@@ -856,8 +856,8 @@ public partial class gameSystem
 		int cos = this.cos_get(rt) ;
 		int ox = pos[0] - cx;
 		int oy = pos[1] - cy;
-		pos[0] = (int)(ox * cos / _KEY_DIR_2 - oy * sin / _KEY_DIR_2 + cx);
-		pos[1] = (int)(ox * sin / _KEY_DIR_2 + oy * cos / _KEY_DIR_2 + cy);
+		pos[0] = (int)(ox * cos / 65536L - oy * sin / 65536L + cx);
+		pos[1] = (int)(ox * sin / 65536L + oy * cos / 65536L + cy);
 	}
 
 	//--------------------------------------------------
@@ -1104,13 +1104,13 @@ public partial class gameSystem
 				ext_pos[1] = y;
 				ext_pos[2] = z;
 				pos_mov_efe_chk(dtg_idx, mode, ext_pos) ;
-				if(anime_link_tbl[ani_no][i*2 ] >= SYS_KEY_BUTTON_OFF)
+				if(anime_link_tbl[ani_no][i*2 ] >= 512)
 				{
-					dtg_idx = (int)(anime_link_tbl[ani_no][i*2 ]) - SYS_KEY_BUTTON_OFF;
+					dtg_idx = (int)(anime_link_tbl[ani_no][i*2 ]) - 512;
 					if(mode - 1 != this.gameLibWork.btl_act_que_tbl[0])
 					{
 						//アニメーション実行キャラクタと対象者キャラクタが違うならエフェクトさせる
-						new_efe_idx = efe_req(0, dtg_idx , ext_pos[0], ext_pos[1], ext_pos[2], mode, (anime_link_tbl[ani_no][1 + i*2] + (wait * 100 / KEY_DIR_16)) * -1, 0, size, tag, tag2);
+						new_efe_idx = efe_req(0, dtg_idx , ext_pos[0], ext_pos[1], ext_pos[2], mode, (anime_link_tbl[ani_no][1 + i*2] + (wait * 100 / 30)) * -1, 0, size, tag, tag2);
 					}
 				}
 				else if(anime_link_tbl[ani_no][1 + i*2] < 0)
@@ -1119,7 +1119,7 @@ public partial class gameSystem
 				}
 				else
 				{
-					new_efe_idx = efe_req(0, dtg_idx, ext_pos[0], ext_pos[1], ext_pos[2], mode, (anime_link_tbl[ani_no][1 + i*2] + (wait * 100 / KEY_DIR_16)) * -1, 0, size, tag, tag2);
+					new_efe_idx = efe_req(0, dtg_idx, ext_pos[0], ext_pos[1], ext_pos[2], mode, (anime_link_tbl[ani_no][1 + i*2] + (wait * 100 / 30)) * -1, 0, size, tag, tag2);
 				}
 			}
 			// The start index is restored on every pass, so each entry searches for a free slot
@@ -1172,13 +1172,13 @@ public partial class gameSystem
 				pos_mov_efe_chk(dtg_idx, mode, ext_pos) ;	// 移動する
 
 				// Same layout as anime_link_tbl, but pairs start at offset 2. Entries at or above
-				// SYS_KEY_BUTTON_OFF are skipped when the target is the acting character.
-				if(anime_link_tbl2[ani_no][i * 2 +2] >= SYS_KEY_BUTTON_OFF)
+				// 512 are skipped when the target is the acting character.
+				if(anime_link_tbl2[ani_no][i * 2 +2] >= 512)
 				{
-					dtg_idx = (int)(anime_link_tbl2[ani_no][i * 2 +2]) - SYS_KEY_BUTTON_OFF;
+					dtg_idx = (int)(anime_link_tbl2[ani_no][i * 2 +2]) - 512;
 					if(mode - 1 != this.gameLibWork.btl_act_que_tbl[0])
 					{
-						new_efe_idx = this.efe_req(0, dtg_idx , ext_pos[0], ext_pos[1], ext_pos[2], mode, (anime_link_tbl2[ani_no][1 + i*2 +2] + (wait * 100 / KEY_DIR_16)) * -1, 1, size, tag, tag2);
+						new_efe_idx = this.efe_req(0, dtg_idx , ext_pos[0], ext_pos[1], ext_pos[2], mode, (anime_link_tbl2[ani_no][1 + i*2 +2] + (wait * 100 / 30)) * -1, 1, size, tag, tag2);
 					}
 				}
 				else if(anime_link_tbl2[ani_no][1 + i*2 +2] < 0)
@@ -1187,7 +1187,7 @@ public partial class gameSystem
 				}
 				else
 				{
-					new_efe_idx = this.efe_req(0, dtg_idx, ext_pos[0], ext_pos[1], ext_pos[2], mode, (anime_link_tbl2[ani_no][1 + i*2 +2] + (wait * 100 / KEY_DIR_16)) * -1, 1, size, tag, tag2);
+					new_efe_idx = this.efe_req(0, dtg_idx, ext_pos[0], ext_pos[1], ext_pos[2], mode, (anime_link_tbl2[ani_no][1 + i*2 +2] + (wait * 100 / 30)) * -1, 1, size, tag, tag2);
 				}
 			}
 			this.shared_data.efe_req_idx_start = (short)fade_sts ;
