@@ -41,48 +41,48 @@ public partial class gameSystem
 
 	private void draw_2d_req(gameSystem.GameLib app, int efe_no, int x, int y)
 	{
-		int num;
+		int i;
 		if (efe_no >= 510)
 		{
-			int num2;
-			int num3 = efe_no - 510;
-			num = 0;
-			while (this.anime_link_tbl[num3][num * 2] != -1)
+			int slot;
+			int ani_no = efe_no - 510;
+			i = 0;
+			while (this.anime_link_tbl[ani_no][i * 2] != -1)
 			{
-				efe_no = this.anime_link_tbl[num3][num * 2];
+				efe_no = this.anime_link_tbl[ani_no][i * 2];
 				if (efe_no < 0)
 				{
 					efe_no *= -1;
 				}
-				for (num2 = 0; num2 < 10; num2++)
+				for (slot = 0; slot < 10; slot++)
 				{
-					if (app.draw_2d_req_efe_tbl[num2][0] == -1)
+					if (app.draw_2d_req_efe_tbl[slot][0] == -1)
 					{
-						app.draw_2d_req_efe_tbl[num2][0] = efe_no;
-						app.draw_2d_req_efe_tbl[num2][1] = x;
-						app.draw_2d_req_efe_tbl[num2][2] = y;
-						app.draw_2d_req_efe_tbl[num2][3] = this.anime_link_tbl[num3][1 + num * 2];
+						app.draw_2d_req_efe_tbl[slot][0] = efe_no;
+						app.draw_2d_req_efe_tbl[slot][1] = x;
+						app.draw_2d_req_efe_tbl[slot][2] = y;
+						app.draw_2d_req_efe_tbl[slot][3] = this.anime_link_tbl[ani_no][1 + i * 2];
 						this.req_efe_idx++;
 						break;
 					}
 				}
-				num++;
+				i++;
 			}
 		}
 		else
 		{
-			num = 0;
-			while (num < 10)
+			i = 0;
+			while (i < 10)
 			{
-				if (app.draw_2d_req_efe_tbl[num][0] == -1)
+				if (app.draw_2d_req_efe_tbl[i][0] == -1)
 				{
-					app.draw_2d_req_efe_tbl[num][0] = efe_no;
-					app.draw_2d_req_efe_tbl[num][1] = x;
-					app.draw_2d_req_efe_tbl[num][2] = y;
-					app.draw_2d_req_efe_tbl[num][3] = 0;
+					app.draw_2d_req_efe_tbl[i][0] = efe_no;
+					app.draw_2d_req_efe_tbl[i][1] = x;
+					app.draw_2d_req_efe_tbl[i][2] = y;
+					app.draw_2d_req_efe_tbl[i][3] = 0;
 					return;
 				}
-				num++;
+				i++;
 			}
 		}
 	}
@@ -100,7 +100,7 @@ public partial class gameSystem
 
 	private void draw_2d_req_draw(gameSystem.GameLib app, float z = 0f)
 	{
-		int num = this.cam_layer;
+		int bk_cam_layer = this.cam_layer;
 		this.cam_layer = 2;
 		for (int i = 0; i < 10; i++)
 		{
@@ -117,14 +117,14 @@ public partial class gameSystem
 				}
 			}
 		}
-		this.cam_layer = num;
+		this.cam_layer = bk_cam_layer;
 	}
 
 	private void semi_auto_msg_get(gameSystem.GameLib app, int idx)
 	{
-		int num = (int)app.scr_hensu[269 + idx];
+		int chr = app.scr_hensu[269 + idx];
 		app.semi_auto_msg = string.Empty;
-		if (app.scr_hensu[984 + num] == 0)
+		if (app.scr_hensu[984 + chr] == 0)
 		{
 			if (gameSystem.japan)
 			{
@@ -135,7 +135,7 @@ public partial class gameSystem
 				app.semi_auto_msg += "Attack";
 			}
 		}
-		else if (app.scr_hensu[984 + num] == 6)
+		else if (app.scr_hensu[984 + chr] == 6)
 		{
 			if (gameSystem.japan)
 			{
@@ -146,7 +146,7 @@ public partial class gameSystem
 				app.semi_auto_msg += "Guard";
 			}
 		}
-		else if (app.scr_hensu[984 + num] == 8)
+		else if (app.scr_hensu[984 + chr] == 8)
 		{
 			if (gameSystem.japan)
 			{
@@ -157,7 +157,7 @@ public partial class gameSystem
 				app.semi_auto_msg += "Flee";
 			}
 		}
-		else if (app.scr_hensu[984 + num] == 5)
+		else if (app.scr_hensu[984 + chr] == 5)
 		{
 			app.have_item_list_max = 0;
 			for (int i = 0; i < 60; i++)
@@ -167,19 +167,19 @@ public partial class gameSystem
 					short[] havePtn = app.have_item_list;
 					short num2 = app.have_item_list_max;
 					app.have_item_list_max = (short)(num2 + 1);
-					havePtn[(int)num2] = (short)i;
+					havePtn[num2] = (short)i;
 				}
 			}
-			int listIdx = this.have_item_list_idx_get(app, (int)app.scr_hensu[992 + num], 5);
+			int listIdx = this.have_item_list_idx_get(app, app.scr_hensu[992 + chr], 5);
 			if (listIdx != -1)
 			{
 				if (gameSystem.japan)
 				{
-					app.semi_auto_msg += gameSystem.item_nam_tbl[(int)app.scr_hensu[992 + num]];
+					app.semi_auto_msg += gameSystem.item_nam_tbl[app.scr_hensu[992 + chr]];
 				}
 				else
 				{
-					app.semi_auto_msg += gameSystem.e_item_nam_tbl[(int)app.scr_hensu[992 + num]];
+					app.semi_auto_msg += gameSystem.e_item_nam_tbl[app.scr_hensu[992 + chr]];
 				}
 			}
 			else if (gameSystem.japan)
@@ -191,42 +191,42 @@ public partial class gameSystem
 				app.semi_auto_msg += "Item";
 			}
 		}
-		else if (app.scr_hensu[984 + num] == 1 || app.scr_hensu[984 + num] == 4)
+		else if (app.scr_hensu[984 + chr] == 1 || app.scr_hensu[984 + chr] == 4)
 		{
 			bool flag = false;
-			int num3 = 0;
-			this.use_zoku_set(app, num, 0);
+			int zoku_bit = 0;
+			this.use_zoku_set(app, chr, 0);
 			for (int i = 0; i < app.use_zoku_max; i++)
 			{
-				num3 |= 1 << (int)app.use_zoku_tbl[i];
+				zoku_bit |= 1 << app.use_zoku_tbl[i];
 			}
-			if (app.scr_hensu[984 + num] == 4)
+			if (app.scr_hensu[984 + chr] == 4)
 			{
-				this.use_skill_list_set(app, num3, num, 1);
+				this.use_skill_list_set(app, zoku_bit, chr, 1);
 			}
 			else
 			{
-				this.use_skill_list_set(app, num3, num, 5);
+				this.use_skill_list_set(app, zoku_bit, chr, 5);
 			}
-			int listIdx = this.have_item_list_idx_get(app, (int)app.scr_hensu[992 + num], (int)app.scr_hensu[984 + num]);
+			int listIdx = this.have_item_list_idx_get(app, app.scr_hensu[992 + chr], app.scr_hensu[984 + chr]);
 			if (listIdx != -1)
 			{
-				if (((int)this.skill_data_tbl[(int)app.have_item_list[listIdx]][8] != 22 || this.living_chr_get(app, 0) != app.btl_ply_max) && ((int)this.skill_data_tbl[(int)app.have_item_list[listIdx]][8] != 117 || app.btl_esc_flg))
+				if ((this.skill_data_tbl[app.have_item_list[listIdx]][8] != 22 || this.living_chr_get(app, 0) != app.btl_ply_max) && (this.skill_data_tbl[app.have_item_list[listIdx]][8] != 117 || app.btl_esc_flg))
 				{
 					int sp = app.btl_chr_sp_write[idx];
 					if ((this.skill_data_tbl[app.skillIdxSta][1] & 7) != 0)
 					{
 						sp = app.btl_chr_bp_write[idx];
 					}
-					if (this.skill_use_chk(app, num, (int)app.skillIdxSta, sp, 1) == 0)
+					if (this.skill_use_chk(app, chr, app.skillIdxSta, sp, 1) == 0)
 					{
 						if (gameSystem.japan)
 						{
-							app.semi_auto_msg += gameSystem.skill_name_tbl[(int)app.scr_hensu[992 + num]];
+							app.semi_auto_msg += gameSystem.skill_name_tbl[app.scr_hensu[992 + chr]];
 						}
 						else
 						{
-							app.semi_auto_msg += gameSystem.e_skill_name_tbl[(int)app.scr_hensu[992 + num]];
+							app.semi_auto_msg += gameSystem.e_skill_name_tbl[app.scr_hensu[992 + chr]];
 						}
 					}
 					else
@@ -247,7 +247,7 @@ public partial class gameSystem
 			{
 				if (gameSystem.japan)
 				{
-					if (app.scr_hensu[984 + num] == 4)
+					if (app.scr_hensu[984 + chr] == 4)
 					{
 						app.semi_auto_msg += "魔法";
 					}
@@ -256,7 +256,7 @@ public partial class gameSystem
 						app.semi_auto_msg += "ビートスキル";
 					}
 				}
-				else if (app.scr_hensu[984 + num] == 4)
+				else if (app.scr_hensu[984 + chr] == 4)
 				{
 					app.semi_auto_msg += "Magic";
 				}
@@ -270,18 +270,18 @@ public partial class gameSystem
 
 	private void drawSelectIconScale(int no, int x, int y, int cutx, int cuty, int sizex, int sizey, int cenx, int ceny, int zoomx, int zoomy, int turn, int pri, int flg, int alpha, int rgb_alpha, int idx = -1)
 	{
-		int num = (int)this.getAmplitude(100f, 115f, 1f, 0);
+		int zoom = (int)this.getAmplitude(100f, 115f, 1f, 0);
 		int num2 = sizex;
 		int num3 = sizey;
-		int num4 = num2 * num / 100;
-		int num5 = num3 * num / 100;
-		int cenx2 = x + num2 / 2 - num4 / 2;
-		int ceny2 = y + num3 / 2 - num5 / 2;
-		this.SprReqSub(no, cenx2, ceny2, cutx, cuty, sizex, sizey, 0, 0, num, num, 0, -1, 0, 100, rgb_alpha);
+		int zoom_w = num2 * zoom / 100;
+		int zoom_h = num3 * zoom / 100;
+		int zoom_x = x + num2 / 2 - zoom_w / 2;
+		int zoom_y = y + num3 / 2 - zoom_h / 2;
+		this.SprReqSub(no, zoom_x, zoom_y, cutx, cuty, sizex, sizey, 0, 0, zoom, zoom, 0, -1, 0, 100, rgb_alpha);
 		gameSystem.GameLib app = Glb.Wk.game_system.gameLibWork;
 		if (idx == -1)
 		{
-			this.window_draw(app, cenx2 - 3, ceny2 - 3, num4 + 6, num5 + 6, 256, 11, 100);
+			this.window_draw(app, zoom_x - 3, zoom_y - 3, zoom_w + 6, zoom_h + 6, 256, 11, 100);
 		}
 	}
 
@@ -357,10 +357,10 @@ public partial class gameSystem
 		int ptn_height = this.get_ptn_height(app, 382);
 		int ptn_width2 = this.get_ptn_width(app, 382);
 		int ptn_height2 = this.get_ptn_height(app, 383);
-		float num = ((float)wh - (float)ptn_width * 2f) / (float)ptn_width2;
-		float num2 = ((float)ht - (float)ptn_height * 2f) / (float)ptn_height2;
-		int movex = (int)(num * 100f + 0.5f);
-		int movey = (int)(num2 * 100f + 0.5f);
+		float scale_x = (wh - ptn_width * 2f) / ptn_width2;
+		float scale_y = (ht - ptn_height * 2f) / ptn_height2;
+		int movex = (int)(scale_x * 100f + 0.5f);
+		int movey = (int)(scale_y * 100f + 0.5f);
 		this.draw_ptn_sub2(app, 386, x + ptn_width, y + ptn_height, movex, movey, 0, 100, 100, 0, 0, 0, 0, 0, 0);
 		this.draw_ptn_sub2(app, 382, x + ptn_width, y, movex, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
 		this.draw_ptn_sub2(app, 384, x + ptn_width, y + ht - ptn_height, movex, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
@@ -375,8 +375,8 @@ public partial class gameSystem
 	private bool isDrawBtlCmdName(int idx)
 	{
 		bool result = false;
-		string[] array = (!gameSystem.japan) ? this.e_btl_cmd_name : this.btl_cmd_name;
-		if (idx >= 0 && idx < array.Length && !array[idx].Equals(string.Empty))
+		string[] names = (!gameSystem.japan) ? this.e_btl_cmd_name : this.btl_cmd_name;
+		if (idx >= 0 && idx < names.Length && !names[idx].Equals(string.Empty))
 		{
 			result = true;
 		}
@@ -393,11 +393,11 @@ public partial class gameSystem
 			int ptn_height = this.get_ptn_height(app, 375);
 			int ptn_width = this.get_ptn_width(app, 375);
 			int ptn_width2 = this.get_ptn_width(app, 376);
-			int num = 100 - ptn_width * 2;
-			int movex = (int)((float)num / (float)ptn_width2 * 100f);
-			this.draw_ptn_sub2(app, 376, x - num / 2, y, movex, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
-			this.draw_ptn_sub2(app, 375, x - num / 2 - ptn_width, y, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
-			this.draw_ptn_sub2(app, 377, x + num / 2, y, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+			int mid_w = 100 - ptn_width * 2;
+			int movex = (int)((float)mid_w / ptn_width2 * 100f);
+			this.draw_ptn_sub2(app, 376, x - mid_w / 2, y, movex, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+			this.draw_ptn_sub2(app, 375, x - mid_w / 2 - ptn_width, y, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+			this.draw_ptn_sub2(app, 377, x + mid_w / 2, y, 100, 100, 0, 100, 100, 0, 0, 0, 0, 0, 0);
 			drawString_sub(app, str, x, y + (ptn_height - this.font_size) / 2, 1);
 			this.font_size = fontsize;
 		}
@@ -405,7 +405,7 @@ public partial class gameSystem
 
 	private void btl_cock_draw(gameSystem.GameLib app)
 	{
-		int[][] array = new int[][]
+		int[][] cmd_pos_tbl = new int[][]
 		{
 			new int[]
 			{
@@ -449,123 +449,123 @@ public partial class gameSystem
 		{
 			if (app.btl_pha == 2 && !app.bcombo_ply_flg && !app.btl_start_mov)
 			{
-				if ((app.btl_chr_flg2[(int)app.btl_act_que_tbl[0]] & 2304) == 0 && this.chr_soubi_chk(app, (int)app.btl_act_que_tbl[0], 86) == 0 && (app.btl_chr_stat[(int)app.btl_act_que_tbl[0]] & 32768) == 0 && this.chr_soubi_chk(app, (int)app.btl_act_que_tbl[0], 104) == 0 && this.chr_soubi_chk(app, (int)app.btl_act_que_tbl[0], 279) == 0)
+				if ((app.btl_chr_flg2[app.btl_act_que_tbl[0]] & 2304) == 0 && this.chr_soubi_chk(app, app.btl_act_que_tbl[0], 86) == 0 && (app.btl_chr_stat[app.btl_act_que_tbl[0]] & 32768) == 0 && this.chr_soubi_chk(app, app.btl_act_que_tbl[0], 104) == 0 && this.chr_soubi_chk(app, app.btl_act_que_tbl[0], 279) == 0)
 				{
-					if ((int)app.btl_act_que_tbl[0] < app.btl_ply_max && (app.btl_chr_flg[(int)app.btl_act_que_tbl[0]] & 4) == 0)
+					if (app.btl_act_que_tbl[0] < app.btl_ply_max && (app.btl_chr_flg[app.btl_act_que_tbl[0]] & 4) == 0)
 					{
 						this.set_font_type2(20);
-						int num = app.btl_menu_move_time * 129;
+						int slide = app.btl_menu_move_time * 129;
 						if (app.btl_msg_log_time == 0 && app.btl_msg_log_time2 == 0)
 						{
 							if (app.btl_jinkei_type > 0)
 							{
-								int num2;
+								int scale;
 								if (gameSystem.japan)
 								{
-									num2 = (this.str_getWidth(gameSystem.jinkei_setumei_tbl[app.btl_jinkei_type - 1]) + 100) * 100 / 184;
+									scale = (this.str_getWidth(gameSystem.jinkei_setumei_tbl[app.btl_jinkei_type - 1]) + 100) * 100 / 184;
 								}
 								else
 								{
-									num2 = (this.str_getWidth(gameSystem.e_jinkei_setumei_tbl[app.btl_jinkei_type - 1]) + 100) * 100 / 184;
+									scale = (this.str_getWidth(gameSystem.e_jinkei_setumei_tbl[app.btl_jinkei_type - 1]) + 100) * 100 / 184;
 								}
-								draw_ptn_sub(app, 243, 960 + this.screen_ofx - 184 * num2 / 100 + num, 96 - this.screen_ofy, num2, 100, 0);
+								draw_ptn_sub(app, 243, 960 + this.screen_ofx - 184 * scale / 100 + slide, 96 - this.screen_ofy, scale, 100, 0);
 								this.__setColor(app, 16777215);
 								if (gameSystem.japan)
 								{
-									this._drawStringRight(gameSystem.jinkei_setumei_tbl[app.btl_jinkei_type - 1], 960 + this.screen_ofx - 24 + num, 96 - this.screen_ofy + 4);
+									this._drawStringRight(gameSystem.jinkei_setumei_tbl[app.btl_jinkei_type - 1], 960 + this.screen_ofx - 24 + slide, 96 - this.screen_ofy + 4);
 								}
 								else
 								{
-									this._drawStringRight(gameSystem.e_jinkei_setumei_tbl[app.btl_jinkei_type - 1], 960 + this.screen_ofx - 24 + num, 96 - this.screen_ofy + 4);
+									this._drawStringRight(gameSystem.e_jinkei_setumei_tbl[app.btl_jinkei_type - 1], 960 + this.screen_ofx - 24 + slide, 96 - this.screen_ofy + 4);
 								}
 							}
 							if (app.leader_kouka != -1)
 							{
-								int num2;
+								int scale;
 								if (gameSystem.japan)
 								{
-									num2 = (this.str_getWidth(gameSystem.emy_leader_setumei_tbl[(int)app.leader_kouka]) + 100) * 100 / 184;
+									scale = (this.str_getWidth(gameSystem.emy_leader_setumei_tbl[app.leader_kouka]) + 100) * 100 / 184;
 								}
 								else
 								{
-									num2 = (this.str_getWidth(gameSystem.e_emy_leader_setumei_tbl[(int)app.leader_kouka]) + 100) * 100 / 184;
+									scale = (this.str_getWidth(gameSystem.e_emy_leader_setumei_tbl[app.leader_kouka]) + 100) * 100 / 184;
 								}
-								draw_ptn_sub(app, 244, -this.screen_ofx - num, 96 - this.screen_ofy, num2, 100, 0);
+								draw_ptn_sub(app, 244, -this.screen_ofx - slide, 96 - this.screen_ofy, scale, 100, 0);
 								this.__setColor(app, 16777215);
 								if (gameSystem.japan)
 								{
-									this._drawString(gameSystem.emy_leader_setumei_tbl[(int)app.leader_kouka], -this.screen_ofx + 4 - num, 96 - this.screen_ofy + 4);
+									this._drawString(gameSystem.emy_leader_setumei_tbl[app.leader_kouka], -this.screen_ofx + 4 - slide, 96 - this.screen_ofy + 4);
 								}
 								else
 								{
-									this._drawString(gameSystem.e_emy_leader_setumei_tbl[(int)app.leader_kouka], -this.screen_ofx + 4 - num, 96 - this.screen_ofy + 4);
+									this._drawString(gameSystem.e_emy_leader_setumei_tbl[app.leader_kouka], -this.screen_ofx + 4 - slide, 96 - this.screen_ofy + 4);
 								}
 							}
 						}
-						int num3 = 0;
-						if (0 <= app.selBtlBk && app.selBtlBk < 8 && array[0][app.selBtlBk * 3] == 161 && app.btl_com_pha == 0)
+						int semi_ofs = 0;
+						if (0 <= app.selBtlBk && app.selBtlBk < 8 && cmd_pos_tbl[0][app.selBtlBk * 3] == 161 && app.btl_com_pha == 0)
 						{
-							num3 = 8;
+							semi_ofs = 8;
 						}
-						draw_ptn_sub(app, 244, 10 - this.screen_ofx + 68 - num + num3, 492 + this.screen_ofy + 40, (this.str_getWidth(app.semi_auto_msg) + 100) * 100 / 184, 100, 0);
+						draw_ptn_sub(app, 244, 10 - this.screen_ofx + 68 - slide + semi_ofs, 492 + this.screen_ofy + 40, (this.str_getWidth(app.semi_auto_msg) + 100) * 100 / 184, 100, 0);
 						this.__setColor(app, 16777215);
 						this.set_font_type2(20);
-						this._drawString(app.semi_auto_msg, 10 - this.screen_ofx + 68 + 4 - num + num3, 496 + this.screen_ofy + 40);
-						int value = -1;
-						int num4 = -1;
-						int num5 = -1;
-						this.btl_cmd_base_draw(app, 836 + this.screen_ofx + num, 126 + this.screen_ofy, 118, 508);
+						this._drawString(app.semi_auto_msg, 10 - this.screen_ofx + 68 + 4 - slide + semi_ofs, 496 + this.screen_ofy + 40);
+						int name_idx = -1;
+						int sel_x = -1;
+						int sel_y = -1;
+						this.btl_cmd_base_draw(app, 836 + this.screen_ofx + slide, 126 + this.screen_ofy, 118, 508);
 						for (int i = 0; i < 8; i++)
 						{
-							int num6 = 100;
-							num = app.btl_menu_move_time * 129;
-							if (array[0][i * 3] == 160 || array[0][i * 3] == 161)
+							int alpha = 100;
+							slide = app.btl_menu_move_time * 129;
+							if (cmd_pos_tbl[0][i * 3] == 160 || cmd_pos_tbl[0][i * 3] == 161)
 							{
-								num = app.btl_menu_move_time * 109 * -1;
+								slide = app.btl_menu_move_time * 109 * -1;
 							}
-							if (array[0][i * 3] == 100 && (app.btl_chr_flg2[(int)app.btl_act_que_tbl[0]] & 33554432) != 0)
+							if (cmd_pos_tbl[0][i * 3] == 100 && (app.btl_chr_flg2[app.btl_act_que_tbl[0]] & 33554432) != 0)
 							{
-								num6 = 50;
+								alpha = 50;
 							}
-							else if (array[0][i * 3] == 115 && (app.scr_hensu[832 + (int)app.scr_hensu[269 + (int)app.btl_act_que_tbl[0]]] != 0 || (int)app.scr_hensu[20] < 156 || (app.btl_chr_flg2[(int)app.btl_act_que_tbl[0]] & 33554432) != 0))
+							else if (cmd_pos_tbl[0][i * 3] == 115 && (app.scr_hensu[832 + app.scr_hensu[269 + app.btl_act_que_tbl[0]]] != 0 || app.scr_hensu[20] < 156 || (app.btl_chr_flg2[app.btl_act_que_tbl[0]] & 33554432) != 0))
 							{
-								num6 = 50;
+								alpha = 50;
 							}
-							else if (array[0][i * 3] == 99 && app.scr_flg[142] != 0 && (int)app.scr_hensu[18] * 3 + (int)app.scr_hensu[19] == 7)
+							else if (cmd_pos_tbl[0][i * 3] == 99 && app.scr_flg[142] != 0 && app.scr_hensu[18] * 3 + app.scr_hensu[19] == 7)
 							{
-								num6 = 50;
+								alpha = 50;
 							}
-							else if (array[0][i * 3] == 115 && app.scr_flg[142] != 0 && (int)app.scr_hensu[18] * 3 + (int)app.scr_hensu[19] == 10)
+							else if (cmd_pos_tbl[0][i * 3] == 115 && app.scr_flg[142] != 0 && app.scr_hensu[18] * 3 + app.scr_hensu[19] == 10)
 							{
-								num6 = 50;
+								alpha = 50;
 							}
-							int num7;
+							int ptn;
 							if (app.selBtlBk == i && app.btl_com_pha == 0)
 							{
-								num7 = array[0][i * 3];
-								num4 = array[0][i * 3 + 1] + num;
-								num5 = array[0][i * 3 + 2];
+								ptn = cmd_pos_tbl[0][i * 3];
+								sel_x = cmd_pos_tbl[0][i * 3 + 1] + slide;
+								sel_y = cmd_pos_tbl[0][i * 3 + 2];
 								if (this.isDrawBtlCmdName(i))
 								{
-									value = i;
+									name_idx = i;
 								}
-								this.drawSelectIconScale(this.shared_data.all_img[(int)app.all_idx[num7]], num4, num5, (int)app.all_ptn[num7 * 4], (int)app.all_ptn[num7 * 4 + 1], (int)app.all_ptn[num7 * 4 + 2], (int)app.all_ptn[num7 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, this.icade_col_par_get(0) * num6 / 100, value);
+								this.drawSelectIconScale(this.shared_data.all_img[app.all_idx[ptn]], sel_x, sel_y, app.all_ptn[ptn * 4], app.all_ptn[ptn * 4 + 1], app.all_ptn[ptn * 4 + 2], app.all_ptn[ptn * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, this.icade_col_par_get(0) * alpha / 100, name_idx);
 							}
 							else
 							{
-								num7 = array[0][i * 3];
-								this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num7]], array[0][i * 3 + 1] + num, array[0][i * 3 + 2], (int)app.all_ptn[num7 * 4], (int)app.all_ptn[num7 * 4 + 1], (int)app.all_ptn[num7 * 4 + 2], (int)app.all_ptn[num7 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, num6);
+								ptn = cmd_pos_tbl[0][i * 3];
+								this.SprReqSub(this.shared_data.all_img[app.all_idx[ptn]], cmd_pos_tbl[0][i * 3 + 1] + slide, cmd_pos_tbl[0][i * 3 + 2], app.all_ptn[ptn * 4], app.all_ptn[ptn * 4 + 1], app.all_ptn[ptn * 4 + 2], app.all_ptn[ptn * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, alpha);
 							}
-							this.btl_cmd_name_draw(app, i, array[0][i * 3 + 1] + num + gameSystem.BtlCmdNameOfX, array[0][i * 3 + 2] + gameSystem.BtlCmdNameOfY);
-							if (array[0][i * 3] == 115 && app.scr_hensu[832 + (int)app.scr_hensu[269 + (int)app.btl_act_que_tbl[0]]] != 0)
+							this.btl_cmd_name_draw(app, i, cmd_pos_tbl[0][i * 3 + 1] + slide + gameSystem.BtlCmdNameOfX, cmd_pos_tbl[0][i * 3 + 2] + gameSystem.BtlCmdNameOfY);
+							if (cmd_pos_tbl[0][i * 3] == 115 && app.scr_hensu[832 + app.scr_hensu[269 + app.btl_act_que_tbl[0]]] != 0)
 							{
 								this.__setColor(app, 16777215);
-								draw_kazu_str_sub(app, (int)app.scr_hensu[832 + (int)app.scr_hensu[269 + (int)app.btl_act_que_tbl[0]]], 1, array[0][i * 3 + 1] + num + 24, array[0][i * 3 + 2] + 25, 1, 8, 12);
+								draw_kazu_str_sub(app, app.scr_hensu[832 + app.scr_hensu[269 + app.btl_act_que_tbl[0]]], 1, cmd_pos_tbl[0][i * 3 + 1] + slide + 24, cmd_pos_tbl[0][i * 3 + 2] + 25, 1, 8, 12);
 							}
-							sys_key_req(this.b_key_tbl[0][i], array[0][i * 3 + 1] + num, array[0][i * 3 + 2], this.get_ptn_width(app, num7), this.get_ptn_height(app, num7), 1, 2);
-							if (num6 == 100 && app.btl_menu_move_time == 0)
+							sys_key_req(this.b_key_tbl[0][i], cmd_pos_tbl[0][i * 3 + 1] + slide, cmd_pos_tbl[0][i * 3 + 2], this.get_ptn_width(app, ptn), this.get_ptn_height(app, ptn), 1, 2);
+							if (alpha == 100 && app.btl_menu_move_time == 0)
 							{
-								switch (num7)
+								switch (ptn)
 								{
 								case 160:
 									this.isDrawBtn_Auto = true;
@@ -576,34 +576,34 @@ public partial class gameSystem
 								}
 							}
 						}
-						if (value != -1)
+						if (name_idx != -1)
 						{
 							int num8 = 20;
 							int num9 = 2;
 							int w = 106;
 							int h = 84;
-							int x = num4 - num8;
-							int y = num5 - num9;
+							int x = sel_x - num8;
+							int y = sel_y - num9;
 							this.window_draw(app, x, y, w, h, 256, 11, 100);
 						}
-						num = app.btl_menu_move_time * 129;
+						slide = app.btl_menu_move_time * 129;
 						if (app.btl_esc_flg)
 						{
-							int num10 = 0;
-							int num6 = 100;
-							int num7;
+							int idx = 0;
+							int alpha = 100;
+							int ptn;
 							if (app.btl_com_pha == 1)
 							{
-								num7 = array[1][num10 * 3];
-								this.drawSelectIconScale(this.shared_data.all_img[(int)app.all_idx[num7]], array[1][num10 * 3 + 1] - num, array[1][num10 * 3 + 2], (int)app.all_ptn[num7 * 4], (int)app.all_ptn[num7 * 4 + 1], (int)app.all_ptn[num7 * 4 + 2], (int)app.all_ptn[num7 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, this.icade_col_par_get(0) * num6 / 100, -1);
+								ptn = cmd_pos_tbl[1][idx * 3];
+								this.drawSelectIconScale(this.shared_data.all_img[app.all_idx[ptn]], cmd_pos_tbl[1][idx * 3 + 1] - slide, cmd_pos_tbl[1][idx * 3 + 2], app.all_ptn[ptn * 4], app.all_ptn[ptn * 4 + 1], app.all_ptn[ptn * 4 + 2], app.all_ptn[ptn * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, this.icade_col_par_get(0) * alpha / 100, -1);
 							}
 							else
 							{
-								num7 = array[1][num10 * 3];
-								this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num7]], array[1][num10 * 3 + 1] - num, array[1][num10 * 3 + 2], (int)app.all_ptn[num7 * 4], (int)app.all_ptn[num7 * 4 + 1], (int)app.all_ptn[num7 * 4 + 2], (int)app.all_ptn[num7 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, num6);
+								ptn = cmd_pos_tbl[1][idx * 3];
+								this.SprReqSub(this.shared_data.all_img[app.all_idx[ptn]], cmd_pos_tbl[1][idx * 3 + 1] - slide, cmd_pos_tbl[1][idx * 3 + 2], app.all_ptn[ptn * 4], app.all_ptn[ptn * 4 + 1], app.all_ptn[ptn * 4 + 2], app.all_ptn[ptn * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, alpha);
 							}
-							sys_key_req(this.b_key_tbl[1][num10], array[1][num10 * 3 + 1] - num, array[1][num10 * 3 + 2], this.get_ptn_width(app, num7), this.get_ptn_height(app, num7), 1, 2);
-							if (app.btl_menu_move_time == 0 && 159 == num7)
+							sys_key_req(this.b_key_tbl[1][idx], cmd_pos_tbl[1][idx * 3 + 1] - slide, cmd_pos_tbl[1][idx * 3 + 2], this.get_ptn_width(app, ptn), this.get_ptn_height(app, ptn), 1, 2);
+							if (app.btl_menu_move_time == 0 && 159 == ptn)
 							{
 								this.isDrawBtn_Escape = true;
 							}
@@ -641,23 +641,23 @@ public partial class gameSystem
 			}
 			else if (app.btl_pha == 49)
 			{
-				string[] array2 = new string[2];
+				string[] ask_str = new string[2];
 				if (gameSystem.japan)
 				{
-					array2[0] = "戦闘から離脱しますか？";
+					ask_str[0] = "戦闘から離脱しますか？";
 				}
 				else
 				{
-					array2[0] = "Flee from battle?";
+					ask_str[0] = "Flee from battle?";
 				}
-				array2[1] = string.Empty;
+				ask_str[1] = string.Empty;
 				if (gameSystem.japan)
 				{
-					this.sel_window_draw(app, 0, 205, array2, gameSystem.esc_ask_str, 2, app.genFlg & 1, 18, 0);
+					this.sel_window_draw(app, 0, 205, ask_str, gameSystem.esc_ask_str, 2, app.genFlg & 1, 18, 0);
 				}
 				else
 				{
-					this.sel_window_draw(app, 0, 205, array2, gameSystem.e_esc_ask_str, 2, app.genFlg & 1, 18, 0);
+					this.sel_window_draw(app, 0, 205, ask_str, gameSystem.e_esc_ask_str, 2, app.genFlg & 1, 18, 0);
 				}
 			}
 			else if (app.btl_pha == 6)
@@ -670,26 +670,26 @@ public partial class gameSystem
 				int skillIdxSta = app.skillIdxSta;
 				for (int i = 0; i < app.btl_ply_max; i++)
 				{
-					int num6 = 100;
-					int num11 = app.btl_ply_max - 1 - i;
-					int num7 = (int)this.menu_bup_start_tbl[(int)app.scr_hensu[269 + num11]];
-					if (app.btl_com_dat != 3 || this.item_dat_tbl[(int)app.have_item_list[app.itemIdx]][2] != 39)
+					int alpha = 100;
+					int chr = app.btl_ply_max - 1 - i;
+					int ptn = this.menu_bup_start_tbl[app.scr_hensu[269 + chr]];
+					if (app.btl_com_dat != 3 || this.item_dat_tbl[app.have_item_list[app.itemIdx]][2] != 39)
 					{
-						if ((app.btl_com_dat == 3 && (this.item_dat_tbl[(int)app.have_item_list[app.itemIdx]][2] == 27 || this.item_dat_tbl[(int)app.have_item_list[app.itemIdx]][2] == 28)) || (app.btl_com_dat != 3 && (int)this.skill_data_tbl[skillIdxSta][8] == 22))
+						if ((app.btl_com_dat == 3 && (this.item_dat_tbl[app.have_item_list[app.itemIdx]][2] == 27 || this.item_dat_tbl[app.have_item_list[app.itemIdx]][2] == 28)) || (app.btl_com_dat != 3 && this.skill_data_tbl[skillIdxSta][8] == 22))
 						{
-							if (app.btl_chr_hp[num11] > 0)
+							if (app.btl_chr_hp[chr] > 0)
 							{
-								num6 = 50;
+								alpha = 50;
 							}
 						}
-						else if (app.btl_chr_hp[num11] <= 0)
+						else if (app.btl_chr_hp[chr] <= 0)
 						{
-							num6 = 50;
+							alpha = 50;
 						}
 					}
-					if (num6 == 100)
+					if (alpha == 100)
 					{
-						sys_key_req(14 + num11, 630 + this.screen_ofx + (224 - i * 112) - 10, 304 + this.screen_ofy - 10, 112, 112, 1, 2);
+						sys_key_req(14 + chr, 630 + this.screen_ofx + (224 - i * 112) - 10, 304 + this.screen_ofy - 10, 112, 112, 1, 2);
 						this._tagChrSelectEnableCnt++;
 					}
 				}
@@ -702,23 +702,23 @@ public partial class gameSystem
 				}
 				for (int i = 0; i < 6; i++)
 				{
-					int num12 = this.area_emy_idx_get(app, this.b_chk_area[i]);
-					if (num12 != -1 && app.btl_chr_hp[num12] > 0)
+					int emy = this.area_emy_idx_get(app, this.b_chk_area[i]);
+					if (emy != -1 && app.btl_chr_hp[emy] > 0)
 					{
-						int num6 = 100;
-						int num7 = (int)this.mon_icon_tbl[(int)app.btl_chr_img_no[num12]];
-						if ((int)app.btl_emy_no[num12 - app.btl_ply_max] >= 218 && (int)app.btl_emy_no[num12 - app.btl_ply_max] < 224 && !app.kibako_open_chr_flg[num12 - app.btl_ply_max])
+						int alpha = 100;
+						int ptn = this.mon_icon_tbl[app.btl_chr_img_no[emy]];
+						if (app.btl_emy_no[emy - app.btl_ply_max] >= 218 && app.btl_emy_no[emy - app.btl_ply_max] < 224 && !app.kibako_open_chr_flg[emy - app.btl_ply_max])
 						{
-							num7 = (int)(this.mon_icon_tbl[(int)app.btl_chr_img_no[num12]] - 1);
+							ptn = (int)(this.mon_icon_tbl[app.btl_chr_img_no[emy]] - 1);
 						}
 						int skillIdxSta = app.skillIdxSta;
-						if (app.btl_com_dat == 3 && app.btl_chr_size[num12] != 2 && this.item_effect_no_tbl[(int)app.have_item_list[app.itemIdx]][1] >= 4 && this.item_effect_no_tbl[(int)app.have_item_list[app.itemIdx]][1] <= 6 && app.btl_chr_pos[num12] != 0)
+						if (app.btl_com_dat == 3 && app.btl_chr_size[emy] != 2 && this.item_effect_no_tbl[app.have_item_list[app.itemIdx]][1] >= 4 && this.item_effect_no_tbl[app.have_item_list[app.itemIdx]][1] <= 6 && app.btl_chr_pos[emy] != 0)
 						{
-							num6 = 50;
+							alpha = 50;
 						}
-						else if (((app.btl_com_dat == 1 || (int)this.skill_data_tbl[skillIdxSta][3] == 5) && this.btl_atk_chk(app, num12) == 0) || (app.btl_com_dat != 1 && app.btl_chr_size[num12] != 2 && ((int)this.skill_data_tbl[skillIdxSta][3] == 4 || (int)this.skill_data_tbl[skillIdxSta][3] == 6) && app.btl_chr_pos[num12] != 0))
+						else if (((app.btl_com_dat == 1 || this.skill_data_tbl[skillIdxSta][3] == 5) && this.btl_atk_chk(app, emy) == 0) || (app.btl_com_dat != 1 && app.btl_chr_size[emy] != 2 && (this.skill_data_tbl[skillIdxSta][3] == 4 || this.skill_data_tbl[skillIdxSta][3] == 6) && app.btl_chr_pos[emy] != 0))
 						{
-							num6 = 50;
+							alpha = 50;
 						}
 					}
 				}
@@ -728,11 +728,11 @@ public partial class gameSystem
 		{
 			if (app.btl_auto_flg_keep)
 			{
-				int num13 = 117;
-				int num14 = 10 - this.screen_ofx;
-				int num15 = 402 + this.screen_ofy;
-				this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num13]], num14, num15, (int)app.all_ptn[num13 * 4], (int)app.all_ptn[num13 * 4 + 1], (int)app.all_ptn[num13 * 4 + 2], (int)app.all_ptn[num13 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, this.b_icade_col_par_get(0));
-				sys_key_req(18, num14, num15, 68, 68, 1, 2);
+				int ptn = 117;
+				int x = 10 - this.screen_ofx;
+				int y = 402 + this.screen_ofy;
+				this.SprReqSub(this.shared_data.all_img[app.all_idx[ptn]], x, y, app.all_ptn[ptn * 4], app.all_ptn[ptn * 4 + 1], app.all_ptn[ptn * 4 + 2], app.all_ptn[ptn * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, this.b_icade_col_par_get(0));
+				sys_key_req(18, x, y, 68, 68, 1, 2);
 				this.isDrawBtn_Auto = true;
 			}
 		}
@@ -752,11 +752,11 @@ public partial class gameSystem
 				{
 					if (app.btl_com_dat == 3)
 					{
-						this.skill_target_name_draw(app, (int)this.item_effect_no_tbl[(int)app.have_item_list[app.itemIdx]][1]);
+						this.skill_target_name_draw(app, this.item_effect_no_tbl[app.have_item_list[app.itemIdx]][1]);
 					}
 					else
 					{
-						this.skill_target_name_draw(app, (int)this.skill_data_tbl[app.skillIdxSta][3]);
+						this.skill_target_name_draw(app, this.skill_data_tbl[app.skillIdxSta][3]);
 					}
 				}
 				app.moji_time--;
