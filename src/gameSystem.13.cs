@@ -164,10 +164,7 @@ public partial class gameSystem
 			{
 				if (app.scr_flg[660 + i] > 0 && (this.item_dat_tbl[i][0] & 128) != 0)
 				{
-					short[] havePtn = app.have_item_list;
-					short num2 = app.have_item_list_max;
-					app.have_item_list_max = (short)(num2 + 1);
-					havePtn[num2] = (short)i;
+					app.have_item_list[app.have_item_list_max++] = (short)i;
 				}
 			}
 			int listIdx = this.have_item_list_idx_get(app, app.scr_hensu[992 + chr], 5);
@@ -271,12 +268,10 @@ public partial class gameSystem
 	private void drawSelectIconScale(int no, int x, int y, int cutx, int cuty, int sizex, int sizey, int cenx, int ceny, int zoomx, int zoomy, int turn, int pri, int flg, int alpha, int rgb_alpha, int idx = -1)
 	{
 		int zoom = (int)this.getAmplitude(100f, 115f, 1f, 0);
-		int num2 = sizex;
-		int num3 = sizey;
-		int zoom_w = num2 * zoom / 100;
-		int zoom_h = num3 * zoom / 100;
-		int zoom_x = x + num2 / 2 - zoom_w / 2;
-		int zoom_y = y + num3 / 2 - zoom_h / 2;
+		int zoom_w = sizex * zoom / 100;
+		int zoom_h = sizey * zoom / 100;
+		int zoom_x = x + sizex / 2 - zoom_w / 2;
+		int zoom_y = y + sizey / 2 - zoom_h / 2;
 		this.SprReqSub(no, zoom_x, zoom_y, cutx, cuty, sizex, sizey, 0, 0, zoom, zoom, 0, -1, 0, 100, rgb_alpha);
 		gameSystem.GameLib app = Glb.Wk.game_system.gameLibWork;
 		if (idx == -1)
@@ -578,13 +573,7 @@ public partial class gameSystem
 						}
 						if (name_idx != -1)
 						{
-							int num8 = 20;
-							int num9 = 2;
-							int w = 106;
-							int h = 84;
-							int x = sel_x - num8;
-							int y = sel_y - num9;
-							this.window_draw(app, x, y, w, h, 256, 11, 100);
+							this.window_draw(app, sel_x - 20, sel_y - 2, 106, 84, 256, 11, 100);
 						}
 						slide = app.btl_menu_move_time * 129;
 						if (app.btl_esc_flg)
