@@ -38,7 +38,7 @@ public class ParticleScript2 : MonoBehaviour
 	private void obj_mov_set(Vector3 tag, Vector3 tag2, int mode)
 	{
 		int i, leng;
-		int num;
+		int row;
 		float[,] ary = new float[,]{
 			{-5.2f, 0.4f, 1.0f}, {-4.9f, -1.3f, 5.0f}, {-4.9f, -1.3f, 0.7f},
 			{-3.7f, 0.4f, 0.65f}, {-3.4f, -1.3f, 4.65f}, {-3.4f, -1.3f, 0.35f},
@@ -76,10 +76,10 @@ public class ParticleScript2 : MonoBehaviour
 				{
 					// Mode 1 rounds the area down to a group of three, e.g. area 9 gives (9-4)/3*3
 					// = 3.
-					num = ((Glb.Wk.game_system.gameLibWork.btl_chr_area[mode-1]-4) / 3) * 3;
-					jsScript2.mv_dat[i].x += ary[num, 0];
-					jsScript2.mv_dat[i].y += ary[num, 1];
-					jsScript2.mv_dat[i].z += ary[num, 2];
+					row = ((Glb.Wk.game_system.gameLibWork.btl_chr_area[mode-1]-4) / 3) * 3;
+					jsScript2.mv_dat[i].x += ary[row, 0];
+					jsScript2.mv_dat[i].y += ary[row, 1];
+					jsScript2.mv_dat[i].z += ary[row, 2];
 				}
 			}
 			else if(jsScript2.mv_dat[i].mode==2)
@@ -88,10 +88,10 @@ public class ParticleScript2 : MonoBehaviour
 				{
 					// Mode 2 takes the position inside a group of three, e.g. area 9 gives (9-4)%3
 					// = 2; both need area of at least 4 and mode over 0.
-					num = (Glb.Wk.game_system.gameLibWork.btl_chr_area[mode-1]-4) % 3;
-					jsScript2.mv_dat[i].x += ary[num, 0];
-					jsScript2.mv_dat[i].y += ary[num, 1];
-					jsScript2.mv_dat[i].z += ary[num, 2];
+					row = (Glb.Wk.game_system.gameLibWork.btl_chr_area[mode-1]-4) % 3;
+					jsScript2.mv_dat[i].x += ary[row, 0];
+					jsScript2.mv_dat[i].y += ary[row, 1];
+					jsScript2.mv_dat[i].z += ary[row, 2];
 				}
 			}
 			else if(jsScript2.mv_dat[i].mode==3)
