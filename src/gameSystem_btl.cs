@@ -27,9 +27,10 @@ public partial class gameSystem {
 	private bool isDrawBtn_Auto, isDrawBtn_SemiAuto, isDrawBtn_Escape, isDrawBtn_TagChg;
 	private int _tagChrSelectEnableCnt;
 
-	// The command column's tables (13.cs): its slots from the top of the right side, then the
-	// left side (narabi); the slot left or right leads to (change); captions; touch keys (the
-	// slots, then the escape icon); the monsters' areas in target order; icons; portraits.
+	// The command column's tables (gameSystem_btl_cock.cs): its slots from the top of the right
+	// side, then the left side (narabi); the slot left or right leads to (change); captions; touch
+	// keys (the slots, then the escape icon); the monsters' areas in target order; icons;
+	// portraits.
 	private void btl_tbl_init(){
 		btl_cmd_narabi_tbl = new int[] { 2 ,0 ,4 ,1 ,5 ,6 ,7 ,3 };
 		btl_cmd_change_tbl = new int[] { 7 ,7 ,7 ,5 ,7 ,3 ,3 ,1 };
@@ -267,7 +268,7 @@ public partial class gameSystem {
 	}
 
 	// The head of the queue acts: a monster at once, a member by the command column unless it
-	// fights by itself (auto, or what 13.cs draws no column for).
+	// fights by itself (auto, or what gameSystem_btl_cock.cs draws no column for).
 	private void btl_next_actor( GameLib app ){
 		while( btl_act_que_cnt > 0 && app.btl_chr_hp[app.btl_act_que_tbl[0]] <= 0 ){
 			btl_que_next( app );
