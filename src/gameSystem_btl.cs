@@ -336,25 +336,25 @@ public partial class gameSystem {
 			pick = app.btl_com_pha!=0 ? 8 : app.selBtlBk;
 		}else if( app.btl_com_pha!=0 ){
 			if( (app.joyTrg & (8 | 64))!=0 ){
-				snd_req_sub( app ,KEY_DIR_7 ,1 );
+				snd_req_sub( app ,21 ,1 );
 				app.btl_com_pha = 0;
 			}
 		}else if( (app.joyTrg & (1 | 8))!=0 ){
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 			int p = retBtlCmd( app.selBtlBk ) + ((app.joyTrg & 1)!=0 ? 7 : 1);
 			app.selBtlBk = getBtlCmd( p % 8 );
 		}else if( (app.joyTrg & 128)!=0 && (app.selBtlBk==3 || app.selBtlBk==7) && app.btl_esc_flg ){
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 			app.btl_com_pha = 1;
 		}else if( (app.joyTrg & (64 | 128))!=0 ){
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 			app.selBtlBk = chgBtlCmd( app.selBtlBk );
 		}
 		if( pick < 0 ){
 			return;
 		}
 		if( pick==8 ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			app.genFlg &= ~1;
 			app.btl_pha = 49;
 			return;
@@ -363,7 +363,7 @@ public partial class gameSystem {
 		if( !btl_cmd_ok( app ,act ,pick ) ){
 			return;
 		}
-		snd_req_sub( app ,KEY_DIR_8 ,1 );
+		snd_req_sub( app ,22 ,1 );
 		switch( pick ){
 		case 0:		// attack
 			app.btl_com_dat = 1;
@@ -471,13 +471,13 @@ public partial class gameSystem {
 		}else if( (app.joyTrg & _KEY_DIR_SOFT1)!=0 ){
 			ans = 1;
 		}else if( (app.joyTrg & (64 | 128))!=0 ){
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 			app.genFlg ^= 1;
 		}
 		if( ans < 0 ){
 			return;
 		}
-		snd_req_sub( app ,KEY_DIR_8 ,1 );
+		snd_req_sub( app ,22 ,1 );
 		if( ans==0 ){
 			btl_act_set( app ,8 );
 		}else{
@@ -520,10 +520,10 @@ public partial class gameSystem {
 		int item = app.have_item_list[pick];
 		int kind = item_dat_tbl[item][2];
 		// Greyed as the list draws it: a revive while everyone lives, an escape where one may not.
-		if( (kind==KEY_DIR_13 || kind==KEY_DIR_14) && living_chr_get( app ,0 )==app.btl_ply_max || kind==4 && !app.btl_esc_flg ){
+		if( (kind==27 || kind==28) && living_chr_get( app ,0 )==app.btl_ply_max || kind==4 && !app.btl_esc_flg ){
 			return;
 		}
-		snd_req_sub( app ,KEY_DIR_8 ,1 );
+		snd_req_sub( app ,22 ,1 );
 		app.use_item_num = item;
 		app.btl_com_dat = 3;
 		app.ret_btl_pha[app.ret_btl_pha_idx++] = app.btl_pha;
@@ -536,7 +536,7 @@ public partial class gameSystem {
 		if( item_effect_no_tbl[item][1]==1 ){
 			btl_tag_idx = -1;
 		}else if( side==6 ){
-			btl_tag_idx = kind==KEY_DIR_13 ? btl_first_fallen_get( app ) : app.btl_act_que_tbl[0];
+			btl_tag_idx = kind==27 ? btl_first_fallen_get( app ) : app.btl_act_que_tbl[0];
 		}else{
 			btl_tag_idx = btl_first_tag_get( app );
 		}
@@ -581,7 +581,7 @@ public partial class gameSystem {
 		}
 		bool ally = app.btl_pha==6;
 		if( (app.joyTrg & _KEY_DIR_SOFT1)!=0 ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			app.btl_chr_flg[app.btl_act_que_tbl[0]] &= ~4;
 			app.ret_btl_pha_idx--;
 			app.btl_pha = app.ret_btl_pha[app.ret_btl_pha_idx];
@@ -600,7 +600,7 @@ public partial class gameSystem {
 			for( int k=1; k<n; k++ ){
 				int i = sta + (btl_tag_idx - sta + step * k) % n;
 				if( btl_tag_ok( app ,i ) ){
-					snd_req_sub( app ,KEY_DIR_7 ,1 );
+					snd_req_sub( app ,21 ,1 );
 					btl_tag_idx = i;
 					break;
 				}
@@ -609,7 +609,7 @@ public partial class gameSystem {
 		if( !pick ){
 			return;
 		}
-		snd_req_sub( app ,KEY_DIR_8 ,1 );
+		snd_req_sub( app ,22 ,1 );
 		app.moji_time = 0;
 		app.btl_moji_flg = 0;
 		int kind = app.btl_com_dat==1 ? 0 : app.btl_com_dat==3 ? 5 : app.selBtl;
@@ -621,7 +621,7 @@ public partial class gameSystem {
 	// btl_atk_chk lets through), a living ally, or for a revive a fallen one.
 	private bool btl_tag_ok( GameLib app ,int i ){
 		if( app.btl_pha==6 ){
-			bool revive = app.btl_com_dat==3 ? item_dat_tbl[app.use_item_num][2]==KEY_DIR_13 : skill_data_tbl[app.skillIdxSta][2]==11;
+			bool revive = app.btl_com_dat==3 ? item_dat_tbl[app.use_item_num][2]==27 : skill_data_tbl[app.skillIdxSta][2]==11;
 			return revive ? app.btl_chr_hp[i] <= 0 : app.btl_chr_hp[i] > 0;
 		}
 		return app.btl_chr_area[i] >= 0 && app.btl_chr_hp[i] > 0 && (app.btl_com_dat!=1 || btl_atk_chk( app ,i )!=0);
@@ -764,7 +764,7 @@ public partial class gameSystem {
 	}
 
 	// A skill: its MP (BP for skills of a kind) is paid, then each effect ([8], [9]) works on each
-	// target: 1 magic damage, 3 a blow, 2 a heal, KEY_DIR_8 a revive, 117 the escape.
+	// target: 1 magic damage, 3 a blow, 2 a heal, 22 a revive, 117 the escape.
 	private void btl_skill_use( GameLib app ,int act ){
 		int skill = app.btl_chr_skill[act];
 		int cost = ace_shouhi_sp_get( app ,act ,skill_data_tbl[skill][0] ,skill );
@@ -787,7 +787,7 @@ public partial class gameSystem {
 				case 2:
 					btl_heal_set( app ,tag ,btl_int_get( app ,act ) * 4 ,false );
 					break;
-				case KEY_DIR_8:
+				case 22:
 					btl_heal_set( app ,tag ,app.btl_chr_hp_max[tag] / 4 ,true );
 					break;
 				case 117:
@@ -801,7 +801,7 @@ public partial class gameSystem {
 	}
 
 	// An item, one fewer held: a use kind ([2]) of 1 gives back 50 HP, 2 gives 20 MP,
-	// KEY_DIR_13 brings back a fallen member with a quarter of its HP, 3 hurts for 40.
+	// 27 brings back a fallen member with a quarter of its HP, 3 hurts for 40.
 	private void btl_item_use( GameLib app ,int act ){
 		int item = app.use_item_num;
 		int kind = item_dat_tbl[item][2];
@@ -812,7 +812,7 @@ public partial class gameSystem {
 				btl_heal_set( app ,tag ,50 ,false );
 			}else if( kind==2 ){
 				app.btl_chr_sp_write[tag] = System.Math.Min( app.btl_chr_sp_max[tag] ,app.btl_chr_sp_write[tag] + 20 );
-			}else if( kind==KEY_DIR_13 ){
+			}else if( kind==27 ){
 				btl_heal_set( app ,tag ,app.btl_chr_hp_max[tag] / 4 ,true );
 			}else if( kind==3 ){
 				btl_dam_set( app ,act ,tag ,40 ,1 );
@@ -975,13 +975,13 @@ public partial class gameSystem {
 	// group's level (1155+g) rises at skl_next_exp_tbl, with a level-up bonus.
 	private void btl_exp_add( GameLib app ,int chr ,int exp ){
 		for( int g=0; g<40; g++ ){
-			int skill = KEY_DIR_16 + g * 3;
-			if( skill_data_tbl[skill][1]==0 || chr!=(skill - KEY_DIR_16) / 30 ){
+			int skill = 30 + g * 3;
+			if( skill_data_tbl[skill][1]==0 || chr!=(skill - 30) / 30 ){
 				continue;
 			}
 			bool learned = false;
 			for( int s=skill; s<skill + 3; s++ ){
-				learned |= sint_bit_get( app ,app.scr_hensu ,602 + chr * KEY_DIR_1 ,KEY_DIR_1 ,s + 1 )!=0;
+				learned |= sint_bit_get( app ,app.scr_hensu ,602 + chr * 15 ,15 ,s + 1 )!=0;
 			}
 			if( !learned ){
 				continue;
@@ -1014,7 +1014,7 @@ public partial class gameSystem {
 		sys_key_req( 14 ,-screen_ofx ,-screen_ofy ,screen_width ,screen_height ,1 ,2 );
 		app.genCnt++;
 		if( app.genCnt > 15 && (app.joyTrg & (_KEY_DIR_SELECT | _KEY_DIR_0))!=0 ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			btl_field_ret( app );
 		}
 	}

@@ -1,6 +1,6 @@
 // Field characters: which are alive, their shadows, facings and monster data.
 public partial class gameSystem {
-	private const int SHADOW_PTN = 397;	// the shadow, in the common image (slot KEY_DIR_19)
+	private const int SHADOW_PTN = 397;	// the shadow, in the common image (slot 33)
 
 	private bool gchr_chk_life( GameLib app ,int chr ){
 		return chr >= 0 && chr < CHR_MAX && (app.gchr_flg[chr] & 1)!=0;
@@ -12,7 +12,7 @@ public partial class gameSystem {
 		if( monster_shadow_disp_chk( app ,chr )==0 ){
 			return 0;
 		}
-		draw_chr( app ,KEY_DIR_19 ,x - app.scr_x ,y - app.scr_y + KEY_DIR_16 ,SHADOW_PTN ,y - app.scr_y - 1 );
+		draw_chr( app ,33 ,x - app.scr_x ,y - app.scr_y + 30 ,SHADOW_PTN ,y - app.scr_y - 1 );
 		return 1;
 	}
 

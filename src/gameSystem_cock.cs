@@ -13,7 +13,7 @@ public partial class gameSystem {
 	// Draws the cockpit parts that cptDrw asks for (512: the event portraits). They stay up until
 	// their owners clear their bits, so none is reported done.
 	private int cock_wrt( GameLib app ,int bits ){
-		if( (bits & SYS_KEY_BUTTON_OFF)!=0 ){
+		if( (bits & 512)!=0 ){
 			for( int pos=0; pos<3; pos++ ){
 				if( app.bupNum[pos]!=0 ){
 					draw_ptn( app ,app.bupNum[pos] ,app.bupPosX[pos] ,app.bupPosY[pos] );
@@ -74,7 +74,7 @@ public partial class gameSystem {
 	private void rireki_draw( GameLib app ){
 		fillRectRGB( 20 ,20 ,920 ,600 ,unchecked((int)0xC0000000) ,0 ,1 );
 		__setColor( app ,0xFFFFFF );
-		int n = System.Math.Min( msg_rireki_tbl.Count ,KEY_DIR_6 );
+		int n = System.Math.Min( msg_rireki_tbl.Count ,20 );
 		for( int i=0; i<n; i++ ){
 			drawString_sub( app ,msg_rireki_tbl[msg_rireki_tbl.Count - n + i] ,40 ,40 + i * 28 ,0 );
 		}

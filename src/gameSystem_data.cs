@@ -57,7 +57,7 @@ public partial class gameSystem {
 		for( int i=0; i<10; i++ ){
 			bup_num_tbl[i] = new short[] { (short)(733 + 47 * i) ,0 ,(short)i ,0 };
 		}
-		bup_num_tbl[10] = new short[] { 733 ,0 ,KEY_DIR_16 ,0 };
+		bup_num_tbl[10] = new short[] { 733 ,0 ,30 ,0 };
 		menu_bup_ptn = ptn_tbl_make( 32 ,128 ,128 );
 		// The system sheets: sets of patterns from 0, 387, 419 and the clouds from 421.
 		sys00_ptn = ptn_tbl_make( 387 ,64 ,64 );
@@ -86,7 +86,7 @@ public partial class gameSystem {
 			sel_btn_pos_tbl[n + 4,2] = 160;
 		}
 		// The main menu's sixteen slots hold the entries of the same number that exist.
-		menu_narabi_tbl = new int[KEY_DIR_2];
+		menu_narabi_tbl = new int[16];
 		for( int i=0; i<menu_narabi_tbl.Length; i++ ){
 			menu_narabi_tbl[i] = menu_name_tbl[i]!="" ? i : -1;
 		}
@@ -110,8 +110,8 @@ public partial class gameSystem {
 			menu_sel_str_tbl[i] = e_menu_sel_str_tbl[i] = new string[0];
 			menu_sel_ans_str_tbl[i] = e_menu_sel_ans_str_tbl[i] = new string[] { "%P" };
 		}
-		menu_sel_ans_str_tbl[KEY_DIR_15] = new string[] { "ストーリー" ,"クエスト" };
-		e_menu_sel_ans_str_tbl[KEY_DIR_15] = new string[] { "Story" ,"Quest" };
+		menu_sel_ans_str_tbl[29] = new string[] { "ストーリー" ,"クエスト" };
+		e_menu_sel_ans_str_tbl[29] = new string[] { "Story" ,"Quest" };
 		menu_sel_str_tbl[3] = new string[] { "誰の魔法を使いますか？" };
 		e_menu_sel_str_tbl[3] = new string[] { "Whose magic?" };
 		// The system menu's "To title": answer 1 goes.
@@ -119,8 +119,8 @@ public partial class gameSystem {
 		e_menu_sel_str_tbl[4] = new string[] { "Return to the title?" };
 		menu_sel_ans_str_tbl[4] = new string[] { "いいえ" ,"はい" };
 		e_menu_sel_ans_str_tbl[4] = new string[] { "No" ,"Yes" };
-		menu_sel_str_tbl[KEY_DIR_11] = new string[] { "誰の連携技を決めますか？" };
-		e_menu_sel_str_tbl[KEY_DIR_11] = new string[] { "Whose unison skills?" };
+		menu_sel_str_tbl[25] = new string[] { "誰の連携技を決めますか？" };
+		e_menu_sel_str_tbl[25] = new string[] { "Whose unison skills?" };
 		// Quests in the order shown: the main ones first (96 places), then the others.
 		quest_narabi_tbl = new short[100];
 		for( int i=0; i<quest_narabi_tbl.Length; i++ ){

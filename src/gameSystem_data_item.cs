@@ -15,7 +15,7 @@ public partial class gameSystem {
 	// Skills 0-213 (skill_data_tbl): [0] cost (MP; BP when [1]&7), [1] skill kind (1-4 for
 	// 30-149), [2] target (0 one enemy, 1 all enemies, 10 one ally, 11 one fallen ally, 12 all
 	// allies), [3] target kind (0 one, 1 all, 4 front only), [7] 0 lets effect 117 warp in the
-	// field, [8] and [9] effects (1 damage, 2 heal, 3 weapon damage, KEY_DIR_8 revive, 117 warp or
+	// field, [8] and [9] effects (1 damage, 2 heal, 3 weapon damage, 22 revive, 117 warp or
 	// escape). magic_gousei_tbl and skill_gousei_tbl: the unison skill of magic a (initiator) and
 	// b, or of skills a-30 and b-30, -1 none. skill_setumei_tbl: two lines a skill. 
 	// jinkei_setumei_tbl: the leader's ability, by leader character.
@@ -163,7 +163,7 @@ public partial class gameSystem {
 		item_dat_tbl[0] = new int[] { 16 | 128 ,0 ,1 ,0 ,0 ,0 ,0 ,0 };
 		item_dat_tbl[1] = new int[] { 16 | 128 ,0 ,1 ,0 ,0 ,0 ,0 ,0 };
 		item_dat_tbl[2] = new int[] { 16 | 128 ,0 ,2 ,0 ,0 ,0 ,0 ,0 };
-		item_dat_tbl[3] = new int[] { 16 | 128 ,0 ,KEY_DIR_13 ,0 ,0 ,0 ,0 ,0 };
+		item_dat_tbl[3] = new int[] { 16 | 128 ,0 ,27 ,0 ,0 ,0 ,0 ,0 };
 		item_dat_tbl[4] = new int[] { 128 ,0 ,3 ,0 ,0 ,0 ,0 ,0 };
 		item_dat_tbl[5] = new int[] { 128 ,0 ,4 ,0 ,0 ,0 ,0 ,0 };
 		item_dat_tbl[6] = new int[] { 16 ,0 ,33 ,0 ,0 ,0 ,0 ,0 };
@@ -184,7 +184,7 @@ public partial class gameSystem {
 		item_effect_no_tbl[0] = new int[] { 2 ,0 ,0 };
 		item_effect_no_tbl[1] = new int[] { 2 ,0 ,0 };
 		item_effect_no_tbl[2] = new int[] { 2 ,0 ,0 };
-		item_effect_no_tbl[3] = new int[] { KEY_DIR_8 ,0 ,0 };
+		item_effect_no_tbl[3] = new int[] { 22 ,0 ,0 };
 		item_effect_no_tbl[4] = new int[] { 1 ,1 ,0 };
 		item_effect_no_tbl[5] = new int[] { 117 ,1 ,0x000800 };
 
@@ -220,11 +220,11 @@ public partial class gameSystem {
 		skill_data_tbl = new short[214][];
 		for( int i=0; i<214; i++ ){
 			short[] d = new short[10];
-			if( i < KEY_DIR_16 ){
+			if( i < 30 ){
 				d[0] = 5;
 			}else if( i < 150 ){
 				d[0] = 3;
-				d[1] = (short)((i - KEY_DIR_16) / 30 + 1);
+				d[1] = (short)((i - 30) / 30 + 1);
 			}else if( i >= 154 ){
 				d[0] = 10;
 			}
@@ -233,7 +233,7 @@ public partial class gameSystem {
 		skill_data_tbl[0] = new short[] { 4 ,0 ,0 ,0 ,0 ,0 ,0 ,0 ,1 ,0 };
 		skill_data_tbl[1] = new short[] { 10 ,0 ,1 ,1 ,0 ,0 ,0 ,0 ,1 ,0 };
 		skill_data_tbl[10] = new short[] { 3 ,0 ,10 ,0 ,0 ,0 ,0 ,0 ,2 ,0 };
-		skill_data_tbl[11] = new short[] { 12 ,0 ,11 ,0 ,0 ,0 ,0 ,0 ,KEY_DIR_8 ,0 };
+		skill_data_tbl[11] = new short[] { 12 ,0 ,11 ,0 ,0 ,0 ,0 ,0 ,22 ,0 };
 		skill_data_tbl[12] = new short[] { 9 ,0 ,12 ,1 ,0 ,0 ,0 ,0 ,2 ,0 };
 		skill_data_tbl[20] = new short[] { 5 ,0 ,0 ,0 ,0 ,0 ,0 ,0 ,1 ,0 };
 		skill_data_tbl[21] = new short[] { 8 ,0 ,12 ,1 ,0 ,0 ,0 ,0 ,117 ,0 };
@@ -252,9 +252,9 @@ public partial class gameSystem {
 
 		// Unison skills: Flame with Wind, Heal with Wind, Power Slash with Double Shot, either way
 		// round.
-		magic_gousei_tbl = new short[KEY_DIR_16 ,KEY_DIR_16];
-		for( int a=0; a<KEY_DIR_16; a++ ){
-			for( int b=0; b<KEY_DIR_16; b++ ){
+		magic_gousei_tbl = new short[30 ,30];
+		for( int a=0; a<30; a++ ){
+			for( int b=0; b<30; b++ ){
 				magic_gousei_tbl[a ,b] = -1;
 			}
 		}
@@ -268,7 +268,7 @@ public partial class gameSystem {
 				skill_gousei_tbl[a ,b] = -1;
 			}
 		}
-		skill_gousei_tbl[30 - KEY_DIR_16 ,60 - KEY_DIR_16] = 155;
-		skill_gousei_tbl[60 - KEY_DIR_16 ,30 - KEY_DIR_16] = 155;
+		skill_gousei_tbl[30 - 30 ,60 - 30] = 155;
+		skill_gousei_tbl[60 - 30 ,30 - 30] = 155;
 	}
 }

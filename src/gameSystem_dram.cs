@@ -70,11 +70,11 @@ public partial class gameSystem {
 		}else if( (key & 1)!=0 ){
 			dram_top[drag_id] = (dram_top[drag_id] + n - 1) % n;
 			dram_ofs[drag_id] = -h;
-			snd_req_sub( gameLibWork ,KEY_DIR_7 ,1 );
+			snd_req_sub( gameLibWork ,21 ,1 );
 		}else if( (key & 8)!=0 ){
 			dram_top[drag_id] = (dram_top[drag_id] + 1) % n;
 			dram_ofs[drag_id] = h;
-			snd_req_sub( gameLibWork ,KEY_DIR_7 ,1 );
+			snd_req_sub( gameLibWork ,21 ,1 );
 		}else if( touch_x >= 0 ){
 			int[] a = dram_area[drag_id];
 			if( touch_x >= a[2] && touch_x < a[2] + a[4] && touch_y >= a[3] && touch_y < a[3] + a[5] ){

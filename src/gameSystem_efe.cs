@@ -31,7 +31,7 @@ public partial class gameSystem {
 	public string now_ply_motion_name;
 	public string now_ply_motion_name2;
 	// The motion each battle character was last told to play by an effect.
-	public string[] btl_ani_name = new string[KEY_DIR_SC_UP];
+	public string[] btl_ani_name = new string[12];
 	// The time each effect sound last sounded, so a clip sounds once a frame.
 	private readonly Dictionary<string, float> se_vol_time = new Dictionary<string, float>();
 
@@ -89,7 +89,7 @@ public partial class gameSystem {
 
 	public void efe_draw( GameLib app ){
 		int a = efe_time > 0 ? 255 * efe_cnt / efe_time : 255;
-		if( (app.efe_draw_flg & 0x7f)==KEY_DIR_SC_DN ){
+		if( (app.efe_draw_flg & 0x7f)==13 ){
 			a = 255 - a;
 		}
 		fillRectRGB( -screen_ofx ,-screen_ofy ,screen_width ,screen_height ,(a & 0xFF)<<24 ,0 ,1 );

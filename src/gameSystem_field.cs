@@ -38,7 +38,7 @@ public partial class gameSystem {
 		coroutine_make_flg = 0;
 		coroutine_pha = 1;
 		map_load( app ,map_next_no );
-		image_ptn_set_name_png( app ,"map" ,KEY_DIR_ANA_ALL ,map_tile_ptn ,MAP_PTN ,map_png_idx ,120 );
+		image_ptn_set_name_png( app ,"map" ,50 ,map_tile_ptn ,MAP_PTN ,map_png_idx ,120 );
 		map_chr_img_set( app ,app.scr_hensu[299] );
 		mov_yuka_chk_init( app );
 		app.plyIdx = 0;
@@ -127,7 +127,7 @@ public partial class gameSystem {
 		if( app.scr_msg_wait!=0 ){
 			if( (app.joyTrg & (_KEY_DIR_SELECT | _KEY_DIR_0))!=0 ){
 				// Confirm shows the rest of the text at once, and closes a whole one.
-				snd_req_sub( app ,KEY_DIR_8 ,1 );
+				snd_req_sub( app ,22 ,1 );
 				if( scr_msg_len < scr_msg_str.Length ){
 					scr_msg_len = scr_msg_str.Length;
 				}else{
@@ -146,7 +146,7 @@ public partial class gameSystem {
 			return;
 		}
 		if( (app.joyTrg & 512)!=0 ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			menu_main_init( app );
 			return;
 		}
@@ -264,7 +264,7 @@ public partial class gameSystem {
 
 	// The cockpit parts asked for are cleared; keep keeps the event portraits.
 	private void cptDraw_clr( GameLib app ,int keep ){
-		app.cptDrw &= keep!=0 ? SYS_KEY_BUTTON_OFF : 0;
+		app.cptDrw &= keep!=0 ? 512 : 0;
 	}
 
 	// The application ends when the title's last entry asked for it.
@@ -294,8 +294,8 @@ public partial class gameSystem {
 		}
 		for( int i=0; i<player_num_get( app ); i++ ){
 			int chr = app.scr_hensu[269 + i];
-			for( int s=0; s<KEY_DIR_16; s++ ){
-				if( skill_data_tbl[s][8]==117 && skill_data_tbl[s][7]==0 && sint_bit_get( app ,app.scr_hensu ,602 + chr * KEY_DIR_1 ,KEY_DIR_1 ,s + 1 )!=0 && skill_use_chk( app ,chr ,s ,app.scr_hensu[410 + chr] ,0 )==0 ){
+			for( int s=0; s<30; s++ ){
+				if( skill_data_tbl[s][8]==117 && skill_data_tbl[s][7]==0 && sint_bit_get( app ,app.scr_hensu ,602 + chr * 15 ,15 ,s + 1 )!=0 && skill_use_chk( app ,chr ,s ,app.scr_hensu[410 + chr] ,0 )==0 ){
 					return 1;
 				}
 			}
@@ -319,8 +319,8 @@ public partial class gameSystem {
 		}
 		bool resume = !app.llboss_death_flg && sint_get( app ,app.kakin_hensu ,0 ) + app.btl_shouhi_agp_num >= 100;
 		for( int i=0; i<3; i++ ){
-			window_draw3( app ,82 ,250 + i * 62 ,800 ,KEY_DIR_28 ,i==app.selAsk ? 16448 : KEY_DIR_18 );
-			sys_key_req( 14 + i ,80 ,248 + i * 62 ,800 ,KEY_DIR_MENU ,1 ,2 );
+			window_draw3( app ,82 ,250 + i * 62 ,800 ,42 ,i==app.selAsk ? 16448 : 32 );
+			sys_key_req( 14 + i ,80 ,248 + i * 62 ,800 ,46 ,1 ,2 );
 			__setColor( app ,i==0 && !resume ? 0x808080 : i==app.selAsk ? 0xFFFF00 : 0xFFFFFF );
 			drawString_sub( app ,japan ? q_select_str[i] : e_q_select_str[i] ,480 ,250 + i * 62 ,1 );
 		}
@@ -330,13 +330,13 @@ public partial class gameSystem {
 		}else if( (app.joyTrg & _KEY_DIR_SELECT)!=0 ){
 			pick = app.selAsk;
 		}else if( (app.joyTrg & (1 | 8))!=0 ){
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 			app.selAsk = (app.selAsk + ((app.joyTrg & 1)!=0 ? 2 : 1)) % 3;
 		}
 		if( pick < 0 || pick==0 && !resume ){
 			return;
 		}
-		snd_req_sub( app ,KEY_DIR_8 ,1 );
+		snd_req_sub( app ,22 ,1 );
 		app.selAsk = pick;
 		app.q_active2 = pick + 1;
 		app.q_selAsk = 0;

@@ -75,7 +75,7 @@ public partial class gameSystem {
 	}
 
 	// Saves the game to slot (0-9) under the "saving" notice; save_err_flg tells whether it
-	// worked once the notice's close has read the headers back (sys_menu_pha KEY_DIR_13).
+	// worked once the notice's close has read the headers back (sys_menu_pha 27).
 	private void game_save( GameLib app ,int slot ){
 		requestNotifySaveNow_ScrSub( app ,true );
 		save_err_flg = !game_save_write( app ,SAVE_SLOT_REC + slot );

@@ -35,7 +35,7 @@ public partial class gameSystem {
 	private int sys_menu_csr_select;
 	private float timeAmplitude;
 	// The joy bits of each icade button.
-	private long[] icade_joy_tbl = new long[KEY_DIR_SC_UP];
+	private long[] icade_joy_tbl = new long[12];
 	// The touch areas registered since the last key_proc: key, x, y, width, height.
 	private List<int[]> sys_key_area = new List<int[]>();
 	// This frame's click on the screen; -1 when none.
@@ -69,10 +69,10 @@ public partial class gameSystem {
 		e_sftKeyTbl[5] = "Menu";
 		sftKeyTbl[6] = "オート";
 		e_sftKeyTbl[6] = "Auto";
-		sftKeyTbl[KEY_DIR_4] = "スキップ";
-		e_sftKeyTbl[KEY_DIR_4] = "Skip";
-		icade_button_selected = new bool[KEY_DIR_SC_UP];
-		icade_button_type = new short[KEY_DIR_SC_UP];
+		sftKeyTbl[18] = "スキップ";
+		e_sftKeyTbl[18] = "Skip";
+		icade_button_selected = new bool[12];
+		icade_button_type = new short[12];
 		icade_init();
 		icade_btn_data_init();
 		icade_joy_data_work_set();
@@ -82,7 +82,7 @@ public partial class gameSystem {
 	private bool icade_btn_data_init_chk(){
 		sbyte[] s = gameLibWork.sys_save;
 		for( int i=BTN_SAV_SELECT; i<=BTN_SAV_MENU; i++ ){
-			if( s[i] < 4 || s[i] >= KEY_DIR_SC_UP ){
+			if( s[i] < 4 || s[i] >= 12 ){
 				return true;
 			}
 		}
@@ -98,7 +98,7 @@ public partial class gameSystem {
 
 	private void icade_joy_data_work_set(){
 		long[] dir = { 1 ,64 ,8 ,128 };
-		for( int i=0; i<KEY_DIR_SC_UP; i++ ){
+		for( int i=0; i<12; i++ ){
 			icade_joy_tbl[i] = i < 4 ? dir[i] : 0;
 		}
 		icade_joy_tbl[gameLibWork.sys_save[BTN_SAV_SELECT]] |= _KEY_DIR_SELECT;
@@ -117,7 +117,7 @@ public partial class gameSystem {
 			sys_key_flg = 0;
 		}
 		long held = 0;
-		for( int i=0; i<KEY_DIR_SC_UP; i++ ){
+		for( int i=0; i<12; i++ ){
 			if( icade_button_selected[i] ){
 				held |= icade_joy_tbl[i];
 			}
@@ -165,7 +165,7 @@ public partial class gameSystem {
 		}else if( shared_data._selNum >= 0 && keys > 0 ){
 			if( csr_add!=0 ){
 				shared_data._selNum = (shared_data._selNum + csr_add + keys) % keys;
-				snd_req_sub( app ,KEY_DIR_7 ,1 );
+				snd_req_sub( app ,21 ,1 );
 			}else if( csr_select ){
 				tap |= 1L << sys_key_area[System.Math.Min( shared_data._selNum ,keys - 1 )][0];
 			}
@@ -259,7 +259,7 @@ public partial class gameSystem {
 	private void key_pos_save( GameLib app ,int x ,int y ){
 		bdat_set( app ,app.sys_save ,200 ,x ,2 );
 		bdat_set( app ,app.sys_save ,202 ,y ,2 );
-		data_idx_save( app ,app.sys_save ,0 ,0 ,SYS_KEY_BUTTON_ON );
+		data_idx_save( app ,app.sys_save ,0 ,0 ,256 );
 	}
 
 	//--------------------------------------------------
@@ -285,11 +285,11 @@ public partial class gameSystem {
 		if( (app.joyTrg & 1)!=0 ){
 			check_dim_key_csr_y = (check_dim_key_csr_y + rows - 1) % rows;
 			icade_btn_num_trg = 0;
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 		}else if( (app.joyTrg & 8)!=0 ){
 			check_dim_key_csr_y = (check_dim_key_csr_y + 1) % rows;
 			icade_btn_num_trg = 2;
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 		}else if( sys_key_flg==1 && icade_btn_num >= 4 ){
 			// The press is taken once: 2 until it is let go.
 			sys_key_flg = 2;
@@ -297,7 +297,7 @@ public partial class gameSystem {
 				icade_opt_chg_btn = icade_btn_num;
 				icade_opt_chg_num = check_dim_key_csr_y;
 			}else if( icade_btn_num==app.sys_save[BTN_SAV_SELECT] ){
-				snd_req_sub( app ,KEY_DIR_8 ,1 );
+				snd_req_sub( app ,22 ,1 );
 				app.gamPha = app.bk_gamPha;
 			}
 		}

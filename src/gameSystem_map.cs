@@ -8,7 +8,7 @@ using UnityEngine;
 // 1 up, 2 left, 3 down.
 public partial class gameSystem {
 	private const int CEL = 60;
-	private const int MAP_PTN = 500;		// the tiles' patterns in the map sheet (slot KEY_DIR_ANA_ALL)
+	private const int MAP_PTN = 500;		// the tiles' patterns in the map sheet (slot 50)
 	private static readonly int[] muki_dx = { 1 ,0 ,-1 ,0 };
 	private static readonly int[] muki_dy = { 0 ,-1 ,0 ,1 };
 	// Map file characters and the tiles they stand for: floor, wall, water, grass, conveyors

@@ -99,7 +99,7 @@ public partial class gameSystem {
 			menu_ret_snd_cancel_flg = 0;
 			menu_ret_tbl[delegate_idx - 1]( app );
 			if( menu_ret_snd_cancel_flg==0 ){
-				snd_req_sub( app ,KEY_DIR_8 ,1 );
+				snd_req_sub( app ,22 ,1 );
 			}
 		}else{
 			menu_sel_snap_ctrl( app ,menu_ctrl_tbl[delegate_idx - 1] );
@@ -164,7 +164,7 @@ public partial class gameSystem {
 			now = now < row_end ? now + 1 : gs.sel_wrap!=0 ? row : now;
 		}
 		if( now!=gs.sel_now ){
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 			gs.sel_now = now;
 		}
 		return now;
@@ -203,7 +203,7 @@ public partial class gameSystem {
 			}
 		}
 		if( idx!=app.itemIdx ){
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 			app.itemIdx = idx;
 		}
 	}
@@ -216,7 +216,7 @@ public partial class gameSystem {
 		if( last <= 0 ){
 			return;
 		}
-		snd_req_sub( app ,KEY_DIR_7 ,1 );
+		snd_req_sub( app ,21 ,1 );
 		if( (dir > 0 && now > 0) || (dir < 0 && now < last) ){
 			app.menu_pos_add_x = 0;
 			app.menu_pos_spd_x = dir;
@@ -263,7 +263,7 @@ public partial class gameSystem {
 		if( flick < 0 ? sta >= last : sta <= 0 ){
 			return flick < 0 ? 2 : 3;
 		}
-		snd_req_sub( app ,KEY_DIR_7 ,1 );
+		snd_req_sub( app ,21 ,1 );
 		app.menu_pos_add_x = 0;
 		app.menu_pos_spd_x = flick;
 		return 1;

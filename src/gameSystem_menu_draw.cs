@@ -43,7 +43,7 @@ public partial class gameSystem {
 	}
 
 	private void menu_bup_img_set( GameLib app ){
-		image_ptn_set_name_png( app ,"set1" ,MENU_BUP_SLOT ,menu_bup_ptn ,MENU_BUP_PTN ,KEY_DIR_13 ,KEY_ALL_WORK_IDX );
+		image_ptn_set_name_png( app ,"set1" ,MENU_BUP_SLOT ,menu_bup_ptn ,MENU_BUP_PTN ,27 ,120 );
 	}
 
 	private void menu_bup_img_reset( GameLib app ){

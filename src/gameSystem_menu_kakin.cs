@@ -5,14 +5,14 @@ public partial class gameSystem {
 
 	// The unison screen's questions: what to do with a set slot, and whether to add the unison.
 	private void kakin_menu_tbl_init(){
-		menu_sel_str_tbl[KEY_DIR_12] = new string[] { "このユニゾンをどうしますか？" };
-		e_menu_sel_str_tbl[KEY_DIR_12] = new string[] { "What to do with this unison?" };
-		menu_sel_ans_str_tbl[KEY_DIR_12] = new string[] { "変更" ,"解除" };
-		e_menu_sel_ans_str_tbl[KEY_DIR_12] = new string[] { "Change" ,"Remove" };
-		menu_sel_str_tbl[KEY_DIR_14] = new string[] { "このユニゾンを登録しますか？" };
-		e_menu_sel_str_tbl[KEY_DIR_14] = new string[] { "Add this unison?" };
-		menu_sel_ans_str_tbl[KEY_DIR_14] = new string[] { "はい" ,"いいえ" };
-		e_menu_sel_ans_str_tbl[KEY_DIR_14] = new string[] { "Yes" ,"No" };
+		menu_sel_str_tbl[26] = new string[] { "このユニゾンをどうしますか？" };
+		e_menu_sel_str_tbl[26] = new string[] { "What to do with this unison?" };
+		menu_sel_ans_str_tbl[26] = new string[] { "変更" ,"解除" };
+		e_menu_sel_ans_str_tbl[26] = new string[] { "Change" ,"Remove" };
+		menu_sel_str_tbl[28] = new string[] { "このユニゾンを登録しますか？" };
+		e_menu_sel_str_tbl[28] = new string[] { "Add this unison?" };
+		menu_sel_ans_str_tbl[28] = new string[] { "はい" ,"いいえ" };
+		e_menu_sel_ans_str_tbl[28] = new string[] { "Yes" ,"No" };
 	}
 
 	//--------------------------------------------------
@@ -51,7 +51,7 @@ public partial class gameSystem {
 			app.show_chr = (sbyte)a;
 		}else if( app.selOptSta!=0 ){
 			if( (app.joyTrg & (_KEY_DIR_SELECT | 1 | 8))!=0 ){
-				snd_req_sub( app ,KEY_DIR_8 ,1 );
+				snd_req_sub( app ,22 ,1 );
 				app.selOptSta = 0;
 				app.selSys = 1;
 			}else if( (app.joyTrg & 128)!=0 ){
@@ -61,7 +61,7 @@ public partial class gameSystem {
 			}
 		}else{
 			if( list_pick_chk( app ,get_now_brave_max( app ) ) ){
-				snd_req_sub( app ,KEY_DIR_8 ,1 );
+				snd_req_sub( app ,22 ,1 );
 				app.menu_csr = (short)app.itemIdx;
 				if( app.have_item_list[app.itemIdx]!=0 ){
 					app.selOpt = 1;
@@ -72,7 +72,7 @@ public partial class gameSystem {
 			}
 		}
 		if( old!=app.show_chr ){
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 			app.itemIdx = app.itemIdxSta = 0;
 			use_skill_list_set( app ,0 ,app.scr_hensu[269 + app.show_chr] ,7 );
 		}
@@ -96,7 +96,7 @@ public partial class gameSystem {
 	// element, or after the element tabs the learned skills of the character's own range
 	// (characters 0-3 have one).
 	private void brave_ini_list_set( GameLib app ){
-		int[] h_idx_tbl = { KEY_DIR_16 ,60 ,90 ,KEY_ALL_WORK_IDX ,150 };
+		int[] h_idx_tbl = { 30 ,60 ,90 ,120 ,150 };
 		int chr = app.scr_hensu[269 + app.show_chr];
 		app.itemIdx = app.itemIdxSta = 0;
 		app.have_item_list_max = 0;
@@ -105,13 +105,13 @@ public partial class gameSystem {
 			use_skill_list_set( app ,1 << app.use_zoku_tbl[app.selUse] ,chr ,1 );
 		}else if( chr + 1 < h_idx_tbl.Length ){
 			for( int a=h_idx_tbl[chr]; a<h_idx_tbl[chr + 1]; a++ ){
-				if( sint_bit_get( app ,app.scr_hensu ,chr * KEY_DIR_1 + 602 ,KEY_DIR_1 ,a + 1 )!=0 ){
+				if( sint_bit_get( app ,app.scr_hensu ,chr * 15 + 602 ,15 ,a + 1 )!=0 ){
 					app.have_item_list[app.have_item_list_max++] = (short)a;
 				}
 			}
 		}
 		for( int a=0; a<app.have_item_list_max; a++ ){
-			app.have_item_list[a] = (short)((chr & KEY_DIR_1) << KEY_DIR_SC_UP | ((app.have_item_list[a] & 0xfff) + 1));
+			app.have_item_list[a] = (short)((chr & 15) << 12 | ((app.have_item_list[a] & 0xfff) + 1));
 		}
 	}
 
@@ -127,7 +127,7 @@ public partial class gameSystem {
 				sel_ctrl_sub_init( app ,1 ,app.selUse ,app.use_zoku_max + 1 ,1 ,1 );
 			}else if( (app.joyTrg & (_KEY_DIR_SELECT | 1))!=0 ){
 				if( app.have_item_list_max > 0 ){
-					snd_req_sub( app ,KEY_DIR_8 ,1 );
+					snd_req_sub( app ,22 ,1 );
 					app.selEqu = 1;
 				}
 			}else{
@@ -153,12 +153,12 @@ public partial class gameSystem {
 		}
 		short entry = app.have_item_list[app.itemIdx];
 		if( app.selAsk==0 ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			app.skill_gousei[0] = entry;
 			app.selGrp = 1;
 			menu_brave_ret( app );
-		}else if( (app.skill_gousei[0] & 0xfff) - 1 >= KEY_DIR_16 || chr_zoku_chk( app ,(entry >> KEY_DIR_SC_UP) & KEY_DIR_1 ,(entry & 0xfff) - 1 )!=0 ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+		}else if( (app.skill_gousei[0] & 0xfff) - 1 >= 30 || chr_zoku_chk( app ,(entry >> 12) & 15 ,(entry & 0xfff) - 1 )!=0 ){
+			snd_req_sub( app ,22 ,1 );
 			app.skill_gousei[1] = entry;
 			app.selGrp = 1;
 			app.selAsk = 2;
@@ -180,13 +180,13 @@ public partial class gameSystem {
 			return;
 		}
 		if( app.selAsk==0 ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			brave_pick_start( app );
 		}else if( app.selAsk==1 ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			menu_brave_ret( app );
 		}else if( app.skill_gousei[0]!=0 && app.skill_gousei[1]!=0 ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			app.selOpt = 1;
 			app.selUse = 0;
 		}
@@ -199,7 +199,7 @@ public partial class gameSystem {
 		int chr = app.scr_hensu[269 + app.show_chr];
 		if( app.selOpt==2 ){
 			if( (app.joyTrg & (_KEY_DIR_SELECT | _KEY_DIR_0))!=0 ){
-				snd_req_sub( app ,KEY_DIR_8 ,1 );
+				snd_req_sub( app ,22 ,1 );
 				menu_brave_ret( app );
 			}
 			return;
@@ -212,7 +212,7 @@ public partial class gameSystem {
 			ans = a;
 		}else if( !pick && (app.joyTrg & 0xC0L)!=0 ){
 			ans = (ans + 1) & 1;
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 		}
 		if( app.selGrp==0 ){
 			app.selAsk = ans;
@@ -222,7 +222,7 @@ public partial class gameSystem {
 		if( !pick ){
 			return;
 		}
-		snd_req_sub( app ,KEY_DIR_8 ,1 );
+		snd_req_sub( app ,22 ,1 );
 		app.selOpt = 0;
 		if( app.selGrp==0 ){
 			if( ans==0 ){
@@ -281,7 +281,7 @@ public partial class gameSystem {
 			return;
 		}
 		if( back ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			if( app.selSys!=0 ){
 				app.selSys = 0;
 				app.shop_sel_flg = 0;
@@ -296,7 +296,7 @@ public partial class gameSystem {
 			return;
 		}
 		if( list_pick_chk( app ,app.have_item_list_max ) && kakin_buy_chk( app ,app.itemIdx ) ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			app.selSys = 1;
 			app.shop_sel_flg = 1;
 			app.selAsk = 0;
@@ -343,7 +343,7 @@ public partial class gameSystem {
 		if( !pick ){
 			return;
 		}
-		snd_req_sub( app ,KEY_DIR_8 ,1 );
+		snd_req_sub( app ,22 ,1 );
 		if( app.selAsk==0 ){
 			kakin_buy( app ,app.itemIdx );
 		}
@@ -373,12 +373,12 @@ public partial class gameSystem {
 			app.selAsk = a;
 		}else if( !pick && !back && (app.joyTrg & 0xC0L)!=0 ){
 			app.selAsk = (app.selAsk + 1) & 1;
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 		}
 		if( !pick && !back ){
 			return;
 		}
-		snd_req_sub( app ,KEY_DIR_8 ,1 );
+		snd_req_sub( app ,22 ,1 );
 		if( pick && app.selAsk==0 ){
 			app.review_flg = 1;
 		}
@@ -397,12 +397,12 @@ public partial class gameSystem {
 		window_draw( app ,6 ,8 ,948 ,74 ,4 ,1 ,100 );
 		__setColor( app ,0xFFFFFF );
 		setShadowColor( app ,0 );
-		drawString_sub( app ,(japan ? "所持ＡＭＰ：" : "AMP: ") + sint_get( app ,app.kakin_hensu ,0 ) ,480 ,KEY_DIR_2 + KEY_DIR_1 ,9 );
+		drawString_sub( app ,(japan ? "所持ＡＭＰ：" : "AMP: ") + sint_get( app ,app.kakin_hensu ,0 ) ,480 ,16 + 15 ,9 );
 		int pages = (app.have_item_list_max + 7) / 8;
 		if( app.menu_flick_jump_idx >= 0 ){
-			page_window_draw( app ,480 ,104 ,KEY_DIR_14 ,KEY_DIR_22 ,pages ,app.menu_flick_jump_idx / 8 ,0 ,960 ,0 );
+			page_window_draw( app ,480 ,104 ,28 ,36 ,pages ,app.menu_flick_jump_idx / 8 ,0 ,960 ,0 );
 		}else{
-			page_window_draw( app ,480 ,104 ,KEY_DIR_14 ,KEY_DIR_22 ,pages ,app.itemIdxSta / 8 ,app.menu_pos_add_x ,960 ,0 );
+			page_window_draw( app ,480 ,104 ,28 ,36 ,pages ,app.itemIdxSta / 8 ,app.menu_pos_add_x ,960 ,0 );
 		}
 		string[] names = new string[app.have_item_list_max];
 		for( int i=0; i<names.Length; i++ ){

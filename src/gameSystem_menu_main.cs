@@ -17,7 +17,7 @@ public partial class gameSystem {
 		app.show_chr_sel = 0;
 		app.sftKeyChg = 3;
 		app.menu_title = japan ? "メニュー" : "Menu";
-		sel_ctrl_sub_init( app ,2 ,app.selMnu ,KEY_DIR_2 ,4 ,1 );
+		sel_ctrl_sub_init( app ,2 ,app.selMnu ,16 ,4 ,1 );
 	}
 
 	// True when the entry in slot j may be chosen (the draw dims the others).
@@ -26,14 +26,14 @@ public partial class gameSystem {
 		if( id < 0 || (shared_data.crack_flg!=0 && j==9) ){
 			return false;
 		}
-		return id!=11 || (app.player_max > 1 && app.scr_hensu[KEY_DIR_6] >= 156);
+		return id!=11 || (app.player_max > 1 && app.scr_hensu[20] >= 156);
 	}
 
 	// One frame of the field menu: the main menu behind, then the screen on top of the stack, or
 	// the grid itself.
 	private void menu_main_ctrl( GameLib app ){
 		bool sub = delegate_idx > 0;
-		menu_main_draw( app ,0 ,sub ? KEY_DIR_2 : 0 );
+		menu_main_draw( app ,0 ,sub ? 16 : 0 );
 		if( sub ){
 			menu_ctrl( app );
 			return;
@@ -50,7 +50,7 @@ public partial class gameSystem {
 			return;
 		}
 		if( (app.joyTrg & _KEY_DIR_SOFT1)!=0 ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			app.menu_act_time = MENU_OPEN_TIME;
 			return;
 		}
@@ -59,12 +59,12 @@ public partial class gameSystem {
 			int j = get_sc_key_idx( app.joyTrg & 0x3FFFC000L );
 			pick = j==app.selMnu;
 			app.selMnu = j;
-			sel_ctrl_sub_init( app ,2 ,j ,KEY_DIR_2 ,4 ,1 );
+			sel_ctrl_sub_init( app ,2 ,j ,16 ,4 ,1 );
 		}else if( !pick ){
 			app.selMnu = sel_ctrl( app );
 		}
 		if( pick && menu_main_sel_chk( app ,app.selMnu ) ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			menu_sel_snap_ctrl( app ,menu_main_init_tbl()[getSelMnu( app.selMnu )] );
 		}
 	}
@@ -96,7 +96,7 @@ public partial class gameSystem {
 			app.selOpt = sel_ctrl( app );
 		}
 		if( tab >= 0 ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			if( tab!=app.selSys ){
 				app.selSys = tab;
 				menu_quest_init( app );

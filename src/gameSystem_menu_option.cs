@@ -25,7 +25,7 @@ public partial class gameSystem {
 
 	private void option_tbl_init(){
 		optNarabiTbl = new sbyte[] { 0 ,1 ,2 ,3 ,4 ,5 ,6 ,7 ,8 ,9 ,10 ,11 };
-		sys_sav_tbl = new short[] { KEY_DIR_11 ,SYS_SAV_TXT_SPD ,31 ,63 ,-1 ,2 ,26 ,27 ,28 ,42 ,SYS_SAV_VIB ,-1 };
+		sys_sav_tbl = new short[] { 25 ,SYS_SAV_TXT_SPD ,31 ,63 ,-1 ,2 ,26 ,27 ,28 ,42 ,SYS_SAV_VIB ,-1 };
 		opt_idx_cnt = new sbyte[] { 4 ,3 ,2 ,2 ,1 ,101 ,101 ,101 ,3 ,2 ,2 ,1 };
 		opt_idx_str = new string[] { "難易度" ,"文字の速さ" ,"カーソルの強調" ,"リストの背景" ,"操作パッドの位置" ,"ＢＧＭの音量" ,"効果音の音量" ,"ボイスの音量" ,"操作パッドの種類" ,"大きい操作パッド" ,"振動" ,"ボタン設定" };
 		e_opt_idx_str = new string[] { "Difficulty" ,"Text Speed" ,"Cursor Highlight" ,"List Background" ,"Gamepad Position" ,"BGM Volume" ,"SE Volume" ,"Voice Volume" ,"Gamepad Type" ,"Large Gamepad" ,"Vibration" ,"Button Settings" };
@@ -127,7 +127,7 @@ public partial class gameSystem {
 			app.sub_cock_draw_cancel_flg = 1;
 		}else{
 			// From the title the screen is its phase: 17 opens it, 19 runs it.
-			app.gamPha = KEY_DIR_5;
+			app.gamPha = 19;
 		}
 		app.menu_title = japan ? "オプション" : "Option";
 	}
@@ -145,7 +145,7 @@ public partial class gameSystem {
 				return;
 			}
 			if( (app.joyTrg & _KEY_DIR_SOFT1)!=0 ){
-				snd_req_sub( app ,KEY_DIR_8 ,1 );
+				snd_req_sub( app ,22 ,1 );
 				if( app.selSubMnu!=0 ){
 					app.selSubMnu = 0;
 				}else{
@@ -193,7 +193,7 @@ public partial class gameSystem {
 			app.selOpt = row;
 			sel_ctrl_sub_init( app ,0 ,row ,getOptMax() ,1 ,1 );
 			if( other && touch_mode==0 ){
-				snd_req_sub( app ,KEY_DIR_7 ,1 );
+				snd_req_sub( app ,21 ,1 );
 			}else if( opt_vol_chk( optNarabiTbl[row] ) ){
 				option_vol_touch( app );
 			}else{
@@ -222,7 +222,7 @@ public partial class gameSystem {
 			if( app.selAsk!=ans ){
 				app.selAsk = ans;
 				if( touch_mode==0 ){
-					snd_req_sub( app ,KEY_DIR_7 ,1 );
+					snd_req_sub( app ,21 ,1 );
 				}else{
 					touched = 1;
 				}
@@ -231,7 +231,7 @@ public partial class gameSystem {
 			}
 		}
 		if( (app.joyTrg & _KEY_DIR_SELECT)!=0 || touched!=0 ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			app.selSubMnu = 0;
 			if( app.selAsk!=0 ){
 				if( optNarabiTbl[app.selOpt]==OPT_PAD_POS ){
@@ -243,7 +243,7 @@ public partial class gameSystem {
 			}
 		}else if( (app.joyCnt & 0xC0)!=0 ){
 			app.selAsk = app.selAsk + 1 & 1;
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 		}
 	}
 
@@ -252,7 +252,7 @@ public partial class gameSystem {
 	private void option_decide( GameLib app ){
 		int id = optNarabiTbl[app.selOpt];
 		if( id==OPT_PAD_POS || id==OPT_BUTTON ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			app.selAsk = 0;
 			app.selSubMnu = 1;
 		}else if( !opt_vol_chk( id ) ){
@@ -276,7 +276,7 @@ public partial class gameSystem {
 		}
 		if( v!=app.sys_save[s] ){
 			app.sys_save[s] = (sbyte)v;
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 		}
 	}
 
@@ -290,7 +290,7 @@ public partial class gameSystem {
 		int v = System.Math.Max( 0 ,System.Math.Min( 100 ,(touch_x - 359) * 100 / 504 ) );
 		if( v!=app.sys_save[s] ){
 			app.sys_save[s] = (sbyte)v;
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 		}
 	}
 
@@ -305,7 +305,7 @@ public partial class gameSystem {
 		int page = (app.selOptSta / 4 + dir + pages) % pages;
 		app.selOpt = System.Math.Min( max - 1 ,page * 4 + app.selOpt - app.selOptSta );
 		sel_ctrl_sub_init( app ,0 ,app.selOpt ,max ,1 ,1 );
-		snd_req_sub( app ,KEY_DIR_7 ,1 );
+		snd_req_sub( app ,21 ,1 );
 		option_page_go( app ,page ,dir );
 	}
 
@@ -325,7 +325,7 @@ public partial class gameSystem {
 
 	// Keeps the settings and applies those read elsewhere, as menu_option_ret does.
 	private void option_save( GameLib app ){
-		data_idx_save( app ,app.sys_save ,0 ,0 ,SYS_KEY_BUTTON_ON );
+		data_idx_save( app ,app.sys_save ,0 ,0 ,256 );
 		vib_time_set( app ,99 );
 		txt_spd_chg( app );
 	}
@@ -410,7 +410,7 @@ public partial class gameSystem {
 				return;
 			}
 			if( (app.joyTrg & _KEY_DIR_SOFT1)!=0 ){
-				snd_req_sub( app ,KEY_DIR_8 ,1 );
+				snd_req_sub( app ,22 ,1 );
 				if( app.sys_menu_pha!=0 ){
 					app.sys_menu_pha = 0;
 				}else{
@@ -427,14 +427,14 @@ public partial class gameSystem {
 				app.help_sub_idx = (sbyte)i;
 				sel_ctrl_sub_init( app ,2 ,i ,HELP_MAX ,2 ,1 );
 				if( other && touch_mode==0 ){
-					snd_req_sub( app ,KEY_DIR_7 ,1 );
+					snd_req_sub( app ,21 ,1 );
 					return;
 				}
 			}else if( (app.joyTrg & _KEY_DIR_SELECT)==0 ){
 				app.help_sub_idx = (sbyte)sel_ctrl( app );
 				return;
 			}
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			app.help_idx = app.help_sub_idx;
 			app.sys_menu_pha = 1;
 			return;
@@ -450,7 +450,7 @@ public partial class gameSystem {
 			app.help_idx = (sbyte)idx;
 			app.help_sub_idx = (sbyte)idx;
 			sel_ctrl_sub_init( app ,2 ,idx ,HELP_MAX ,2 ,1 );
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 		}
 	}
 

@@ -17,7 +17,7 @@ public partial class gameSystem {
 		if( app.title_jump==0 && app.clr_save_flg==0 ){
 			add_menu( menu_save_ctrl ,menu_save_draw ,menu_save_ret );
 		}else{
-			app.gamPha = KEY_DIR_11;
+			app.gamPha = 25;
 		}
 	}
 
@@ -26,7 +26,7 @@ public partial class gameSystem {
 		if( app.title_jump==0 ){
 			add_menu( menu_load_ctrl ,menu_load_draw ,menu_load_ret );
 		}else{
-			app.gamPha = KEY_DIR_7;
+			app.gamPha = 21;
 		}
 	}
 
@@ -40,7 +40,7 @@ public partial class gameSystem {
 				return false;
 			}
 			if( (app.joyTrg & _KEY_DIR_SOFT1)!=0 ){
-				snd_req_sub( app ,KEY_DIR_8 ,1 );
+				snd_req_sub( app ,22 ,1 );
 				app.title_menu_end_flg = 1;
 				return false;
 			}
@@ -52,7 +52,7 @@ public partial class gameSystem {
 			}
 			app.menu_csr = (short)slot;
 			sel_ctrl_sub_init( app ,0 ,slot ,10 ,1 ,1 );
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 			return false;
 		}
 		if( (app.joyTrg & _KEY_DIR_SELECT)!=0 ){
@@ -63,7 +63,7 @@ public partial class gameSystem {
 	}
 
 	private void menu_save_ctrl( GameLib app ){
-		if( app.sys_menu_pha==KEY_DIR_13 ){
+		if( app.sys_menu_pha==27 ){
 			app.sys_menu_pha = 0;
 			if( save_err_flg ){
 				dialog( app ,japan ? "セーブできませんでした。" : "The game could not be saved." );
@@ -73,7 +73,7 @@ public partial class gameSystem {
 			return;
 		}
 		if( save_menu_sel( app ) && !isDrawNotifySaveNow_ScrSub() ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			game_save( app ,app.menu_csr );
 		}
 	}
@@ -83,7 +83,7 @@ public partial class gameSystem {
 			if( app.sav_tmp_dat[app.menu_csr][0]==0 ){
 				return;
 			}
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			if( app.title_jump==0 ){
 				kill_menu_ret_all( app );
 				app.mnuFlg = 0;
@@ -102,15 +102,15 @@ public partial class gameSystem {
 		for( int i=0; i<10; i++ ){
 			short[] h = app.sav_tmp_dat[i];
 			int y = 76 + i * 38;
-			window_draw( app ,40 ,y ,880 ,36 ,i==app.menu_csr ? 16384 | KEY_DIR_2 : KEY_DIR_2 ,i==app.menu_csr ? 4 : 0 ,100 );
+			window_draw( app ,40 ,y ,880 ,36 ,i==app.menu_csr ? 16384 | 16 : 16 ,i==app.menu_csr ? 4 : 0 ,100 );
 			__setColor( app ,i==app.menu_csr ? 0xFFFF00 : 0xFFFFFF );
 			string no = str_f( "No.{0:00}{1}" ,i + 1 ,h[1]!=0 ? "◆" : "" );
 			if( h[0]==0 ){
-				drawString_sub( app ,no + "  " + (japan ? "データなし" : "No data") ,60 ,y + 6 ,0 ,KEY_DIR_6 );
+				drawString_sub( app ,no + "  " + (japan ? "データなし" : "No data") ,60 ,y + 6 ,0 ,20 );
 			}else{
 				int t = (h[3] & 0xFFFF) | (h[4] << 16);
 				int gold = (h[5] & 0xFFFF) | (h[6] << 16);
-				drawString_sub( app ,str_f( "{0}  {1}  {2}:{3:00}:{4:00}  {5} G" ,no ,map_name_get( h[2] ) ,t / 3600 ,t / 60 % 60 ,t % 60 ,gold ) ,60 ,y + 6 ,0 ,KEY_DIR_6 );
+				drawString_sub( app ,str_f( "{0}  {1}  {2}:{3:00}:{4:00}  {5} G" ,no ,map_name_get( h[2] ) ,t / 3600 ,t / 60 % 60 ,t % 60 ,gold ) ,60 ,y + 6 ,0 ,20 );
 			}
 			if( app.dialogFlg==0 ){
 				sys_key_req( 14 + i ,40 ,y ,880 ,36 ,1 ,2 );

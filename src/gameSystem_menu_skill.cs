@@ -47,7 +47,7 @@ public partial class gameSystem {
 		int skill = skill_cur_get( app ,mode );
 		if( skill >= 0 && app.menu_pos_add_x==0 ){
 			for( int i=0; i<2; i++ ){
-				drawString_sub( app ,text_tbl[skill * 2 + i] ,480 ,KEY_DIR_2 + i * KEY_DIR_16 ,9 );
+				drawString_sub( app ,text_tbl[skill * 2 + i] ,480 ,16 + i * 30 ,9 );
 			}
 		}
 		if( mode==0 ){
@@ -55,9 +55,9 @@ public partial class gameSystem {
 		}
 		int dots_y = mode==0 ? 184 : 104;
 		if( app.menu_flick_jump_idx >= 0 ){
-			page_window_draw( app ,480 ,dots_y ,KEY_DIR_14 ,KEY_DIR_22 ,(list_max + 7) / 8 ,app.menu_flick_jump_idx / 8 ,0 ,960 ,0 );
+			page_window_draw( app ,480 ,dots_y ,28 ,36 ,(list_max + 7) / 8 ,app.menu_flick_jump_idx / 8 ,0 ,960 ,0 );
 		}else{
-			page_window_draw( app ,480 ,dots_y ,KEY_DIR_14 ,KEY_DIR_22 ,(list_max + 7) / 8 ,app.itemIdxSta / 8 ,app.menu_pos_add_x ,960 ,0 );
+			page_window_draw( app ,480 ,dots_y ,28 ,36 ,(list_max + 7) / 8 ,app.itemIdxSta / 8 ,app.menu_pos_add_x ,960 ,0 );
 		}
 		string[] name_tbl = japan ? skill_name_tbl : e_skill_name_tbl;
 		if( mode==0 ){
@@ -92,12 +92,12 @@ public partial class gameSystem {
 
 	// The element tabs of the magic screen, marked while they have the cursor (selSys 0).
 	private void skill_tab_draw( GameLib app ){
-		int x0 = 448 - (app.use_zoku_max - 1) * KEY_DIR_ASTER;
+		int x0 = 448 - (app.use_zoku_max - 1) * 47;
 		for( int a=0; a<app.use_zoku_max; a++ ){
 			int icon = get_skill_icon( app.use_zoku_tbl[a] * 10 );
 			int x = x0 + a * 95;
-			bool cur = a==app.selGrp && app.selSys==0 && app.sys_save[KEY_DIR_17]!=0;
-			drawSelectPtnScale( app ,icon ,x ,100 ,100 ,a==app.selGrp ? 100 : KEY_DIR_ANA_ALL ,cur );
+			bool cur = a==app.selGrp && app.selSys==0 && app.sys_save[31]!=0;
+			drawSelectPtnScale( app ,icon ,x ,100 ,100 ,a==app.selGrp ? 100 : 50 ,cur );
 			if( app.menu_pos_spd_x==0 ){
 				sys_key_req( 14 + a ,x ,100 ,get_ptn_width( app ,icon ) ,get_ptn_height( app ,icon ) ,1 ,2 );
 			}
@@ -148,7 +148,7 @@ public partial class gameSystem {
 		if( !pick ){
 			return;
 		}
-		snd_req_sub( app ,KEY_DIR_8 ,1 );
+		snd_req_sub( app ,22 ,1 );
 		if( app.item_use_mode==6 && app.selUse!=0 ){
 			skill_use_end( app );
 			return;
@@ -210,7 +210,7 @@ public partial class gameSystem {
 
 	// What skill of caster does to character chr in the field, as the HP it gives back: a heal
 	// (effect 2) 4 a point of the caster's INT, up to the most HP, to a living member; a revive
-	// (KEY_DIR_8) a quarter of the most HP to a fallen one.
+	// (effect 22) a quarter of the most HP to a fallen one.
 	private int skill_field_effect( GameLib app ,int skill ,int caster ,int chr ){
 		int hp = chr_para_get( app ,chr ,6 );
 		int max = chr_para_get( app ,chr ,8 );
@@ -218,7 +218,7 @@ public partial class gameSystem {
 		for( int k=8; k<10; k++ ){
 			if( skill_data_tbl[skill][k]==2 && hp > 0 ){
 				add = System.Math.Min( chr_para_get( app ,caster ,2 ) * 4 ,max - hp );
-			}else if( skill_data_tbl[skill][k]==KEY_DIR_8 && hp <= 0 ){
+			}else if( skill_data_tbl[skill][k]==22 && hp <= 0 ){
 				add = System.Math.Max( 1 ,max / 4 );
 			}
 		}
@@ -254,7 +254,7 @@ public partial class gameSystem {
 			app.selUse = sel_ctrl( app );
 		}
 		if( pick ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			warp_exec( app ,warp_map_list[app.selUse] );
 		}
 	}
@@ -431,7 +431,7 @@ public partial class gameSystem {
 			int a = get_sc_key_idx( app.joyTrg & mask );
 			pick = a==app.selSys;
 			if( !pick ){
-				snd_req_sub( app ,KEY_DIR_7 ,1 );
+				snd_req_sub( app ,21 ,1 );
 				app.selSys = a;
 				tactics_cur_init( app );
 			}
@@ -440,7 +440,7 @@ public partial class gameSystem {
 			tactics_row_pick( app );
 		}else if( (app.joyCnt & (1 | 8))!=0 ){
 			int a = app.selSys + ((app.joyCnt & 1)!=0 ? -1 : 1);
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 			if( a < 0 || a > app.player_max ){
 				app.selOptSta = 0;
 				app.selOpt = 0;
@@ -454,13 +454,13 @@ public partial class gameSystem {
 			int chr = app.scr_hensu[269 + app.selSys];
 			app.scr_hensu[984 + chr] = (short)tactics_act_tbl[app.selPos];
 			app.scr_hensu[992 + chr] = -1;
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 		}
 	}
 
 	private void tactics_row_pick( GameLib app ){
 		if( app.selSys==app.player_max ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			for( int i=0; i<app.player_max; i++ ){
 				app.scr_hensu[984 + app.scr_hensu[269 + i]] = 0;
 				app.scr_hensu[992 + app.scr_hensu[269 + i]] = -1;
@@ -472,7 +472,7 @@ public partial class gameSystem {
 		if( app.have_item_list_max==0 ){
 			return;
 		}
-		snd_req_sub( app ,KEY_DIR_8 ,1 );
+		snd_req_sub( app ,22 ,1 );
 		app.genCnt = 1;
 		app.itemIdx = System.Math.Max( 0 ,System.Array.IndexOf( app.have_item_list ,app.scr_hensu[992 + chr] ,0 ,app.have_item_list_max ) );
 		app.itemIdxSta = app.itemIdx / 8 * 8;
@@ -512,14 +512,14 @@ public partial class gameSystem {
 			app.itemIdx = a;
 		}else if( (app.joyCnt & 1)!=0 && app.itemIdx > 0 ){
 			app.itemIdx--;
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 		}else if( (app.joyCnt & 8)!=0 && app.itemIdx < app.have_item_list_max - 1 ){
 			app.itemIdx++;
-			snd_req_sub( app ,KEY_DIR_7 ,1 );
+			snd_req_sub( app ,21 ,1 );
 		}
 		app.itemIdxSta = app.itemIdx / 8 * 8;
 		if( pick ){
-			snd_req_sub( app ,KEY_DIR_8 ,1 );
+			snd_req_sub( app ,22 ,1 );
 			app.scr_hensu[992 + app.scr_hensu[269 + app.selSys]] = app.have_item_list[app.itemIdx];
 			app.genCnt = 0;
 		}
@@ -591,7 +591,7 @@ public partial class gameSystem {
 		app.sub_cock_draw_cancel_flg = 0;
 		int tmp = retSelMnu( 1 );
 		if( tmp!=-1 ) app.selMnu = tmp;
-		sel_ctrl_sub_init( app ,2 ,app.selMnu ,KEY_DIR_2 ,4 ,1 );
+		sel_ctrl_sub_init( app ,2 ,app.selMnu ,16 ,4 ,1 );
 		kill_menu();
 	}
 }

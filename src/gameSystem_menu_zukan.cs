@@ -197,7 +197,7 @@ public partial class gameSystem {
 	//--------------------------------------------------
 
 	private void world_map_show_init( GameLib app ){
-		image_ptn_set_name_png( app ,"wmap" ,WORLD_MAP_SLOT ,null ,-1 ,0 ,KEY_ALL_WORK_IDX );
+		image_ptn_set_name_png( app ,"wmap" ,WORLD_MAP_SLOT ,null ,-1 ,0 ,120 );
 	}
 
 	// The map over the whole screen; while the bestiary jumps to it (zukan_jump_flg = map point

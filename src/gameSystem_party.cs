@@ -88,13 +88,13 @@ public partial class gameSystem {
 			if( app.scr_hensu[514 + chr] < 0 ){
 				return -1;
 			}
-			return (app.scr_hensu[1694 + chr] & 255) << KEY_DIR_2 | (app.scr_hensu[514 + chr] & 65535);
+			return (app.scr_hensu[1694 + chr] & 255) << 16 | (app.scr_hensu[514 + chr] & 65535);
 		}
 		int w = app.scr_hensu[1700 + idx];
 		if( w==-1 ){
 			return -1;
 		}
-		return ((w >> 8) & 255) << KEY_DIR_2 | ((w & 255) + 60);
+		return ((w >> 8) & 255) << 16 | ((w & 255) + 60);
 	}
 
 	// The value of a weapon option: idx 0, its ATK bonus, is the option's number.
@@ -112,7 +112,7 @@ public partial class gameSystem {
 		if( w < 0 ){
 			return 0;
 		}
-		int bonus = get_wep_param( app ,(w >> KEY_DIR_2) & 255 ,0 );
+		int bonus = get_wep_param( app ,(w >> 16) & 255 ,0 );
 		if( mode==2 ){
 			return bonus;
 		}
@@ -201,7 +201,7 @@ public partial class gameSystem {
 			if( slot==0 ){
 				if( item!=9999 ){
 					if( stock < 0 ){
-						stock = wep_stock_find( app ,((item >> KEY_DIR_2) & 255) << 8 | ((item & 65535) - 60) );
+						stock = wep_stock_find( app ,((item >> 16) & 255) << 8 | ((item & 65535) - 60) );
 					}
 					if( stock >= 0 ){
 						app.scr_hensu[1700 + stock] = -1;
@@ -228,7 +228,7 @@ public partial class gameSystem {
 		}else{
 			app.scr_hensu[idx] = (short)(item & 65535);
 			if( slot==0 ){
-				app.scr_hensu[1694 + chr] = (short)((item >> KEY_DIR_2) & 255);
+				app.scr_hensu[1694 + chr] = (short)((item >> 16) & 255);
 			}
 		}
 		if( calc!=0 ){
@@ -356,13 +356,13 @@ public partial class gameSystem {
 	// character 0), 150-153 combo, 154-213 unison; learned: bit skill+1 at 602+chr*15 ----
 
 	private void skill_learn_set( GameLib app ,int chr ,int skill ){
-		int i = 602 + chr * KEY_DIR_1 + (skill + 1) / 16;
+		int i = 602 + chr * 15 + (skill + 1) / 16;
 		app.scr_hensu[i] = (short)((app.scr_hensu[i] & 0xFFFF) | 1 << ((skill + 1) % 16));
 	}
 
 	// The element of magic skill, -1 for the others.
 	private int skill_zoku_get( int skill ){
-		if( skill < KEY_DIR_16 ){
+		if( skill < 30 ){
 			return skill / 10;
 		}
 		return -1;
@@ -411,7 +411,7 @@ public partial class gameSystem {
 		if( skill < 0 ){
 			return 1;
 		}
-		int pos = btl_narabi_idx_get( app ,(entry >> KEY_DIR_SC_UP) & KEY_DIR_1 );
+		int pos = btl_narabi_idx_get( app ,(entry >> 12) & 15 );
 		if( pos < 0 || pos >= app.btl_ply_max || app.btl_chr_hp[pos] <= 0 || (app.btl_chr_stat[pos] & 0x040400)!=0 ){
 			return 1;
 		}
@@ -460,8 +460,8 @@ public partial class gameSystem {
 			all_skill_list_set( app ,chr ,1 );
 			return;
 		}
-		for( int i=0; i<KEY_DIR_16; i++ ){
-			if( (zoku_mask & 1 << skill_zoku_get( i ))!=0 && sint_bit_get( app ,app.scr_hensu ,602 + chr * KEY_DIR_1 ,KEY_DIR_1 ,i + 1 )!=0 ){
+		for( int i=0; i<30; i++ ){
+			if( (zoku_mask & 1 << skill_zoku_get( i ))!=0 && sint_bit_get( app ,app.scr_hensu ,602 + chr * 15 ,15 ,i + 1 )!=0 ){
 				app.have_item_list[app.have_item_list_max++] = (short)i;
 			}
 		}
@@ -475,17 +475,17 @@ public partial class gameSystem {
 		int a = (pair >> 8) & 255;
 		int b = pair & 255;
 		int ret;
-		if( a < KEY_DIR_16 ){
+		if( a < 30 ){
 			ret = magic_gousei_tbl[a ,b];
 		}else{
-			ret = skill_gousei_tbl[a - KEY_DIR_16 ,b - KEY_DIR_16];
+			ret = skill_gousei_tbl[a - 30 ,b - 30];
 		}
 		if( ret < 0 ){
 			return 0;
 		}
 		for( int c=0; c<PLY_CHR_MAX; c++ ){
-			if( c!=chr && sint_bit_get( app ,app.scr_hensu ,602 + c * KEY_DIR_1 ,KEY_DIR_1 ,b + 1 )!=0 ){
-				return (c & KEY_DIR_1) << KEY_DIR_SC_UP | (ret + 1);
+			if( c!=chr && sint_bit_get( app ,app.scr_hensu ,602 + c * 15 ,15 ,b + 1 )!=0 ){
+				return (c & 15) << 12 | (ret + 1);
 			}
 		}
 		return 0;

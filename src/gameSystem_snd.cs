@@ -1,7 +1,7 @@
 using Velroren;
 
 // The game's sound calls, joined to the sound driver. Sound numbers are audio slots: BGM from 1,
-// SE from KEY_DIR_7 (21 cursor, 22 decide).
+// SE from 21 (the cursor; 22 is decide).
 public partial class gameSystem {
 	private static readonly AudioTable[] bgm_tbl = {
 		new AudioTable( "Sound/bgm01", AudioTable.AFLG_BGM ),	// 1 title
@@ -22,7 +22,7 @@ public partial class gameSystem {
 
 	private void snd_table_init(){
 		SndDrv.snd_table_set( bgm_tbl ,1 ,0 ,0 );
-		SndDrv.snd_table_set( se_tbl ,KEY_DIR_7 ,0 ,0 );
+		SndDrv.snd_table_set( se_tbl ,21 ,0 ,0 );
 		SndDrv.snd_table_trans();
 	}
 

@@ -11,7 +11,7 @@ public partial class gameSystem {
 		public int _up;
 		public int[] all_idx = new int[PTN_MAX];
 		public int[] all_ptn = new int[PTN_MAX * 4];
-		public sbyte[] any_buff = new sbyte[SYS_KEY_BUTTON_ON];
+		public sbyte[] any_buff = new sbyte[256];
 		public bool auto_moji_non_kasoku_flg;
 		public bool battle_flg;
 		public bool bcombo_ply_flg;
@@ -359,7 +359,7 @@ public partial class gameSystem {
 		public int sync_time;
 		public int sys_key_req_hosei_flg;
 		public int sys_menu_pha;
-		public sbyte[] sys_save = new sbyte[SYS_KEY_BUTTON_ON];
+		public sbyte[] sys_save = new sbyte[256];
 		public int sysTim;
 		public bool tag_set_flg;
 		public int taiken_save_flg;

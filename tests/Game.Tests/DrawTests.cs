@@ -144,13 +144,13 @@ public class DrawTests
 		if (Run.Elsewhere(this)) return;
 		var run = new Run();
 		gameSystem.GameLib app = run.app;
-		run.game.efe_set(app, gameSystem.KEY_DIR_SC_DN, 4, 0, 0, 0);
+		run.game.efe_set(app, 13, 4, 0, 0, 0);
 		run.Lines();
 		run.game.disp_efe_ctrl(app);
 		run.game.efe_draw(app);
 		app.efe_end_next_pha = 13;
 		for (int i = 0; i < 3; i++) run.game.disp_efe_ctrl(app);
-		Assert.Equal(0x80 | gameSystem.KEY_DIR_SC_DN, app.efe_draw_flg);
+		Assert.Equal(0x80 | 13, app.efe_draw_flg);
 		Assert.Equal(13, app.gamPha);
 		Assert.Equal(-1, app.efe_end_next_pha);
 		run.Frames(1);

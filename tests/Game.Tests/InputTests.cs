@@ -96,7 +96,7 @@ public class InputTests
 		app.sys_save[31] = 1;
 		app.sys_save[255] = -7;
 		run.game.bdat_set(app, app.sys_save, 110, unchecked((int)0xDEADBEEF), 4);
-		run.game.data_idx_save(app, app.sys_save, 0, 0, gameSystem.SYS_KEY_BUTTON_ON);
+		run.game.data_idx_save(app, app.sys_save, 0, 0, 256);
 		var fresh = new gameSystem.GameLib();
 		run.game.data_idx_load(fresh, fresh.sys_save, 0, fresh.sys_save.Length);
 		Assert.Equal(app.sys_save, fresh.sys_save);

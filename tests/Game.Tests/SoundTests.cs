@@ -31,10 +31,10 @@ public class SoundTests
 		if (Run.Elsewhere(this)) return;
 		var run = new Run();
 		AudioSource se = Run.Source("SEObject");
-		gameSystem.snd_req_sub(run.app, gameSystem.KEY_DIR_8, 1);
+		gameSystem.snd_req_sub(run.app, 22, 1);
 		Assert.False(se.isPlaying);
 		run.Frames(5);
-		gameSystem.snd_req_sub(run.app, gameSystem.KEY_DIR_8, 1);
+		gameSystem.snd_req_sub(run.app, 22, 1);
 		Assert.True(se.isPlaying);
 		Assert.False(Run.Source("MainCamera").isPlaying);
 		Assert.Contains("sound oneshot SEObject Sound/se22", run.output.ToString());
